@@ -1,0 +1,9 @@
+using System;
+
+namespace DataTypes.EventsArgs
+{
+    public class TreeTypesArgs :EventArgs
+    {
+        public Enums.TREE_TYPES Type { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DataTypes
+{
+    public enum XLS_MERGE_TYPES
+    {
+        KeepDabaseValue = 0,
+        KeepXLSValue = 1
+    }
+}

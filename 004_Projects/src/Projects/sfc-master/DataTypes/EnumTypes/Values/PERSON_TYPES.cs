@@ -1,0 +1,11 @@
+namespace DataTypes.Enums
+{
+    public enum PERSON_TYPES
+    {
+        Undefined = 0,
+        Admin = 1,
+        User = 2,
+        Inspector = 3,
+        Person = 4
+    }
+}

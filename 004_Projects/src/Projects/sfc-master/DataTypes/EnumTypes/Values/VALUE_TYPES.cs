@@ -1,0 +1,36 @@
+namespace DataTypes.Enums
+{
+	public enum VALUE_TYPES
+	{
+		ValueNaN = -1,
+		ValueHV,
+		ValueIClamp,
+		ValueIdelta,
+		ValueIEC,
+		ValueIEC_Complete,
+		ValueIPE,
+		ValueISUB,
+		ValueIt,
+		ValuePower,
+		ValueRCD,
+		ValueRCDIEC,
+		ValueRISO,
+		ValueRPE,
+		ValueVisualInspection,
+		ValueUP,
+		ValueUR,
+		ValueRISO_LNPE,
+		ValueRISO_LNS,
+		ValueRISO_PES,
+		ValueRISOLNS,
+		ValueRISOPES,
+        ValueIL,
+        ValueIP,
+        ValueU0,
+        ValuePelVSelV,
+        ValueUWeld,
+
+        VAL_PELV_Lower_Limit = 26,
+        VAL_PELV_Upper_Limit = 27
+    }
+}

@@ -1,0 +1,9 @@
+namespace DataTypes.Enums
+{
+    public enum VISIBILITY_TYPES
+    {
+        Visible = 0,
+        Hidden = 1,
+        Collapsed = 2
+    }
+}

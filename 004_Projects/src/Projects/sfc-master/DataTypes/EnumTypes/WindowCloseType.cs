@@ -1,0 +1,9 @@
+namespace DataTypes.Enums
+{
+    public enum WINDOW_CLOSE_TYPES
+    {
+        Ok = 0,
+        Close = 1,
+        Undefined
+    }
+}

@@ -1,0 +1,146 @@
+using DataTypes.Enums;
+
+namespace Database.Measurement
+{
+    public class RCDTestResult : TestResult
+    {
+        private string VAL_RCD_IaSinPositive = "";
+        private string VAL_RCD_IaSinNegative = "";
+        private string VAL_RCD_taSinPositive05x = "";
+        private string VAL_RCD_taSinNegative05x = "";
+        private string VAL_RCD_taSinPositive1x = "";
+        private string VAL_RCD_taSinNegative1x = "";
+        private string VAL_RCD_taSinPositive2x = "";
+        private string VAL_RCD_taSinNegative2x = "";
+        private string VAL_RCD_taSinPositive5x = "";
+        private string VAL_RCD_taSinNegative5x = "";
+        private string VAL_RCD_Idn = "";
+        private string VAL_RCD_Metod = "";
+
+        public RCDTestResult()
+        {
+            setMeasurmentType(VALUE_TYPES.RCD_TEST);
+        }
+
+        public string getVAL_RCD_IaSinPositive()
+        {
+            return VAL_RCD_IaSinPositive;
+        }
+
+        public void setVAL_RCD_IaSinPositive(string VAL_RCD_IaSinPositive)
+        {
+            this.VAL_RCD_IaSinPositive = VAL_RCD_IaSinPositive;
+        }
+
+        public string getVAL_RCD_IaSinNegative()
+        {
+            return VAL_RCD_IaSinNegative;
+        }
+
+        public void setVAL_RCD_IaSinNegative(string VAL_RCD_IaSinNegative)
+        {
+            this.VAL_RCD_IaSinNegative = VAL_RCD_IaSinNegative;
+        }
+
+        public string getVAL_RCD_taSinPositive05x()
+        {
+            return VAL_RCD_taSinPositive05x;
+        }
+
+        public void setVAL_RCD_taSinPositive05x(string VAL_RCD_taSinPositive05x)
+        {
+            this.VAL_RCD_taSinPositive05x = VAL_RCD_taSinPositive05x;
+        }
+
+        public string getVAL_RCD_taSinNegative05x()
+        {
+            return VAL_RCD_taSinNegative05x;
+        }
+
+        public void setVAL_RCD_taSinNegative05x(string VAL_RCD_taSinNegative05x)
+        {
+            this.VAL_RCD_taSinNegative05x = VAL_RCD_taSinNegative05x;
+        }
+
+        public string getVAL_RCD_taSinPositive1x()
+        {
+            return VAL_RCD_taSinPositive1x;
+        }
+
+        public void setVAL_RCD_taSinPositive1x(string VAL_RCD_taSinPositive1x)
+        {
+            this.VAL_RCD_taSinPositive1x = VAL_RCD_taSinPositive1x;
+        }
+
+        public string getVAL_RCD_taSinNegative1x()
+        {
+            return VAL_RCD_taSinNegative1x;
+        }
+
+        public void setVAL_RCD_taSinNegative1x(string VAL_RCD_taSinNegative1x)
+        {
+            this.VAL_RCD_taSinNegative1x = VAL_RCD_taSinNegative1x;
+        }
+
+        public string getVAL_RCD_taSinPositive2x()
+        {
+            return VAL_RCD_taSinPositive2x;
+        }
+
+        public void setVAL_RCD_taSinPositive2x(string VAL_RCD_taSinPositive2x)
+        {
+            this.VAL_RCD_taSinPositive2x = VAL_RCD_taSinPositive2x;
+        }
+
+        public string getVAL_RCD_taSinNegative2x()
+        {
+            return VAL_RCD_taSinNegative2x;
+        }
+
+        public void setVAL_RCD_taSinNegative2x(string VAL_RCD_taSinNegative2x)
+        {
+            this.VAL_RCD_taSinNegative2x = VAL_RCD_taSinNegative2x;
+        }
+
+        public string getVAL_RCD_taSinPositive5x()
+        {
+            return VAL_RCD_taSinPositive5x;
+        }
+
+        public void setVAL_RCD_taSinPositive5x(string VAL_RCD_taSinPositive5x)
+        {
+            this.VAL_RCD_taSinPositive5x = VAL_RCD_taSinPositive5x;
+        }
+
+        public string getVAL_RCD_taSinNegative5x()
+        {
+            return VAL_RCD_taSinNegative5x;
+        }
+
+        public void setVAL_RCD_taSinNegative5x(string VAL_RCD_taSinNegative5x)
+        {
+            this.VAL_RCD_taSinNegative5x = VAL_RCD_taSinNegative5x;
+        }
+
+
+        public string getVAL_RCD_Idn()
+        {
+            return VAL_RCD_Idn;
+        }
+
+        public void setVAL_RCD_Idn(string VAL_RCD_Idn)
+        {
+            this.VAL_RCD_Idn = VAL_RCD_Idn;
+        }
+
+        public string getVAL_RCD_Metod()
+        {
+            return VAL_RCD_Metod;
+        }
+
+        public void setVAL_RCD_Metod(string VAL_RCD_Metod)
+        {
+            this.VAL_RCD_Metod = VAL_RCD_Metod;
+        }
+    }
+}

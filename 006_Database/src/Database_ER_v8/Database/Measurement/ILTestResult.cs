@@ -1,0 +1,36 @@
+using DataTypes;
+
+namespace Database.Measurement
+{
+    public class ILTestResult : TestResult
+    {
+        string VAL_IL_IL = "";
+        string VAL_IL_IL_Limit = "";
+        
+        public ILTestResult()
+        {
+            this.setMeasurmentType(Enums.VALUE_TYPES.IL);
+        }
+
+        public string getVAL_IL_IL()
+        {
+            return VAL_IL_IL;
+        }
+        public void setVAL_IL_IL(string VAL_ISUB_ISUB)
+        {
+            this.VAL_IL_IL = VAL_ISUB_ISUB;
+        }
+
+        public string getVAL_IL_IL_Limit()
+        {
+            return VAL_IL_IL_Limit;
+        }
+        public void setVAL_IL_IL_Limit(string VAL_ISUB_ISUB_Limit)
+        {
+            this.VAL_IL_IL_Limit = VAL_ISUB_ISUB_Limit;
+        }
+
+
+
+    }
+}

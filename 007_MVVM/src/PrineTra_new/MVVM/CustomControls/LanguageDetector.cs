@@ -1,0 +1,20 @@
+using DataTypes.Enums;
+
+namespace MVVM.CustomControls
+{
+    public static class LanguageDetector
+    {
+        public static string GetLangLetters(LANGUAGE_TYPES type)
+        {
+            switch (type)
+            {
+                case LANGUAGE_TYPES.POLISH:
+                    return "PL";
+                case LANGUAGE_TYPES.ENGLISH:
+                    return "EN";
+            }
+
+            return "EN:";
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MVVM.CustomControls
+{
+    public class RaportNameExtension
+    {
+        public string Name { get; set; }
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace MVVM.CustomControls
+{
+    public class SummaryRaportPositiveNegativ
+    {
+        public int Negative { get; set; }
+
+        public int Positive { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace MVVM.CustomControls
+{
+    public class TreeHeaderEventArgs : EventArgs
+    {
+        public TreeHeader TreeHeader { get; set; }
+    }
+}
