@@ -12,22 +12,22 @@ namespace LangDictionary
         {
             switch (type)
             {
-                case DEFAULT:
+                case custom:
                     SetLang("");
                     break;
-                case POLISH:
+                case polish:
                     SetLang("pl-PL");
                     break;
-                case ENGLISH:
+                case english:
                     SetLang("en-US");
                     break;
-                case DUTCH:
+                case dutch:
                     SetLang("nl-NL");
                     break;
-                case GERMAN:
+                case german:
                     SetLang("de-DE");
                     break;
-                case CZECH:
+                case czech:
                     SetLang("cs-CZ");
                     break;
                 default:

@@ -4,7 +4,7 @@ using System.IO;
 using System.Windows.Forms;
 
 
-internal static class Logger
+public static class Logger
 {
     private static string logFilename = "program.log";
 
