@@ -19,7 +19,7 @@ namespace Database.Measurement
 
         public RCDTestResult()
         {
-            setMeasurmentType(VALUE_TYPES.RCD_TEST);
+            setMeasurmentType(VALUE_TYPES.ValueRCD);
         }
 
         public string getVAL_RCD_IaSinPositive()

@@ -13,7 +13,7 @@ namespace Database.Measurement
 
         public RisoTestResult()
         {
-            setMeasurmentType(VALUE_TYPES.RISO);
+            setMeasurmentType(VALUE_TYPES.ValueRISO);
         }
 
         public string getVAL_RISO_RISO()

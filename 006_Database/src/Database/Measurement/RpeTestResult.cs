@@ -12,7 +12,7 @@ namespace Database.Measurement
 
         public RpeTestResult()
         {
-            setMeasurmentType(VALUE_TYPES.RPE);
+            setMeasurmentType(VALUE_TYPES.ValueRPE);
         }
 
         public string getVAL_RPE_RPE()

@@ -10,7 +10,7 @@ namespace Database.Measurement
 
         public SELVPELVTestResult()
         {
-            setMeasurmentType(VALUE_TYPES.SELV_PELV);
+            setMeasurmentType(VALUE_TYPES.ValuePelVSelV);
         }
 
         public string getVAL_U_PELV()

@@ -7,7 +7,7 @@ namespace Database.Measurement
     {
         private int ID = -1;
         private int TES_ID = -1;
-        private VALUE_TYPES MeasurmentType = VALUE_TYPES.NONE;
+        private VALUE_TYPES MeasurmentType = VALUE_TYPES.ValueNaN;
         private EVALUATION VAL_Verdict = EVALUATION.NONE;
         private DateTime VAL_DateTime;
 

@@ -9,7 +9,7 @@ namespace Database.Measurement
 
         public UpPEAK()
         {
-            setMeasurmentType(VALUE_TYPES.U0_Peak);
+            setMeasurmentType(VALUE_TYPES.ValueUP);
         }
 
         public string getVAL_U0_U0()

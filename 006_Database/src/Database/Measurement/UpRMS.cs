@@ -9,7 +9,7 @@ namespace Database.Measurement
 
         public UpRMS()
         {
-            setMeasurmentType(VALUE_TYPES.U0_RMS);
+            setMeasurmentType(VALUE_TYPES.ValueUR);
         }
 
         public string getVAL_UR_UR()

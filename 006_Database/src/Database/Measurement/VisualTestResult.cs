@@ -10,7 +10,7 @@ namespace Database.Measurement
 
         public VisualTestResult()
         {
-            setMeasurmentType(VALUE_TYPES.VISUAL);
+            setMeasurmentType(VALUE_TYPES.ValueVisualInspection);
         }
 
         public bool getImagesContains()

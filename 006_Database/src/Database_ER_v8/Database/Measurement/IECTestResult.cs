@@ -1,16 +1,17 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
     public class IECTestResult : TestResult
     {
-        Enums.IEC_STATUS_TYPES VAL_Status = Enums.IEC_STATUS_TYPES.NOT_VISIBLE;
+        Enums.IEC_STATUS_TYPES VAL_Status = Enums.IEC_STATUS_TYPES.NON;
 
 
 
         public IECTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.IEC);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueIEC);
         }
 
         public Enums.IEC_STATUS_TYPES getVAL_Status()

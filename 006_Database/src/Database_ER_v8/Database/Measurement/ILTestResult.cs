@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -9,7 +10,7 @@ namespace Database.Measurement
         
         public ILTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.IL);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueIL);
         }
 
         public string getVAL_IL_IL()

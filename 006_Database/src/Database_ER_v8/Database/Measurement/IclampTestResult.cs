@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -9,7 +10,7 @@ namespace Database.Measurement
         
         public IclampTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.Iclamp);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueIClamp);
         }
 
 

@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -13,7 +14,7 @@ namespace Database.Measurement
 
         public IdeltaTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.Idelta);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueIdelta);
         }
 
 

@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -12,7 +13,7 @@ namespace Database.Measurement
         
         public IpTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.Ip);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueIP);
         }
 
         public string getVAL_Ip_Ip()

@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -13,7 +14,7 @@ namespace Database.Measurement
 
         public IpeTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.IPE);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueIPE);
         }
 
 

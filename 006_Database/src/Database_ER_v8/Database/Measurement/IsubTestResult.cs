@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -9,7 +10,7 @@ namespace Database.Measurement
         
         public IsubTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.ISUB);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueISUB);
         }
 
         public string getVAL_ISUB_ISUB()

@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -11,7 +12,7 @@ namespace Database.Measurement
 
         public ItTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.It);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValueIt);
         }
 
 

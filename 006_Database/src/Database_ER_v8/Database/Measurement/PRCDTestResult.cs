@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -21,7 +22,7 @@ namespace Database.Measurement
 
         public PRCDTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.RCD);
+            this.setMeasurmentType(Enums.VALUE_TYPES.P_RCD);
         }
 
 

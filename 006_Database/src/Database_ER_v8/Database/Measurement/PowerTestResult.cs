@@ -1,4 +1,5 @@
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace Database.Measurement
 {
@@ -20,7 +21,7 @@ namespace Database.Measurement
 
         public PowerTestResult()
         {
-            this.setMeasurmentType(Enums.VALUE_TYPES.POWER);
+            this.setMeasurmentType(Enums.VALUE_TYPES.ValuePower);
         }
 
 

@@ -6,6 +6,7 @@ namespace DataTypes.Enums
         Admin = 1,
         User = 2,
         Inspector = 3,
-        Person = 4
+        Person = 4,
+        ALL = -1
     }
 }

@@ -31,6 +31,9 @@ namespace DataTypes.Enums
         ValueUWeld,
 
         VAL_PELV_Lower_Limit = 26,
-        VAL_PELV_Upper_Limit = 27
+        VAL_PELV_Upper_Limit = 27,
+        RISO_LNW = 28,
+        RISO_PEW = 29,
+        P_RCD = 30
     }
 }

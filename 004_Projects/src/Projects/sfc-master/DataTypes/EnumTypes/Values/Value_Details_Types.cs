@@ -149,7 +149,8 @@ namespace DataTypes.Enums
         Fail = -1,
         Skip = 0,
         Pass = 1,
-        Other = 2
+        Other = 2,
+        NONE = 3
     }
 
     public enum IEC_STATUS_TYPES
