@@ -1447,13 +1447,13 @@ namespace PAT815.ApplicationData {
 
 
 			if (RPEIn == 0.2f)
-				return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent._0_2A;
+				return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent.In0_2A;
 			else if (RPEIn == 10)
-				return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent._10A;
+				return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent.In10A;
 			else if (RPEIn == 25)
-				return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent._25A;
+				return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent.In25A;
 
-			return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent._200mA;
+			return PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent.In0_2A;
 		}
 
 		public static PATDataLink.CommunicationHandlers.ProcedureSettings.RISOSettings.RISOVoltage ConvertToRISOVoltage(float Uiso) {
@@ -1469,13 +1469,13 @@ namespace PAT815.ApplicationData {
 
 		public static float ConvertFromRPECurrent(PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent RPEIn) {
 			switch (RPEIn) {
-				case PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent._0_2A:
+				case PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent.In0_2A:
 					return 0.2f;
 
-				case PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent._10A:
+				case PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent.In10A:
 					return 10;
 
-				case PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent._25A:
+				case PATDataLink.CommunicationHandlers.ProcedureSettings.RPESettings.RPECurrent.In25A:
 					return 25;
 			}
 

@@ -1,5 +1,5 @@
 using ComponentFactory.Krypton.Toolkit;
-using PAT815.ApplicationData.PAT815_TestProcedures;
+using static PAT815.ApplicationData.PAT815_TestProcedures;
 using PATConfigurator.Procedures.configurateTestMetod;
 using System;
 using System.ComponentModel;
@@ -15,6 +15,7 @@ namespace PATConfigurator.Procedures
     {
         PAT815.ApplicationData.PAT815_TestProcedures.Procedure _procedure = null;
         private bool isAutoProcedure = true;
+        internal PAT815.ApplicationData.PAT815_TestProcedures silnikBazy;
         public frmEditProcedureName()
         {
             InitializeComponent();
@@ -158,13 +159,13 @@ namespace PATConfigurator.Procedures
             }
         }
 
-        internal int GetPageWithTest(PATDataLink.CommunicationHandlers.CommunicationHandler.MeasurementType typPomiaru)
+        internal int GetPageWithTest(controlTestBaseConfigurate.TypPomiaruEnum typPomiaru)
         {
             for (int i = 0; i < testList.Pages.Count; i++)
             {
                 if (testList.Pages[i].Controls.Count == 1 && testList.Pages[i].Controls[0] is controlTestBaseConfigurate)
                 {
-                    PATDataLink.CommunicationHandlers.CommunicationHandler.MeasurementType typTestu = (testList.Pages[i].Controls[0] as controlTestBaseConfigurate).TypPomiaru;
+                    controlTestBaseConfigurate.TypPomiaruEnum typTestu = (testList.Pages[i].Controls[0] as controlTestBaseConfigurate).TypPomiaru;
 
                     if (typPomiaru == typTestu)
                     {
@@ -176,13 +177,13 @@ namespace PATConfigurator.Procedures
             return -1;
         }
 
-        internal void SetIndexPageWithTest(PATDataLink.CommunicationHandlers.CommunicationHandler.MeasurementType typPomiaru, int index)
+        internal void SetIndexPageWithTest(controlTestBaseConfigurate.TypPomiaruEnum typPomiaru, int index)
         {
             for (int i = 0; i < testList.Pages.Count; i++)
             {
                 if (testList.Pages[i].Controls.Count == 1 && testList.Pages[i].Controls[0] is controlTestBaseConfigurate)
                 {
-                    PATDataLink.CommunicationHandlers.CommunicationHandler.MeasurementType typTestu = (testList.Pages[i].Controls[0] as controlTestBaseConfigurate).TypPomiaru;
+                    controlTestBaseConfigurate.TypPomiaruEnum typTestu = (testList.Pages[i].Controls[0] as controlTestBaseConfigurate).TypPomiaru;
 
                     if (typPomiaru == typTestu)
                     {
@@ -303,7 +304,7 @@ namespace PATConfigurator.Procedures
 
         }
 
-        private void frmEditProcedureName_onEnableTestChange(PATDataLink.CommunicationHandlers.CommunicationHandler.MeasurementType testType, bool enableTestMetod)
+        private void frmEditProcedureName_onEnableTestChange(controlTestBaseConfigurate.TypPomiaruEnum testType, bool enableTestMetod)
         {
             int indx = GetPageWithTest(testType);
             if (indx == -1)

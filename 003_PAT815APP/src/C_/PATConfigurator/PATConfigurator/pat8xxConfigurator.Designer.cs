@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ComponentFactory.Krypton.Ribbon;
 using ComponentFactory.Krypton.Toolkit;
 using ComponentFactory.Krypton.Navigator;
 using DaslFetcher.Structures;
@@ -257,6 +256,7 @@ namespace PATConfigurator
             {
 
                 var procedureStructure = new FilesStructure();
+                procedureStructure.FileInformation = new FileParameters();
                 procedureStructure.FileInformation.Path = Path.GetTempPath() + @"\userProcedure.proc";
                 controlAutoProceduresListViewer1.OpenAutoProcedure(procedureStructure,true);
 

@@ -1,4 +1,4 @@
-using PAT815.ApplicationData.PAT815_TestProcedures;
+using static PAT815.ApplicationData.PAT815_TestProcedures;
 using System;
 using System.Windows.Forms;
 

@@ -1,5 +1,5 @@
-using PAT815.ApplicationData.ApplicationSettingClass;
-using PAT815.ApplicationData.PAT815_TestProcedures;
+using static PAT815.ApplicationData.ApplicationSettingClass;
+using static PAT815.ApplicationData.PAT815_TestProcedures;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -2,8 +2,8 @@ using System;
 using System.Windows.Forms;
 using PATConfigurator.Properties;
 using PATDataLink.CommunicationHandlers.ProcedureSettings;
-using PAT815.ApplicationData.PAT815_TestProcedures;
-using PAT815.ApplicationData.ApplicationSettingClass;
+using static PAT815.ApplicationData.PAT815_TestProcedures;
+using static PAT815.ApplicationData.ApplicationSettingClass;
 
 namespace PATConfigurator.Procedures.configurateTestMetod
 {

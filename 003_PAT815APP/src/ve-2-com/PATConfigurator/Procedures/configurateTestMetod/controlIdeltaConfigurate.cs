@@ -4,10 +4,7 @@ using System.Windows.Forms;
 
 using ComponentFactory.Krypton.Toolkit;
 using PAT815.ApplicationData;
-using PAT815.ApplicationData.PAT815;
-using PAT815.ApplicationData.PAT815.Battery;
-using PAT815.ApplicationData.PAT815_Measurement;
-using PAT815.ApplicationData.PAT815_TestProcedures;
+using static PAT815.ApplicationData.PAT815_TestProcedures;
 
 namespace PATConfigurator.Procedures.configurateTestMetod
 {
