@@ -293,6 +293,27 @@ namespace ComponentFactory.Krypton.Navigator
             SyncStrip();
         }
 
+        /// <summary>Room for the tab strip and the largest page content (children not docked, at their place in the page).</summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size content = new Size(100, 50);
+            foreach (KryptonPage page in Pages)
+            {
+                foreach (Control child in page.Controls)
+                {
+                    if (child.Dock != DockStyle.None)
+                        continue;
+                    Size size = child.AutoSize ? child.GetPreferredSize(Size.Empty) : child.Size;
+                    content.Width = Math.Max(content.Width, child.Left + size.Width + page.Padding.Right);
+                    content.Height = Math.Max(content.Height, child.Top + size.Height + page.Padding.Bottom);
+                }
+            }
+            Size bar = strip.GetPreferredSize(Size.Empty);
+            if (strip.Dock == DockStyle.Top)
+                return new Size(Math.Max(content.Width, bar.Width), content.Height + bar.Height);
+            return new Size(content.Width + bar.Width, Math.Max(content.Height, bar.Height));
+        }
+
         public override void Refresh()
         {
             SyncStrip();
