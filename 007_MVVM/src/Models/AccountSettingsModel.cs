@@ -43,7 +43,7 @@ namespace MVVM.Models
                 Person person = Database.DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.ALL).FirstOrDefault(x => x.Id != _currentAccount.Id && x.Login == _currentAccount.Login);
                 if (person != null)
                 {
-                    MessagePopupWindow popop = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + person.Login, MESSAGE_POPUP_TYPES.WARNING);
+                    MessagePopupWindow popop = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + person.Login, MESSAGE_POPUP_TYPES.Ok);
                     popop.ShowDialog();
                 }
                 else
@@ -61,7 +61,7 @@ namespace MVVM.Models
                         }
                         Database.DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.UpdatePerson(_currentAccount);
                         Close();
-                        MessagePopupWindow window = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, MESSAGE_POPUP_TYPES.WARNING);
+                        MessagePopupWindow window = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, MESSAGE_POPUP_TYPES.Ok);
                         window.ShowDialog();
                     }
                 }

@@ -115,11 +115,11 @@ namespace MVVM.Models
             .Replace('|', '_').Replace('>', '_').Replace('<', '_').Replace('"', '_').Replace('*', '_')
             + Constants.ClientFileExtension;
             
-            Domain.Settings.Setting clientId = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.CLIENT);
+            Domain.Settings.Setting clientId = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LastSelectedClientFile);
             clientId.Value = Constants.ClientIdName;
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(clientId);
 
-            Domain.Settings.Setting column = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.COLUMN);
+            Domain.Settings.Setting column = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LastSelectedTreeView);
             column.Value = "Name";
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(column);
         }
@@ -133,7 +133,7 @@ namespace MVVM.Models
         public void Close()
         {
             this.OnClosedWindow();
-            OnTypeOfWindowClosed(WINDOW_CLOSE_TYPES.CANCEL);
+            OnTypeOfWindowClosed(WINDOW_CLOSE_TYPES.Close);
         }
 
         private void Init()
@@ -144,11 +144,11 @@ namespace MVVM.Models
             DetailsList = new ObservableCollection<Detail>();
             DetailsList.Add(new Detail() { Key = Resource.ID, Value = Id });
             DetailsList.Add(new Detail() { Key = Resource.Name, Value = Name });
-            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName(ELEMENT_TYPES.CLIENT, "Address"), Value = "" });
-            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName(ELEMENT_TYPES.CLIENT, "City"), Value = "" });
-            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName(ELEMENT_TYPES.CLIENT, "ZipCode"), Value = "" });
-            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName(ELEMENT_TYPES.CLIENT, "PhoneNumber"), Value = "" });
-            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName(ELEMENT_TYPES.CLIENT, "Email"), Value = "" });
+            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName((int)TREE_TYPES.Client, "Address"), Value = "" });
+            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName((int)TREE_TYPES.Client, "City"), Value = "" });
+            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName((int)TREE_TYPES.Client, "ZipCode"), Value = "" });
+            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName((int)TREE_TYPES.Client, "PhoneNumber"), Value = "" });
+            DetailsList.Add(new Detail() { Key = TreeDetailsDictionary.GetTreeDetailName((int)TREE_TYPES.Client, "Email"), Value = "" });
         }
         public void Ok()
         {
@@ -165,7 +165,7 @@ namespace MVVM.Models
                 }
                 if (!string.IsNullOrEmpty(clientManager.GetPath(DetailsList[0].Value)))
                 {
-                    MessagePopupWindow window = new MessagePopupWindow(Resource.Warning, Resource.ThisIDalreadyExist, MESSAGE_POPUP_TYPES.WARNING);
+                    MessagePopupWindow window = new MessagePopupWindow(Resource.Warning, Resource.ThisIDalreadyExist, MESSAGE_POPUP_TYPES.Ok);
                     window.ShowDialog();
                     return;
                 }
@@ -193,7 +193,7 @@ namespace MVVM.Models
                     }
                 }              
                 Close();
-                OnTypeOfWindowClosed(WINDOW_CLOSE_TYPES.OK);
+                OnTypeOfWindowClosed(WINDOW_CLOSE_TYPES.Ok);
 
             }
             catch (Exception ex)

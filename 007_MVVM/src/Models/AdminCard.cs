@@ -31,13 +31,13 @@ namespace MVVM.Models
             };
             settingController.SaveUpdateSetting(settingsLang);
 
-            MessagePopupWindow popop = new MessagePopupWindow(Resource.Update, Resource.ChangeLanguage, MESSAGE_POPUP_TYPES.WARNING);
+            MessagePopupWindow popop = new MessagePopupWindow(Resource.Update, Resource.ChangeLanguage, MESSAGE_POPUP_TYPES.Ok);
             popop.ShowDialog();
         }
 
         internal void RestoreToFactorySettings()
         {
-            MessagePopupWindow popop = new MessagePopupWindow(Resource.Warning, Resource.ProgramRestore, MESSAGE_POPUP_TYPES.AUTHENTICATION);
+            MessagePopupWindow popop = new MessagePopupWindow(Resource.Warning, Resource.ProgramRestore, MESSAGE_POPUP_TYPES.OK_Cancel);
             if (popop.ShowDialog())
             {
                 try

@@ -104,7 +104,7 @@ namespace MVVM.Models
         #region Ok, Cancel
         public void Delete()
         {
-            MessagePopupWindow popop = new MessagePopupWindow(Resource.Warning, Resource.DeleteElementWarning, MESSAGE_POPUP_TYPES.AUTHENTICATION);
+            MessagePopupWindow popop = new MessagePopupWindow(Resource.Warning, Resource.DeleteElementWarning, MESSAGE_POPUP_TYPES.OK_Cancel);
             if (popop.ShowDialog())
             {
                 System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
@@ -165,7 +165,7 @@ namespace MVVM.Models
 
         private void SetLastSelectedClientFileInDatabaseToNull()
         {
-            Domain.Settings.Setting clientLastActive = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.CLIENT);
+            Domain.Settings.Setting clientLastActive = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LastSelectedClientFile);
             clientLastActive.Value = string.Empty;
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(clientLastActive);
         }
@@ -181,7 +181,7 @@ namespace MVVM.Models
                 return;
             }
             DataTypes.Constants.ClientIdName = SelectedClientWrapper.ClientFileName;
-            Domain.Settings.Setting clientLastClientActive = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.CLIENT);
+            Domain.Settings.Setting clientLastClientActive = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LastSelectedClientFile);
             clientLastClientActive.Value = DataTypes.Constants.ClientIdName;
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(clientLastClientActive);
             _currentClientChanged.GetClientChanged = true;
@@ -224,10 +224,10 @@ namespace MVVM.Models
         {
             switch (flag)
             {
-                case OBSERVER.TREE_OBSERVER:
+                case OBSERVER.TreeSelected:
                     _treeSelected = _currentTreeSelected.GetTreeSelected;
                     break;
-                case OBSERVER.CLIENT_CHANGED_OBSERVER:
+                case OBSERVER.ClientChanged:
                     _clientChanged = _currentClientChanged.GetClientChanged;
                     break;
             }

@@ -23,7 +23,7 @@ namespace MVVM.Observer
 
         public void Send()
         {
-            OnStatusUpdate?.Invoke(OBSERVER.CLIENT_CHANGED_OBSERVER);
+            OnStatusUpdate?.Invoke(OBSERVER.ClientChanged);
         }
 
         public bool GetClientChanged

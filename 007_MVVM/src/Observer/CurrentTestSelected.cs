@@ -23,7 +23,7 @@ namespace MVVM.Observer
 
         public void Send()
         {
-            OnStatusUpdate?.Invoke(OBSERVER.TEST_SELECTED_OBSERVER);
+            OnStatusUpdate?.Invoke(OBSERVER.TestSelected);
         }
 
         public Test GetTestSelected

@@ -23,7 +23,7 @@ namespace MVVM.Observer
 
         public void Send()
         {
-            OnStatusUpdate?.Invoke(OBSERVER.TREE_OBSERVER);
+            OnStatusUpdate?.Invoke(OBSERVER.TreeSelected);
         }
 
         public Tree GetTreeSelected

@@ -171,7 +171,7 @@ namespace MVVM.Print
             DrawColumnInRow(ref graphics, VerdictDictionary.GetValueName((EVALUATION)Enum.ToObject(typeof(EVALUATION), test.Evaluation)), height, enter, twoThrid * 2, out positionHeight, positionX, false, fonttitle: null);
 
             height = startHeight;
-            Person person = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(test.InspectorId, DataTypes.Enums.PERSON_TYPES.INSPECTOR);
+            Person person = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(test.InspectorId, DataTypes.Enums.PERSON_TYPES.Inspector);
             PrintSummary(ref graphics, ref height, pageWidth, margineLeft, enter, pageHeight, person);
             PrintStamp(ref graphics, ref height, pageWidth, margineLeft, enter, pageHeight, person);
 

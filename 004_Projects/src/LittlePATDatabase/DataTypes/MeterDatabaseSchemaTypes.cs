@@ -126,6 +126,7 @@ namespace DataTypes.MeterDatabaseSchemaTypes
         VAL_PELV_U,
         VAL_PELV_Lower_Limit,
         VAL_PELV_Upper_Limit,
+        VAL_DateProductionFrom
     }
 
     public enum METER_VALUE_HEADER_TYPES

@@ -330,7 +330,7 @@ namespace MVVM.DataProviders.TelbetorReader
 					patAnalizeCommand.Parameters.AddWithValue("@param2", patAnalizeCurrentTreeId);
 					patAnalizeCommand.ExecuteNonQuery();
 				}
-				DataTypes.Enums.TREE_VALIDATION_TYPES treeValidation = DataTypes.Enums.TREE_VALIDATION_TYPES.NONE;
+				DataTypes.Enums.TREE_VALIDATION_TYPES treeValidation = DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation;
 				TREE_TYPES treeType = EnumTools.ParseEnum<TREE_TYPES>(type);
 				if (folderDataRow != null)
 				{
@@ -367,16 +367,16 @@ namespace MVVM.DataProviders.TelbetorReader
 		{
 			switch (type)
 			{
-				case DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE:
+				case DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation:
 					_importedDevices++;
 					return;
-				case DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE:
+				case DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation:
 					_importedLocalizations++;
 					return;
-				case DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE:
+				case DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation:
 					_withChangesImportedDevices++;
 					return;
-				case DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE:
+				case DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation:
 					_withChangesImportedLocalizations++;
 					return;
 			}
@@ -389,14 +389,14 @@ namespace MVVM.DataProviders.TelbetorReader
 			DataTypes.Enums.TREE_VALIDATION_TYPES definition;
 			switch (type)
 			{
-				case TREE_TYPES.CLIENT:
+				case TREE_TYPES.Client:
 					{
 						importedWithChanges = false;
 						value = Convert.ToString(folderDataRow["legal_form"]);
-						definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.RESERVED0, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-						if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+						definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+						if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 						{
-							AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_CLIENT_TYPES.REMARKS.ToString(), patTreeId);
+							AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_CLIENT_TYPES.LegalForm.ToString(), patTreeId);
 						}
 						else
 						{
@@ -404,18 +404,18 @@ namespace MVVM.DataProviders.TelbetorReader
 						}
 						break;
 					}
-				case TREE_TYPES.LOCALIZATION:
-				case TREE_TYPES.DEVICE:
+				case TREE_TYPES.Localization:
+				case TREE_TYPES.Device:
 					break;
 				default:
 					return;
 			}
 			importedWithChanges = false;
 			value = Convert.ToString(folderDataRow["measurement_cycle"]);
-			definition = ExamineTreeValidations(type, value, TREE_DETAILS_LOCALIZATION_TYPES.RESERVED14, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-			if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE)
+			definition = ExamineTreeValidations(type, value, TREE_DETAILS_LOCALIZATION_TYPES.TestInterval, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+			if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation)
 			{
-				AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.RESERVED14, patTreeId);
+				AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.TestInterval, patTreeId);
 			}
 			else
 			{
@@ -424,84 +424,84 @@ namespace MVVM.DataProviders.TelbetorReader
 			if (folderDetailsDataRow != null)
 			{
 				value = Convert.ToString(folderDetailsDataRow["address"]);
-				definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.ADRESS, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+				definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.Address, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.ADRESS, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.Address, patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
 				value = Convert.ToString(folderDetailsDataRow["post_code"]);
-				definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.POST_CODE, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+				definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.POST_CODE, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
 				value = Convert.ToString(folderDetailsDataRow["city"]);
-				definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.CITY, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+				definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.City, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.CITY, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.City, patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
 				value = Convert.ToString(folderDetailsDataRow["telephone"]);
-				definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.PHONE_NUMBER, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+				definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.PHONE_NUMBER, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber, patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
 				value = Convert.ToString(folderDetailsDataRow["email"]);
-				definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.EMAIL, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+				definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.Email, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.EMAIL, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.Email, patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
 				value = Convert.ToString(folderDetailsDataRow["country"]);
-				definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.COUNTRY, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+				definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.Country, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.COUNTRY, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.Country, patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
 				value = Convert.ToString(folderDetailsDataRow["vat_id"]);
-				definition = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, value, TREE_DETAILS_LOCALIZATION_TYPES.VAT_OR_NIP, TREE_DETAILS_DEVICE_TYPES.RESERVED14, TREE_DETAILS_CLIENT_TYPES.REMARKS);
-				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.NONE)
+				definition = ExamineTreeValidations(TREE_TYPES.Localization, value, TREE_DETAILS_LOCALIZATION_TYPES.IdVAT, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.LegalForm);
+				if (definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation || definition is DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.VAT_OR_NIP, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, value, TREE_DETAILS_LOCALIZATION_TYPES.IdVAT, patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
-				if (!importedWithChanges && validationResult != DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE)
+				if (!importedWithChanges && validationResult != DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation)
 				{
 					switch (type)
 					{
-						case TREE_TYPES.LOCALIZATION:
-							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE);
+						case TREE_TYPES.Localization:
+							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation);
 							break;
-						case TREE_TYPES.DEVICE:
-							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE);
+						case TREE_TYPES.Device:
+							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation);
 							break;
 					}
 				}
@@ -509,11 +509,11 @@ namespace MVVM.DataProviders.TelbetorReader
 				{
 					switch (type)
 					{
-						case TREE_TYPES.LOCALIZATION:
-							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE);
+						case TREE_TYPES.Localization:
+							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation);
 							break;
-						case TREE_TYPES.DEVICE:
-							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE);
+						case TREE_TYPES.Device:
+							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation);
 							break;
 					}
 				}
@@ -536,7 +536,7 @@ namespace MVVM.DataProviders.TelbetorReader
 						};
 						contactPersonId = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.AddPerson(person2);
 					}
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(contactPersonId), TREE_DETAILS_LOCALIZATION_TYPES.CONTACT_PERSON, patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(contactPersonId), TREE_DETAILS_LOCALIZATION_TYPES.ContactPerson, patTreeId);
 				}
 			}
 			TryLoadDeviceInfo(folderDataRow, meterCommand, patAnalizeCommand, procedure, patTreeId, validationResult);
@@ -556,38 +556,38 @@ namespace MVVM.DataProviders.TelbetorReader
 			}
 			for (int i = 0; i < folder_attributes.Rows.Count; i++)
 			{
-				TREE_DETAILS_DEVICE_TYPES deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.RESERVED14;
+				TREE_DETAILS_DEVICE_TYPES deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.TestInterval;
 				switch (folder_attributes.Rows[i]["attribute_key"].ToString())
 				{
 					case "securityClass":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.SECURITY_CLASS;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.DeviceClass;
 						break;
 					case "nominalCurrent":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.NOMINAL_CURRENT;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.NominalI;
 						break;
 					case "nominalPower":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.NOMINAL_POWER;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.NominalP;
 						break;
 					case "nominalVoltage":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.NOMINAL_VOLTAGE;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.NominalV;
 						break;
 					case "producer":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.MANUFACTURER;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.Manufacturer;
 						break;
 					case "serialNumber":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.SERIAL_NUMBER;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.SerialNumber;
 						break;
 					case "yearOfProduction":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.YEAR_OF_PRODUCTION;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.MadeYear;
 						break;
 					case "model":
-						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.MODEL;
+						deviceDetailsType = TREE_DETAILS_DEVICE_TYPES.Model;
 						break;
 					default:
 						continue;
 				}
 				string attributeValue = Convert.ToString(folder_attributes.Rows[i]["details"]);
-				if (ExamineTreeValidations(TREE_TYPES.DEVICE, attributeValue, TREE_DETAILS_LOCALIZATION_TYPES.RESERVED14, deviceDetailsType) == DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE)
+				if (ExamineTreeValidations(TREE_TYPES.Device, attributeValue, TREE_DETAILS_LOCALIZATION_TYPES.TestInterval, deviceDetailsType) == DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation)
 				{
 					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, attributeValue, deviceDetailsType.ToString(), patTreeId);
 				}
@@ -597,12 +597,12 @@ namespace MVVM.DataProviders.TelbetorReader
 				}
 			}
 			string nextTestDate = Convert.ToString(meterDataRow["next_test_date"]);
-			if (ExamineTreeValidations(TREE_TYPES.DEVICE, nextTestDate, TREE_DETAILS_LOCALIZATION_TYPES.RESERVED14, TREE_DETAILS_DEVICE_TYPES.DEVICE_CALIBRATION_DATE) == DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE)
+			if (ExamineTreeValidations(TREE_TYPES.Device, nextTestDate, TREE_DETAILS_LOCALIZATION_TYPES.TestInterval, TREE_DETAILS_DEVICE_TYPES.Date) == DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation)
 			{
 				if (!string.IsNullOrEmpty(nextTestDate) && !nextTestDate.StartsWith("01.01.1970"))
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, nextTestDate, TREE_DETAILS_DEVICE_TYPES.DEVICE_CALIBRATION_DATE.ToString(), patTreeId);
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, nextTestDate, TREE_DETAILS_DEVICE_TYPES.RESERVED100.ToString(), patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, nextTestDate, TREE_DETAILS_DEVICE_TYPES.Date.ToString(), patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, nextTestDate, TREE_DETAILS_DEVICE_TYPES.DateOfNextTest.ToString(), patTreeId);
 				}
 				else
 				{
@@ -614,9 +614,9 @@ namespace MVVM.DataProviders.TelbetorReader
 				importedWithChanges = true;
 			}
 			string description = Convert.ToString(meterDataRow["description"]);
-			if (ExamineTreeValidations(TREE_TYPES.DEVICE, description, TREE_DETAILS_LOCALIZATION_TYPES.RESERVED14, TREE_DETAILS_DEVICE_TYPES.TESTED_STATUS_APPROVAL_OR_COMMENTS) == DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE)
+			if (ExamineTreeValidations(TREE_TYPES.Device, description, TREE_DETAILS_LOCALIZATION_TYPES.TestInterval, TREE_DETAILS_DEVICE_TYPES.Description) == DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation)
 			{
-				AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, description, TREE_DETAILS_DEVICE_TYPES.TESTED_STATUS_APPROVAL_OR_COMMENTS.ToString(), patTreeId);
+				AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, description, TREE_DETAILS_DEVICE_TYPES.Description.ToString(), patTreeId);
 			}
 			else
 			{
@@ -624,21 +624,21 @@ namespace MVVM.DataProviders.TelbetorReader
 			}
 			if (!string.IsNullOrEmpty(procedureObj) && procedureObj != "[]")
 			{
-				if (ExamineTreeValidations(TREE_TYPES.DEVICE, procedureObj, TREE_DETAILS_LOCALIZATION_TYPES.RESERVED14, TREE_DETAILS_DEVICE_TYPES.INSPECTION_PROCEDURE_NAME) == DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE)
+				if (ExamineTreeValidations(TREE_TYPES.Device, procedureObj, TREE_DETAILS_LOCALIZATION_TYPES.TestInterval, TREE_DETAILS_DEVICE_TYPES.AutoTestMethod) == DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation)
 				{
-					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, procedureObj, TREE_DETAILS_DEVICE_TYPES.INSPECTION_PROCEDURE_NAME.ToString(), patTreeId);
+					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, procedureObj, TREE_DETAILS_DEVICE_TYPES.AutoTestMethod.ToString(), patTreeId);
 				}
 				else
 				{
 					importedWithChanges = true;
 				}
 			}
-			if (importedWithChanges || validationResult == DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE)
+			if (importedWithChanges || validationResult == DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation)
 			{
-				IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE);
+				IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation);
 				return;
 			}
-			IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE);
+			IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation);
 		}
 
 		private void AddTreeDetailsToPatAnalyzeDatabase(SQLiteCommand patAnalizeCommand, string value, string type, int TreeId)
@@ -665,68 +665,68 @@ namespace MVVM.DataProviders.TelbetorReader
 			patAnalizeCommand.ExecuteNonQuery();
 		}
 
-		private DataTypes.Enums.TREE_VALIDATION_TYPES ExamineTreeValidations(TREE_TYPES treeType, string value, TREE_DETAILS_LOCALIZATION_TYPES localizationType, TREE_DETAILS_DEVICE_TYPES deviceType, TREE_DETAILS_CLIENT_TYPES clientType = TREE_DETAILS_CLIENT_TYPES.REMARKS)
+		private DataTypes.Enums.TREE_VALIDATION_TYPES ExamineTreeValidations(TREE_TYPES treeType, string value, TREE_DETAILS_LOCALIZATION_TYPES localizationType, TREE_DETAILS_DEVICE_TYPES deviceType, TREE_DETAILS_CLIENT_TYPES clientType = TREE_DETAILS_CLIENT_TYPES.LegalForm)
 		{
 			switch (treeType)
 			{
-				case TREE_TYPES.CLIENT:
+				case TREE_TYPES.Client:
 					{
-						DataTypes.Enums.TREE_VALIDATION_TYPES wrongValue = DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE;
+						DataTypes.Enums.TREE_VALIDATION_TYPES wrongValue = DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation;
 						if (value.Equals(string.Empty) || value.Equals(null))
 						{
 							return wrongValue;
 						}
 						switch (clientType)
 						{
-							case TREE_DETAILS_CLIENT_TYPES.ADRESS:
+							case TREE_DETAILS_CLIENT_TYPES.Address:
 								if (clientFieldValidation.ExamineAddress(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.WRONG_VALUE_IN_CELL;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesClientValidation;
 								}
 								break;
-							case TREE_DETAILS_CLIENT_TYPES.CITY:
+							case TREE_DETAILS_CLIENT_TYPES.City:
 								if (clientFieldValidation.ExamineCity(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.WRONG_VALUE_IN_CELL;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesClientValidation;
 								}
 								break;
-							case TREE_DETAILS_CLIENT_TYPES.POST_CODE:
+							case TREE_DETAILS_CLIENT_TYPES.ZipCode:
 								if (clientFieldValidation.ExamineZipCode(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.WRONG_VALUE_IN_CELL;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesClientValidation;
 								}
 								break;
-							case TREE_DETAILS_CLIENT_TYPES.PHONE_NUMBER:
+							case TREE_DETAILS_CLIENT_TYPES.PhoneNumber:
 								if (clientFieldValidation.ExaminePhoneNumber(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.WRONG_VALUE_IN_CELL;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesClientValidation;
 								}
 								break;
-							case TREE_DETAILS_CLIENT_TYPES.EMAIL:
+							case TREE_DETAILS_CLIENT_TYPES.Email:
 								if (clientFieldValidation.ExamineEmail(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.WRONG_VALUE_IN_CELL;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesClientValidation;
 								}
 								break;
 						}
-						return DataTypes.Enums.TREE_VALIDATION_TYPES.NONE;
+						return DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation;
 					}
-				case TREE_TYPES.DEVICE:
+				case TREE_TYPES.Device:
 					{
-						DataTypes.Enums.TREE_VALIDATION_TYPES wrongValue = DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_EXISTS_IN_DATABASE;
+						DataTypes.Enums.TREE_VALIDATION_TYPES wrongValue = DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation;
 						if (string.IsNullOrEmpty(value))
 						{
 							return wrongValue;
 						}
 						switch (deviceType)
 						{
-							case TREE_DETAILS_DEVICE_TYPES.MANUFACTURER:
+							case TREE_DETAILS_DEVICE_TYPES.Manufacturer:
 								if (deviceFieldValidation.ExamineManufacturer(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.INSPECTION_PROCEDURE_NAME:
+							case TREE_DETAILS_DEVICE_TYPES.AutoTestMethod:
 								if (value.Equals("---"))
 								{
 									return wrongValue;
@@ -737,97 +737,97 @@ namespace MVVM.DataProviders.TelbetorReader
 								}
 								if (deviceFieldValidation.ExamineAutoTestMethod(value))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.RESERVED14:
+							case TREE_DETAILS_DEVICE_TYPES.TestInterval:
 								if (!RegexUtil.regexNumbers.IsMatch(value) || deviceFieldValidation.ExamineInterval(int.Parse(value)))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.MODEL:
+							case TREE_DETAILS_DEVICE_TYPES.Model:
 								if (deviceFieldValidation.ExamineModel(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.SERIAL_NUMBER:
+							case TREE_DETAILS_DEVICE_TYPES.SerialNumber:
 								if (deviceFieldValidation.ExamineSerialNumber(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.YEAR_OF_PRODUCTION:
+							case TREE_DETAILS_DEVICE_TYPES.MadeYear:
 								if (!RegexUtil.regexNumbers.IsMatch(value) || deviceFieldValidation.ExamineMadeYear(int.Parse(value)))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.SECURITY_CLASS:
+							case TREE_DETAILS_DEVICE_TYPES.DeviceClass:
 								if (deviceFieldValidation.ExamineDeviceClass(value))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.NOMINAL_CURRENT:
+							case TREE_DETAILS_DEVICE_TYPES.NominalI:
 								if (deviceFieldValidation.ExamineNominalI(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.NOMINAL_VOLTAGE:
+							case TREE_DETAILS_DEVICE_TYPES.NominalV:
 								if (deviceFieldValidation.ExamineNominalV(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
-							case TREE_DETAILS_DEVICE_TYPES.NOMINAL_POWER:
+							case TREE_DETAILS_DEVICE_TYPES.NominalP:
 								if (deviceFieldValidation.ExamineNominalP(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.DEVICE_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 								}
 								break;
 						}
 						return wrongValue;
 					}
-				case TREE_TYPES.LOCALIZATION:
+				case TREE_TYPES.Localization:
 					{
-						DataTypes.Enums.TREE_VALIDATION_TYPES wrongValue = DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_EXISTS_IN_DATABASE;
+						DataTypes.Enums.TREE_VALIDATION_TYPES wrongValue = DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation;
 						if (value.Equals(string.Empty) || value.Equals(null))
 						{
 							return wrongValue;
 						}
 						switch (localizationType)
 						{
-							case TREE_DETAILS_LOCALIZATION_TYPES.ADRESS:
+							case TREE_DETAILS_LOCALIZATION_TYPES.Address:
 								if (localizationFieldValidation.ExamineAddress(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
 								}
 								break;
-							case TREE_DETAILS_LOCALIZATION_TYPES.CITY:
+							case TREE_DETAILS_LOCALIZATION_TYPES.City:
 								if (localizationFieldValidation.ExamineCity(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
 								}
 								break;
-							case TREE_DETAILS_LOCALIZATION_TYPES.POST_CODE:
+							case TREE_DETAILS_LOCALIZATION_TYPES.ZipCode:
 								if (localizationFieldValidation.ExamineZipCode(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
 								}
 								break;
-							case TREE_DETAILS_LOCALIZATION_TYPES.PHONE_NUMBER:
+							case TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber:
 								if (localizationFieldValidation.ExaminePhoneNumber(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
 								}
 								break;
-							case TREE_DETAILS_LOCALIZATION_TYPES.EMAIL:
+							case TREE_DETAILS_LOCALIZATION_TYPES.Email:
 								if (localizationFieldValidation.ExamineEmail(value.Length))
 								{
-									return DataTypes.Enums.TREE_VALIDATION_TYPES.LOCALIZATION_CHANGES_IN_DATABASE;
+									return DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
 								}
 								break;
 						}
@@ -835,7 +835,7 @@ namespace MVVM.DataProviders.TelbetorReader
 						return wrongValue;
 					}
 				default:
-					return DataTypes.Enums.TREE_VALIDATION_TYPES.NONE;
+					return DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveClientValidation;
 			}
 		}
 
@@ -951,7 +951,7 @@ namespace MVVM.DataProviders.TelbetorReader
 				{
 					inspectorName = Convert.ToString(tests.Rows[t]["local_created_by"]);
 				}
-				Person inspectorPerson = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(inspectorName, DataTypes.Enums.PERSON_TYPES.WORKERS);
+				Person inspectorPerson = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(inspectorName, DataTypes.Enums.PERSON_TYPES.Inspector);
 				if (inspectorPerson == null)
 				{
 					Person person = new Person
@@ -1054,7 +1054,7 @@ namespace MVVM.DataProviders.TelbetorReader
 						patAnalyzeCommand.Parameters.AddWithValue("@param3", testDate);
 						patAnalyzeCommand.ExecuteNonQuery();
 					}
-					VALUE_DETAILS_TYPES addedValueDetailType = VALUE_DETAILS_TYPES.N_A;
+					VALUE_DETAILS_TYPES addedValueDetailType = VALUE_DETAILS_TYPES.Default;
 					string visualValue2;
 					MeasureValue[] measures;
 					switch (newValuesMeasureKey)
@@ -1168,22 +1168,22 @@ namespace MVVM.DataProviders.TelbetorReader
 								switch (rcdMeasureTypeValue)
 								{
 									case "Ia":
-										addedValueDetailType = ((!(rcdMeasureWaveValue == "SinPos")) ? VALUE_DETAILS_TYPES.VAL_RCD_IA_WAVE_TYPE_M_SIN : VALUE_DETAILS_TYPES.VAL_RCD_IA_WAVE_TYPE_P_SIN);
+										addedValueDetailType = ((!(rcdMeasureWaveValue == "SinPos")) ? VALUE_DETAILS_TYPES.VAL_RCD_IaSinNegative : VALUE_DETAILS_TYPES.VAL_RCD_IaSinPositive);
 										break;
 									case "tAMul0_5":
-										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_TAMUL0_5_WAVE_TYPE_P_SIN : VALUE_DETAILS_TYPES.VAL_RCD_TAMUL0_5_WAVE_TYPE_M_SIN);
+										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_taSinPositive05x : VALUE_DETAILS_TYPES.VAL_RCD_taSinNegative05x);
 										break;
 									case "tAMul1":
-										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_TAMUL1_WAVE_TYPE_P_SIN : VALUE_DETAILS_TYPES.VAL_RCD_TAMUL1_WAVE_TYPE_M_SIN);
+										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_taSinPositive1x : VALUE_DETAILS_TYPES.VAL_RCD_taSinNegative1x);
 										break;
 									case "tAMul2":
-										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_TAMUL2_WAVE_TYPE_P_SIN : VALUE_DETAILS_TYPES.VAL_RCD_TAMUL2_WAVE_TYPE_M_SIN);
+										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_taSinPositive2x : VALUE_DETAILS_TYPES.VAL_RCD_taSinNegative2x);
 										break;
 									case "tAMul5":
-										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_TAMUL5_WAVE_TYPE_P_SIN : VALUE_DETAILS_TYPES.VAL_RCD_TAMUL5_WAVE_TYPE_M_SIN);
+										addedValueDetailType = ((rcdMeasureWaveValue == "SinPos") ? VALUE_DETAILS_TYPES.VAL_RCD_taSinPositive5x : VALUE_DETAILS_TYPES.VAL_RCD_taSinNegative5x);
 										break;
 									default:
-										addedValueDetailType = VALUE_DETAILS_TYPES.N_A;
+										addedValueDetailType = VALUE_DETAILS_TYPES.Default;
 										Logger.WriteError("Measure of type " + rcdMeasureTypeValue + " is not handled in current version", true);
 										break;
 								}
@@ -1227,12 +1227,12 @@ namespace MVVM.DataProviders.TelbetorReader
 					for (int k = 0; k < measures.Length; k++)
 					{
 						MeasureValue measureValue3 = measures[k];
-						VALUE_DETAILS_TYPES valueDetail3 = VALUE_DETAILS_TYPES.N_A;
+						VALUE_DETAILS_TYPES valueDetail3 = VALUE_DETAILS_TYPES.Default;
 						string name = measureValue3.KeyName;
 						valueDetail3 = TranslateNameToDetailsType(name, newValuesMeasureKey);
-						if (valueDetail3 == VALUE_DETAILS_TYPES.N_A)
+						if (valueDetail3 == VALUE_DETAILS_TYPES.Default)
 						{
-							if (addedValueDetailType == VALUE_DETAILS_TYPES.N_A)
+							if (addedValueDetailType == VALUE_DETAILS_TYPES.Default)
 							{
 								continue;
 							}
@@ -1251,7 +1251,7 @@ namespace MVVM.DataProviders.TelbetorReader
 						{
 							patAnalyzeCommand.Parameters.Clear();
 							patAnalyzeCommand.Parameters.AddWithValue("@param1", ValueId);
-							patAnalyzeCommand.Parameters.AddWithValue("@param2", VALUE_DETAILS_TYPES.VAL_WELD_URMS.ToString());
+							patAnalyzeCommand.Parameters.AddWithValue("@param2", VALUE_DETAILS_TYPES.VAL_UWELD_URms_Limit.ToString());
 							patAnalyzeCommand.Parameters.AddWithValue("@param3", unValues[measureValue.Value]);
 							patAnalyzeCommand.ExecuteNonQuery();
 						}
@@ -1262,7 +1262,7 @@ namespace MVVM.DataProviders.TelbetorReader
 					{
 						MeasureValue maxValueMeasure = measures[k];
 						VALUE_DETAILS_TYPES maxValueDetailType = TranslateNameToMaxLimitType(maxValueMeasure.KeyName, newValuesMeasureKey);
-						if (maxValueDetailType != VALUE_DETAILS_TYPES.N_A)
+						if (maxValueDetailType != VALUE_DETAILS_TYPES.Default)
 						{
 							patAnalyzeCommand.Parameters.Clear();
 							patAnalyzeCommand.Parameters.AddWithValue("@param1", ValueId);
@@ -1567,19 +1567,19 @@ namespace MVVM.DataProviders.TelbetorReader
 				case "U":
 					if (context == "Pelv")
 					{
-						return VALUE_DETAILS_TYPES.VAL_PELV_U_MIN;
+						return VALUE_DETAILS_TYPES.VAL_PELV_Lower_Limit;
 					}
 					break;
 				case "RISOONEPAIR":
-					return VALUE_DETAILS_TYPES.VAL_RISO_MIN;
+					return VALUE_DETAILS_TYPES.VAL_RISO_RISO_Limit;
 				case "RISOWELDERLNW":
-					return VALUE_DETAILS_TYPES.VAL_RISO_WELD_LNW_MIN;
+					return VALUE_DETAILS_TYPES.VAL_RISO_RISO_Limit;
 				case "RISOWELDERPEW":
-					return VALUE_DETAILS_TYPES.VAL_RISO_WELD_PEW_MIN;
+					return VALUE_DETAILS_TYPES.VAL_RPE_RPE_Limit;
 				case "IL_MAX":
-					return VALUE_DETAILS_TYPES.VAL_IL_IL_MIN;
+					return VALUE_DETAILS_TYPES.VAL_IL_IL_Limit;
 			}
-			return VALUE_DETAILS_TYPES.N_A;
+			return VALUE_DETAILS_TYPES.Default;
 		}
 
 		private VALUE_DETAILS_TYPES TranslateNameToMaxLimitType(string name, string context)
@@ -1590,62 +1590,62 @@ namespace MVVM.DataProviders.TelbetorReader
 				case "I":
 					if (context == "IClamps")
 					{
-						return VALUE_DETAILS_TYPES.VAL_ICLAMPS_I_MAX;
+						return VALUE_DETAILS_TYPES.VAL_Iclamp_Limit;
 					}
-					return VALUE_DETAILS_TYPES.N_A;
+					return VALUE_DETAILS_TYPES.Default;
 				case "U_MIN":
 				case "U":
 					if (context == "Pelv")
 					{
-						return VALUE_DETAILS_TYPES.VAL_PELV_U_MIN;
+						return VALUE_DETAILS_TYPES.VAL_PELV_Lower_Limit;
 					}
-					return VALUE_DETAILS_TYPES.N_A;
+					return VALUE_DETAILS_TYPES.Default;
 				case "U_MAX":
 					if (context == "Pelv")
 					{
-						return VALUE_DETAILS_TYPES.VAL_PELV_U_MAX;
+						return VALUE_DETAILS_TYPES.VAL_PELV_Upper_Limit;
 					}
-					return VALUE_DETAILS_TYPES.N_A;
+					return VALUE_DETAILS_TYPES.Default;
 				case "RISOONEPAIR":
 				case "RISOONEPAIR_MIN":
-					return VALUE_DETAILS_TYPES.VAL_RISO_R_MAX;
+					return VALUE_DETAILS_TYPES.VAL_RISO_RISO_Limit;
 				case "RISOWELDERLNW":
 				case "RISOWELDERLNW_MIN":
-					return VALUE_DETAILS_TYPES.VAL_RISO_WELD_LNW_MIN;
+					return VALUE_DETAILS_TYPES.VAL_RISO_RISO_Limit;
 				case "RISOWELDERPEW":
 				case "RISOWELDERPEW_MIN":
-					return VALUE_DETAILS_TYPES.VAL_RISO_WELD_PEW_MIN;
+					return VALUE_DETAILS_TYPES.VAL_RPE_RPE_Limit;
 				case "ISUB":
 				case "ISUB_MAX":
-					return VALUE_DETAILS_TYPES.VAL_ISUB_IP_MAX;
+					return VALUE_DETAILS_TYPES.VAL_ISUB_ISUB_Limit;
 				case "IDELTA":
 				case "IDELTA_MAX":
-					return VALUE_DETAILS_TYPES.VAL_IDELTA_IDELTA_MAX;
+					return VALUE_DETAILS_TYPES.VAL_Idelta_Idelta_Limit;
 				case "IT_MAX":
 				case "IT":
-					return VALUE_DETAILS_TYPES.VAL_RCD_IP_MAX;
+					return VALUE_DETAILS_TYPES.VAL_It_It_Limit;
 				case "IP_MAX":
 				case "IP":
 				case "IPE":
 				case "IPE_MAX":
-					return VALUE_DETAILS_TYPES.VAL_IP_IP_MAX;
+					return VALUE_DETAILS_TYPES.VAL_Ip_Ip_Limit;
 				case "IL_MAX":
 				case "IL":
-					return VALUE_DETAILS_TYPES.VAL_IL_IL_MIN;
+					return VALUE_DETAILS_TYPES.VAL_IL_IL_Limit;
 				case "URMS":
 				case "URMS_MAX":
-					return VALUE_DETAILS_TYPES.VAL_WELD_URMS;
+					return VALUE_DETAILS_TYPES.VAL_UWELD_URms_Limit;
 				case "UPEAK":
 				case "UPEAK_MAX":
-					return VALUE_DETAILS_TYPES.VAL_WELD_UPEAK;
+					return VALUE_DETAILS_TYPES.VAL_UWELD_UPeak_Limit;
 				case "RPER":
 				case "RPER_MAX":
-					return VALUE_DETAILS_TYPES.VAL_RPE_R_MAX;
+					return VALUE_DETAILS_TYPES.VAL_RPE_RPE_Limit;
 				case "ICLAMPS_MAX":
 				case "ICLAMPS":
-					return VALUE_DETAILS_TYPES.VAL_ICLAMPS_I_MAX;
+					return VALUE_DETAILS_TYPES.VAL_Iclamp_Limit;
 				default:
-					return VALUE_DETAILS_TYPES.N_A;
+					return VALUE_DETAILS_TYPES.Default;
 			}
 		}
 
@@ -1654,84 +1654,84 @@ namespace MVVM.DataProviders.TelbetorReader
 			switch (name.ToUpperInvariant())
 			{
 				case "POWERS":
-					return VALUE_DETAILS_TYPES.VAL_IREDUCTOR_POWER_S;
+					return VALUE_DETAILS_TYPES.VAL_S;
 				case "POWERP":
-					return VALUE_DETAILS_TYPES.VAL_REDUCTOR_POWER_P;
+					return VALUE_DETAILS_TYPES.VAL_P;
 				case "POWERQ":
-					return VALUE_DETAILS_TYPES.VAL_REDUCTOR_POWER_Q;
+					return VALUE_DETAILS_TYPES.VAL_Q;
 				case "POWERPF":
 				case "PF":
-					return VALUE_DETAILS_TYPES.VAL_INCOMMING_VOLTAGE_PF;
+					return VALUE_DETAILS_TYPES.VAL_PF;
 				case "THDU":
-					return VALUE_DETAILS_TYPES.VAL_INCOMMING_VOLTAGE_THD;
+					return VALUE_DETAILS_TYPES.VAL_THDu;
 				case "THDI":
-					return VALUE_DETAILS_TYPES.VAL_REDUCTOR_POWER_THD;
+					return VALUE_DETAILS_TYPES.VAL_THDi;
 				case "COSFI":
-					return VALUE_DETAILS_TYPES.VAL_REDUCTOR_POWER_COSFI;
+					return VALUE_DETAILS_TYPES.VAL_cosPhi;
 				case "I":
 					if (context == "IClamps")
 					{
-						return VALUE_DETAILS_TYPES.VAL_IO_CLAMPS_I;
+						return VALUE_DETAILS_TYPES.VAL_Iclamp_Value;
 					}
-					return VALUE_DETAILS_TYPES.VAL_IO_I;
+					return VALUE_DETAILS_TYPES.VAL_I;
 				case "U":
 					if (context == "Pelv")
 					{
 						return VALUE_DETAILS_TYPES.VAL_PELV_U;
 					}
-					return VALUE_DETAILS_TYPES.VAL_IO_U;
+					return VALUE_DETAILS_TYPES.VAL_U;
 				case "TIME":
-					return VALUE_DETAILS_TYPES.VAL_TIME;
+					return VALUE_DETAILS_TYPES.VAL_Time;
 				case "RISOONEPAIR":
-					return VALUE_DETAILS_TYPES.VAL_ISO_R;
+					return VALUE_DETAILS_TYPES.VAL_RISO_RISO_Value;
 				case "RISOU":
-					return VALUE_DETAILS_TYPES.VAL_IO_R;
+					return VALUE_DETAILS_TYPES.VAL_RPE_RPE_Value;
 				case "RISOI":
-					return VALUE_DETAILS_TYPES.VAL_IO_R_I;
+					return VALUE_DETAILS_TYPES.VAL_RPE_In;
 				case "RISOWELDERLNW":
-					return VALUE_DETAILS_TYPES.VAL_ISO_WELD_LNW_R;
+					return VALUE_DETAILS_TYPES.VAL_RISO_RISO_Value;
 				case "RISOWELDERPEW":
-					return VALUE_DETAILS_TYPES.VAL_ISO_WELD_R;
+					return VALUE_DETAILS_TYPES.VAL_RPE_RPE_Value;
 				case "ISUB":
-					return VALUE_DETAILS_TYPES.VAL_IO_ISUB;
+					return VALUE_DETAILS_TYPES.VAL_ISUB_ISUB_Value;
 				case "IDELTA":
-					return VALUE_DETAILS_TYPES.VAL_IO_IDELTA;
+					return VALUE_DETAILS_TYPES.VAL_Idelta_Idelta_Value;
 				case "S":
 					if (context == "IPe")
 					{
-						return VALUE_DETAILS_TYPES.VAL_IPE_S;
+						return VALUE_DETAILS_TYPES.VAL_IPE_IPE_S;
 					}
 					if (context == "IT")
 					{
-						return VALUE_DETAILS_TYPES.VAL_IT_S;
+						return VALUE_DETAILS_TYPES.VAL_It_It_S;
 					}
 					if (context == "IP")
 					{
-						return VALUE_DETAILS_TYPES.VAL_IP_S;
+						return VALUE_DETAILS_TYPES.VAL_Ip_Ip_S;
 					}
 					if (context == "IL")
 					{
-						return VALUE_DETAILS_TYPES.VAL_IT_S;
+						return VALUE_DETAILS_TYPES.VAL_It_It_S;
 					}
-					return VALUE_DETAILS_TYPES.VAL_IDELTA_S;
+					return VALUE_DETAILS_TYPES.VAL_Idelta_Idelta_S;
 				case "IPE":
-					return VALUE_DETAILS_TYPES.VAL_IO_IP;
+					return VALUE_DETAILS_TYPES.VAL_Ip_Ip;
 				case "IT":
-					return VALUE_DETAILS_TYPES.VAL_IO_IT;
+					return VALUE_DETAILS_TYPES.VAL_It_It_Value;
 				case "IP":
-					return VALUE_DETAILS_TYPES.VAL_IO_IP;
+					return VALUE_DETAILS_TYPES.VAL_Ip_Ip;
 				case "IL":
-					return VALUE_DETAILS_TYPES.VAL_IO_IL;
+					return VALUE_DETAILS_TYPES.VAL_IL_IL;
 				case "URMS":
-					return VALUE_DETAILS_TYPES.VAL_WELD_URMS_RESULT;
+					return VALUE_DETAILS_TYPES.VAL_UWELD_URms_Value;
 				case "UPEAK":
-					return VALUE_DETAILS_TYPES.VAL_WELD_UPEAK_RESULT;
+					return VALUE_DETAILS_TYPES.VAL_UWELD_UPeak;
 				case "RPER":
-					return VALUE_DETAILS_TYPES.VAL_RPE_R;
+					return VALUE_DETAILS_TYPES.VAL_RPE_RPE_Value;
 				case "TA":
 					return VALUE_DETAILS_TYPES.VAL_RCD_TA;
 				default:
-					return VALUE_DETAILS_TYPES.N_A;
+					return VALUE_DETAILS_TYPES.Default;
 			}
 		}
 

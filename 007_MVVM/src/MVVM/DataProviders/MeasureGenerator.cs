@@ -20,7 +20,7 @@ namespace MVVM.DataProviders
             generateNotMeasuredTests(notMeasuredTestsArray, ref list);
             generateSkippedMeasuredTests(skippedMeasrureTestsArray, ref list);
             testPoint.setTestsList(list);
-            testPoint.setEvaluate(((((string)test.GetValue("evaluate")).Equals("Pass")) ? EVALUATION.PASS : EVALUATION.FAIL));
+            testPoint.setEvaluate(((((string)test.GetValue("evaluate")).Equals("Pass")) ? EVALUATION.Pass : EVALUATION.Fail));
         }
 
         private static DateTime getDateTime(JObject test)
@@ -66,28 +66,28 @@ namespace MVVM.DataProviders
             JArray meta = (JArray)iecResult.GetValue(PropertyName.MEASURE_RESULTS);
             if (meta.Any(t => t.Value<string>().Equals("Pass")))
             {
-                return IEC_STATUS_TYPES.Pass;
+                return IEC_STATUS_TYPES.L_N_OK;
             }
             else if (meta.Any(t => t.Value<string>().Equals("Fail")))
             {
                 if (meta.Any(t => t.Value<string>().Equals("IecLNInv")))
                 {
-                    return IEC_STATUS_TYPES.FAIL_SUPPLY_NOT_POLARIZED;
+                    return IEC_STATUS_TYPES.L_N_SWAP;
                 }
                 else if (meta.Any(t => t.Value<string>().Equals("IecContLton")))
                 {
-                    return IEC_STATUS_TYPES.LTONOSERIOUS;
+                    return IEC_STATUS_TYPES.L_N_SHORT;
                 }
                 else if (meta.Any(t => t.Value<string>().Equals("IecContL")))
                 {
-                    return IEC_STATUS_TYPES.LCONTACTNOSERIOUS;
+                    return IEC_STATUS_TYPES.L_OPEN;
                 }
                 else if (meta.Any(t => t.Value<string>().Equals("IecContN")))
                 {
-                    return IEC_STATUS_TYPES.NCONTACTNOSERIOUS;
+                    return IEC_STATUS_TYPES.N_OPEN;
                 }
             }
-            return IEC_STATUS_TYPES.NONE;
+            return IEC_STATUS_TYPES.NON;
         }
 
         private static bool getClampUsage(JObject clamp, bool isNotMeasured)
@@ -105,7 +105,7 @@ namespace MVVM.DataProviders
 
                 switch (item_type)
                 {
-                    case EPAT8xMasureType.Rpe:
+                    case EPAT8xMasureType.rpe:
                         {
                             RpeTestResult rpe = new RpeTestResult();
                             rpe.setVAL_Verdict(getEvaluate(item));
@@ -116,7 +116,7 @@ namespace MVVM.DataProviders
                             list.Add(rpe);
                             break;
                         }
-                    case EPAT8xMasureType.Riso:
+                    case EPAT8xMasureType.riso:
                         {
                             RisoTestResult riso = new RisoTestResult();
                             riso.setVAL_Verdict(getEvaluate(item));
@@ -127,7 +127,7 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.Riso_LNW:
+                    case EPAT8xMasureType.RisoWelderLNW:
                         {
                             RisoLNW riso = new RisoLNW();
                             riso.setVAL_Verdict(getEvaluate(item));
@@ -138,7 +138,7 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.Riso_PEW:
+                    case EPAT8xMasureType.RisoWelderPEW:
                         {
                             RisoPEW riso = new RisoPEW();
                             riso.setVAL_Verdict(getEvaluate(item));
@@ -149,21 +149,21 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.RCD:
+                    case EPAT8xMasureType.rcd:
                         {
                             RCDTestResult rcd = getRCDResult(item, false) as RCDTestResult;
                             rcd.setDateTime(getDateTime(item));
                             list.Add(rcd);
                             break;
                         }
-                    case EPAT8xMasureType.PRCD:
+                    case EPAT8xMasureType.prcd:
                         {
                             PRCDTestResult prcd = getRCDResult(item, true) as PRCDTestResult;
                             prcd.setDateTime(getDateTime(item));
                             list.Add(prcd);
                             break;
                         }
-                    case EPAT8xMasureType.Idelta:
+                    case EPAT8xMasureType.idelta:
                         {
                             IdeltaTestResult idelta = new IdeltaTestResult();
                             idelta.setVAL_Verdict(getEvaluate(item));
@@ -175,7 +175,7 @@ namespace MVVM.DataProviders
                             list.Add(idelta);
                             break;
                         }
-                    case EPAT8xMasureType.Isub:
+                    case EPAT8xMasureType.isub:
                         {
                             IsubTestResult isub = new IsubTestResult();
                             isub.setVAL_Verdict(getEvaluate(item));
@@ -185,7 +185,7 @@ namespace MVVM.DataProviders
                             list.Add(isub);
                             break;
                         }
-                    case EPAT8xMasureType.Ip:
+                    case EPAT8xMasureType.ip:
                         {
                             IpTestResult ip = new IpTestResult();
                             ip.setVAL_Verdict(getEvaluate(item));
@@ -198,7 +198,7 @@ namespace MVVM.DataProviders
                             list.Add(ip);
                             break;
                         }
-                    case EPAT8xMasureType.Ipe:
+                    case EPAT8xMasureType.ipe:
                         {
                             IpeTestResult ipe = new IpeTestResult();
                             ipe.setVAL_Verdict(getEvaluate(item));
@@ -210,7 +210,7 @@ namespace MVVM.DataProviders
                             list.Add(ipe);
                             break;
                         }
-                    case EPAT8xMasureType.IEC_TEST:
+                    case EPAT8xMasureType.iec:
                         {
                             IECTestResult iec = new IECTestResult();
                             iec.setVAL_Verdict(getEvaluate(item));
@@ -219,7 +219,7 @@ namespace MVVM.DataProviders
                             list.Add(iec);
                             break;
                         }
-                    case EPAT8xMasureType.Il:
+                    case EPAT8xMasureType.il:
                         {
                             ILTestResult il = new ILTestResult();
                             il.setVAL_Verdict(getEvaluate(item));
@@ -229,7 +229,7 @@ namespace MVVM.DataProviders
                             list.Add(il);
                             break;
                         }
-                    case EPAT8xMasureType.VISUAL:
+                    case EPAT8xMasureType.VisualTest:
                         {
                             VisualTestResult vis = new VisualTestResult();
                             String val = "";
@@ -248,7 +248,7 @@ namespace MVVM.DataProviders
                             list.Add(vis);
                             break;
                         }
-                    case EPAT8xMasureType.POWER:
+                    case EPAT8xMasureType.power:
                         {
                             PowerTestResult power = new PowerTestResult();
                             power.setVAL_Verdict(getEvaluate(item));
@@ -267,7 +267,7 @@ namespace MVVM.DataProviders
                             list.Add(power);
                             break;
                         }
-                    case EPAT8xMasureType.SELV_PELV:
+                    case EPAT8xMasureType.PelvSelv:
                         {
                             SELVPELVTestResult res = new SELVPELVTestResult();
                             res.setVAL_Verdict(getEvaluate(item));
@@ -278,7 +278,7 @@ namespace MVVM.DataProviders
                             list.Add(res);
                             break;
                         }
-                    case EPAT8xMasureType.It:
+                    case EPAT8xMasureType.it:
                         {
                             ItTestResult it = new ItTestResult();
                             it.setVAL_Verdict(getEvaluate(item));
@@ -290,7 +290,7 @@ namespace MVVM.DataProviders
                             list.Add(it);
                             break;
                         }
-                    case EPAT8xMasureType.UpPEAK:
+                    case EPAT8xMasureType.upWeld:
                         {
                             UpPEAK up = new UpPEAK();
                             up.setVAL_Verdict(getEvaluate(item));
@@ -300,7 +300,7 @@ namespace MVVM.DataProviders
                             list.Add(up);
                             break;
                         }
-                    case EPAT8xMasureType.UpRMS:
+                    case EPAT8xMasureType.urWeld:
                         {
                             UpRMS up = new UpRMS();
                             up.setVAL_Verdict(getEvaluate(item));
@@ -310,7 +310,7 @@ namespace MVVM.DataProviders
                             list.Add(up);
                             break;
                         }
-                    case EPAT8xMasureType.Iclamp:
+                    case EPAT8xMasureType.IClamp:
                         {
                             IclampTestResult iclamp = new IclampTestResult();
                             iclamp.setVAL_Verdict(getEvaluate(item));
@@ -328,7 +328,7 @@ namespace MVVM.DataProviders
 
         private static EVALUATION getEvaluate(JObject test)
         {
-            return (((JArray)test.GetValue(PropertyName.MEASURE_RESULTS)).Any(t => t.Value<string>().Equals("Pass"))) ? EVALUATION.PASS : EVALUATION.FAIL;
+            return (((JArray)test.GetValue(PropertyName.MEASURE_RESULTS)).Any(t => t.Value<string>().Equals("Pass"))) ? EVALUATION.Pass : EVALUATION.Fail;
         }
 
         private static TestResult getNotMeasuredRCDResult(JObject test, bool isPrcd, bool isSkipped)
@@ -344,7 +344,7 @@ namespace MVVM.DataProviders
                 prcd.setVAL_RCD_taSinPositive2x("---");
                 prcd.setVAL_RCD_taSinNegative5x("---");
                 prcd.setVAL_RCD_taSinPositive5x("---");
-                prcd.setVAL_Verdict(isSkipped ? EVALUATION.UNDEFINED : EVALUATION.NOT_MEASURED);
+                prcd.setVAL_Verdict(isSkipped ? EVALUATION.Other : EVALUATION.Skip);
                 prcd.setVAL_RCD_Idn(((string)test.GetValue(PropertyName.CONFIG_RCD_IDN)).ToString().Substring("Prcd".Length));
                 prcd.setVAL_RCD_Metod(((string)test.GetValue(PropertyName.CONFIG_RCD_FUSETYPE)).ToString().Equals("PrcdAC_Hi") ? "Short" : "Normal");
                 return prcd;
@@ -362,7 +362,7 @@ namespace MVVM.DataProviders
                     rcd.setVAL_RCD_taSinPositive2x("---");
                     rcd.setVAL_RCD_taSinNegative5x("---");
                     rcd.setVAL_RCD_taSinPositive5x("---");
-                    rcd.setVAL_Verdict(isSkipped ? EVALUATION.UNDEFINED : EVALUATION.NOT_MEASURED);
+                    rcd.setVAL_Verdict(isSkipped ? EVALUATION.Other : EVALUATION.Skip);
                     rcd.setVAL_RCD_Idn(((string)test.GetValue(PropertyName.CONFIG_RCD_IDN)).ToString().Substring("Prcd".Length));
                     rcd.setVAL_RCD_Metod(((string)test.GetValue(PropertyName.CONFIG_RCD_FUSETYPE)).ToString().Equals("PrcdAC_Hi") ? "Short" : "Normal");
                     return rcd;
@@ -402,10 +402,10 @@ namespace MVVM.DataProviders
 
                 switch (item_type)
                 {
-                    case EPAT8xMasureType.Rpe:
+                    case EPAT8xMasureType.rpe:
                         {
                             RpeTestResult rpe = new RpeTestResult();
-                            rpe.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            rpe.setVAL_Verdict(EVALUATION.Skip);
                             rpe.setVAL_RPE_RPE("---");
                             rpe.setVAL_RPE_RPE_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             rpe.setVAL_RPE_In(getRpeCurrent(item, true));
@@ -413,10 +413,10 @@ namespace MVVM.DataProviders
                             list.Add(rpe);
                             break;
                         }
-                    case EPAT8xMasureType.Riso:
+                    case EPAT8xMasureType.riso:
                         {
                             RisoTestResult riso = new RisoTestResult();
-                            riso.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            riso.setVAL_Verdict(EVALUATION.Skip);
                             riso.setVAL_RISO_RISO("---");
                             riso.setVAL_RISO_RISO_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
                             riso.setVAL_RISO_Un(getRisoVoltage(item, true));
@@ -424,10 +424,10 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.Riso_LNW:
+                    case EPAT8xMasureType.RisoWelderLNW:
                         {
                             RisoLNW riso = new RisoLNW();
-                            riso.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            riso.setVAL_Verdict(EVALUATION.Skip);
                             riso.setVAL_RISO_RISO("---");
                             riso.setVAL_RISO_RISO_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
                             riso.setVAL_RISO_Un(getRisoVoltage(item, true));
@@ -435,10 +435,10 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.Riso_PEW:
+                    case EPAT8xMasureType.RisoWelderPEW:
                         {
                             RisoPEW riso = new RisoPEW();
-                            riso.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            riso.setVAL_Verdict(EVALUATION.Skip);
                             riso.setVAL_RISO_RISO("---");
                             riso.setVAL_RISO_RISO_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
                             riso.setVAL_RISO_Un(getRisoVoltage(item, true));
@@ -446,24 +446,24 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.RCD:
+                    case EPAT8xMasureType.rcd:
                         {
                             RCDTestResult rcd = getNotMeasuredRCDResult(item, false, false) as RCDTestResult;
                             rcd.setDateTime(getDateTime(item));
                             list.Add(rcd);
                             break;
                         }
-                    case EPAT8xMasureType.PRCD:
+                    case EPAT8xMasureType.prcd:
                         {
                             PRCDTestResult prcd = getNotMeasuredRCDResult(item, true, false) as PRCDTestResult;
                             prcd.setDateTime(getDateTime(item));
                             list.Add(prcd);
                             break;
                         }
-                    case EPAT8xMasureType.Idelta:
+                    case EPAT8xMasureType.idelta:
                         {
                             IdeltaTestResult idelta = new IdeltaTestResult();
-                            idelta.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            idelta.setVAL_Verdict(EVALUATION.Skip);
                             idelta.setVAL_Idelta_Idelta("---");
                             idelta.setVAL_Idelta_Idelta_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             idelta.setVAL_Idelta_Idelta_S("---");
@@ -472,20 +472,20 @@ namespace MVVM.DataProviders
                             list.Add(idelta);
                             break;
                         }
-                    case EPAT8xMasureType.Isub:
+                    case EPAT8xMasureType.isub:
                         {
                             IsubTestResult isub = new IsubTestResult();
-                            isub.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            isub.setVAL_Verdict(EVALUATION.Skip);
                             isub.setVAL_ISUB_ISUB("---");
                             isub.setVAL_ISUB_ISUB_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             isub.setDateTime(getDateTime(item));
                             list.Add(isub);
                             break;
                         }
-                    case EPAT8xMasureType.Ip:
+                    case EPAT8xMasureType.ip:
                         {
                             IpTestResult ip = new IpTestResult();
-                            ip.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            ip.setVAL_Verdict(EVALUATION.Skip);
                             ip.setVAL_Ip_Ip("---");
                             ip.setVAL_Ip_Ip_Method("");
                             ip.setVAL_Ip_Ip_S("---");
@@ -495,10 +495,10 @@ namespace MVVM.DataProviders
                             list.Add(ip);
                             break;
                         }
-                    case EPAT8xMasureType.Ipe:
+                    case EPAT8xMasureType.ipe:
                         {
                             IpeTestResult ipe = new IpeTestResult();
-                            ipe.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            ipe.setVAL_Verdict(EVALUATION.Skip);
                             ipe.setVAL_IPE_IPE("---");
                             ipe.setVAL_IPE_IPE_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             ipe.setVAL_IPE_IPE_Freq("---");
@@ -507,26 +507,26 @@ namespace MVVM.DataProviders
                             list.Add(ipe);
                             break;
                         }
-                    case EPAT8xMasureType.IEC_TEST:
+                    case EPAT8xMasureType.iec:
                         {
                             IECTestResult iec = new IECTestResult();
-                            iec.setVAL_Verdict(EVALUATION.NOT_MEASURED);
-                            iec.setVAL_Status(IEC_STATUS_TYPES.NONE);
+                            iec.setVAL_Verdict(EVALUATION.Skip);
+                            iec.setVAL_Status(IEC_STATUS_TYPES.NON);
                             iec.setDateTime(getDateTime(item));
                             list.Add(iec);
                             break;
                         }
-                    case EPAT8xMasureType.Il:
+                    case EPAT8xMasureType.il:
                         {
                             ILTestResult il = new ILTestResult();
-                            il.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            il.setVAL_Verdict(EVALUATION.Skip);
                             il.setVAL_IL_IL((string)item.GetValue(PropertyName.MEASURE_IT));
                             il.setVAL_IL_IL_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             il.setDateTime(getDateTime(item));
                             list.Add(il);
                             break;
                         }
-                    case EPAT8xMasureType.VISUAL:
+                    case EPAT8xMasureType.VisualTest:
                         {
                             VisualTestResult vis = new VisualTestResult();
                             String val = "";
@@ -540,14 +540,14 @@ namespace MVVM.DataProviders
                             }
                             vis.setVisualText(val);
                             vis.setDateTime(getDateTime(item));
-                            vis.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            vis.setVAL_Verdict(EVALUATION.Skip);
                             list.Add(vis);
                             break;
                         }
-                    case EPAT8xMasureType.POWER:
+                    case EPAT8xMasureType.power:
                         {
                             PowerTestResult power = new PowerTestResult();
-                            power.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            power.setVAL_Verdict(EVALUATION.Skip);
                             power.setVAL_E("");
                             power.setVAL_S("---");
                             power.setVAL_P("---");
@@ -563,10 +563,10 @@ namespace MVVM.DataProviders
                             list.Add(power);
                             break;
                         }
-                    case EPAT8xMasureType.SELV_PELV:
+                    case EPAT8xMasureType.PelvSelv:
                         {
                             SELVPELVTestResult res = new SELVPELVTestResult();
-                            res.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            res.setVAL_Verdict(EVALUATION.Skip);
                             res.setVAL_U_PELV("---");
                             res.setVAL_U_PELV_Limit_UP((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             res.setVAL_U_PELV_Limit_DOWN((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
@@ -574,10 +574,10 @@ namespace MVVM.DataProviders
                             list.Add(res);
                             break;
                         }
-                    case EPAT8xMasureType.It:
+                    case EPAT8xMasureType.it:
                         {
                             ItTestResult it = new ItTestResult();
-                            it.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            it.setVAL_Verdict(EVALUATION.Skip);
                             it.setVAL_It_It("---");
                             it.setVAL_It_It_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             it.setVAL_It_It_S("---");
@@ -586,30 +586,30 @@ namespace MVVM.DataProviders
                             list.Add(it);
                             break;
                         }
-                    case EPAT8xMasureType.UpPEAK:
+                    case EPAT8xMasureType.upWeld:
                         {
                             UpPEAK up = new UpPEAK();
-                            up.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            up.setVAL_Verdict(EVALUATION.Skip);
                             up.setVAL_U0_U0("---");
                             up.setVAL_U0_U0_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             up.setDateTime(getDateTime(item));
                             list.Add(up);
                             break;
                         }
-                    case EPAT8xMasureType.UpRMS:
+                    case EPAT8xMasureType.urWeld:
                         {
                             UpRMS up = new UpRMS();
-                            up.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            up.setVAL_Verdict(EVALUATION.Skip);
                             up.setVAL_UR_UR("---");
                             up.setVAL_UR_UR_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             up.setDateTime(getDateTime(item));
                             list.Add(up);
                             break;
                         }
-                    case EPAT8xMasureType.Iclamp:
+                    case EPAT8xMasureType.IClamp:
                         {
                             IclampTestResult iclamp = new IclampTestResult();
-                            iclamp.setVAL_Verdict(EVALUATION.NOT_MEASURED);
+                            iclamp.setVAL_Verdict(EVALUATION.Skip);
                             iclamp.setVAL_Iclamp("---");
                             iclamp.setVAL_Iclamp_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             iclamp.setDateTime(getDateTime(item));
@@ -630,10 +630,10 @@ namespace MVVM.DataProviders
 
                 switch (item_type)
                 {
-                    case EPAT8xMasureType.Rpe:
+                    case EPAT8xMasureType.rpe:
                         {
                             RpeTestResult rpe = new RpeTestResult();
-                            rpe.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            rpe.setVAL_Verdict(EVALUATION.Other);
                             rpe.setVAL_RPE_RPE("---");
                             rpe.setVAL_RPE_RPE_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             rpe.setVAL_RPE_In(getRpeCurrent(item, true));
@@ -641,10 +641,10 @@ namespace MVVM.DataProviders
                             list.Add(rpe);
                             break;
                         }
-                    case EPAT8xMasureType.Riso:
+                    case EPAT8xMasureType.riso:
                         {
                             RisoTestResult riso = new RisoTestResult();
-                            riso.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            riso.setVAL_Verdict(EVALUATION.Other);
                             riso.setVAL_RISO_RISO("---");
                             riso.setVAL_RISO_RISO_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
                             riso.setVAL_RISO_Un(getRisoVoltage(item, true));
@@ -652,10 +652,10 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.Riso_LNW:
+                    case EPAT8xMasureType.RisoWelderLNW:
                         {
                             RisoLNW riso = new RisoLNW();
-                            riso.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            riso.setVAL_Verdict(EVALUATION.Other);
                             riso.setVAL_RISO_RISO("---");
                             riso.setVAL_RISO_RISO_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
                             riso.setVAL_RISO_Un(getRisoVoltage(item, true));
@@ -663,10 +663,10 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.Riso_PEW:
+                    case EPAT8xMasureType.RisoWelderPEW:
                         {
                             RisoPEW riso = new RisoPEW();
-                            riso.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            riso.setVAL_Verdict(EVALUATION.Other);
                             riso.setVAL_RISO_RISO("---");
                             riso.setVAL_RISO_RISO_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
                             riso.setVAL_RISO_Un(getRisoVoltage(item, true));
@@ -674,24 +674,24 @@ namespace MVVM.DataProviders
                             list.Add(riso);
                             break;
                         }
-                    case EPAT8xMasureType.RCD:
+                    case EPAT8xMasureType.rcd:
                         {
                             RCDTestResult rcd = getNotMeasuredRCDResult(item, false, true) as RCDTestResult;
                             rcd.setDateTime(getDateTime(item));
                             list.Add(rcd);
                             break;
                         }
-                    case EPAT8xMasureType.PRCD:
+                    case EPAT8xMasureType.prcd:
                         {
                             PRCDTestResult prcd = getNotMeasuredRCDResult(item, true, true) as PRCDTestResult;
                             prcd.setDateTime(getDateTime(item));
                             list.Add(prcd);
                             break;
                         }
-                    case EPAT8xMasureType.Idelta:
+                    case EPAT8xMasureType.idelta:
                         {
                             IdeltaTestResult idelta = new IdeltaTestResult();
-                            idelta.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            idelta.setVAL_Verdict(EVALUATION.Other);
                             idelta.setVAL_Idelta_Idelta("---");
                             idelta.setVAL_Idelta_Idelta_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             idelta.setVAL_Idelta_Idelta_S("---");
@@ -700,20 +700,20 @@ namespace MVVM.DataProviders
                             list.Add(idelta);
                             break;
                         }
-                    case EPAT8xMasureType.Isub:
+                    case EPAT8xMasureType.isub:
                         {
                             IsubTestResult isub = new IsubTestResult();
-                            isub.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            isub.setVAL_Verdict(EVALUATION.Other);
                             isub.setVAL_ISUB_ISUB("---");
                             isub.setVAL_ISUB_ISUB_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             isub.setDateTime(getDateTime(item));
                             list.Add(isub);
                             break;
                         }
-                    case EPAT8xMasureType.Ip:
+                    case EPAT8xMasureType.ip:
                         {
                             IpTestResult ip = new IpTestResult();
-                            ip.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            ip.setVAL_Verdict(EVALUATION.Other);
                             ip.setVAL_Ip_Ip("---");
                             ip.setVAL_Ip_Ip_Method("");
                             ip.setVAL_Ip_Ip_S("---");
@@ -723,10 +723,10 @@ namespace MVVM.DataProviders
                             list.Add(ip);
                             break;
                         }
-                    case EPAT8xMasureType.Ipe:
+                    case EPAT8xMasureType.ipe:
                         {
                             IpeTestResult ipe = new IpeTestResult();
-                            ipe.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            ipe.setVAL_Verdict(EVALUATION.Other);
                             ipe.setVAL_IPE_IPE("---");
                             ipe.setVAL_IPE_IPE_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             ipe.setVAL_IPE_IPE_Freq("---");
@@ -735,26 +735,26 @@ namespace MVVM.DataProviders
                             list.Add(ipe);
                             break;
                         }
-                    case EPAT8xMasureType.IEC_TEST:
+                    case EPAT8xMasureType.iec:
                         {
                             IECTestResult iec = new IECTestResult();
-                            iec.setVAL_Verdict(EVALUATION.UNDEFINED);
-                            iec.setVAL_Status(IEC_STATUS_TYPES.NONE);
+                            iec.setVAL_Verdict(EVALUATION.Other);
+                            iec.setVAL_Status(IEC_STATUS_TYPES.NON);
                             iec.setDateTime(getDateTime(item));
                             list.Add(iec);
                             break;
                         }
-                    case EPAT8xMasureType.Il:
+                    case EPAT8xMasureType.il:
                         {
                             ILTestResult il = new ILTestResult();
-                            il.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            il.setVAL_Verdict(EVALUATION.Other);
                             il.setVAL_IL_IL((string)item.GetValue(PropertyName.MEASURE_IT));
                             il.setVAL_IL_IL_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             il.setDateTime(getDateTime(item));
                             list.Add(il);
                             break;
                         }
-                    case EPAT8xMasureType.VISUAL:
+                    case EPAT8xMasureType.VisualTest:
                         {
                             VisualTestResult vis = new VisualTestResult();
                             String val = "";
@@ -768,14 +768,14 @@ namespace MVVM.DataProviders
                             }
                             vis.setVisualText(val);
                             vis.setDateTime(getDateTime(item));
-                            vis.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            vis.setVAL_Verdict(EVALUATION.Other);
                             list.Add(vis);
                             break;
                         }
-                    case EPAT8xMasureType.POWER:
+                    case EPAT8xMasureType.power:
                         {
                             PowerTestResult power = new PowerTestResult();
-                            power.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            power.setVAL_Verdict(EVALUATION.Other);
                             power.setVAL_E("");
                             power.setVAL_S("---");
                             power.setVAL_P("---");
@@ -791,10 +791,10 @@ namespace MVVM.DataProviders
                             list.Add(power);
                             break;
                         }
-                    case EPAT8xMasureType.SELV_PELV:
+                    case EPAT8xMasureType.PelvSelv:
                         {
                             SELVPELVTestResult res = new SELVPELVTestResult();
-                            res.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            res.setVAL_Verdict(EVALUATION.Other);
                             res.setVAL_U_PELV("---");
                             res.setVAL_U_PELV_Limit_UP((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             res.setVAL_U_PELV_Limit_DOWN((string)item.GetValue(PropertyName.CONFIG_LIMIT_LOWER));
@@ -802,10 +802,10 @@ namespace MVVM.DataProviders
                             list.Add(res);
                             break;
                         }
-                    case EPAT8xMasureType.It:
+                    case EPAT8xMasureType.it:
                         {
                             ItTestResult it = new ItTestResult();
-                            it.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            it.setVAL_Verdict(EVALUATION.Other);
                             it.setVAL_It_It("---");
                             it.setVAL_It_It_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             it.setVAL_It_It_S("---");
@@ -814,30 +814,30 @@ namespace MVVM.DataProviders
                             list.Add(it);
                             break;
                         }
-                    case EPAT8xMasureType.UpPEAK:
+                    case EPAT8xMasureType.upWeld:
                         {
                             UpPEAK up = new UpPEAK();
-                            up.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            up.setVAL_Verdict(EVALUATION.Other);
                             up.setVAL_U0_U0("---");
                             up.setVAL_U0_U0_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             up.setDateTime(getDateTime(item));
                             list.Add(up);
                             break;
                         }
-                    case EPAT8xMasureType.UpRMS:
+                    case EPAT8xMasureType.urWeld:
                         {
                             UpRMS up = new UpRMS();
-                            up.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            up.setVAL_Verdict(EVALUATION.Other);
                             up.setVAL_UR_UR("---");
                             up.setVAL_UR_UR_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             up.setDateTime(getDateTime(item));
                             list.Add(up);
                             break;
                         }
-                    case EPAT8xMasureType.Iclamp:
+                    case EPAT8xMasureType.IClamp:
                         {
                             IclampTestResult iclamp = new IclampTestResult();
-                            iclamp.setVAL_Verdict(EVALUATION.UNDEFINED);
+                            iclamp.setVAL_Verdict(EVALUATION.Other);
                             iclamp.setVAL_Iclamp("---");
                             iclamp.setVAL_Iclamp_Limit((string)item.GetValue(PropertyName.CONFIG_LIMIT_UPPER));
                             iclamp.setDateTime(getDateTime(item));
@@ -1137,11 +1137,11 @@ namespace MVVM.DataProviders
             {
                 if (isPrcd)
                 {
-                    prcd.setVAL_Verdict(((JArray)test.GetValue(PropertyName.MEASURE_RESULTS)).Any(t => t.Value<string>().Equals("Pass")) ? EVALUATION.PASS : EVALUATION.FAIL);
+                    prcd.setVAL_Verdict(((JArray)test.GetValue(PropertyName.MEASURE_RESULTS)).Any(t => t.Value<string>().Equals("Pass")) ? EVALUATION.Pass : EVALUATION.Fail);
                 }
                 else
                 {
-                    rcd.setVAL_Verdict(((JArray)test.GetValue(PropertyName.MEASURE_RESULTS)).Any(t => t.Value<string>().Equals("Pass")) ? EVALUATION.PASS : EVALUATION.FAIL);
+                    rcd.setVAL_Verdict(((JArray)test.GetValue(PropertyName.MEASURE_RESULTS)).Any(t => t.Value<string>().Equals("Pass")) ? EVALUATION.Pass : EVALUATION.Fail);
                 }
             }
             catch (Exception ex)

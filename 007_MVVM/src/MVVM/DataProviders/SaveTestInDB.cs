@@ -51,7 +51,7 @@ namespace MVVM.DataProviders
                         //Osoba
                         string _inspector = testPoint.getInspector();
 
-                        Domain.Settings.Person existingPerson = SettingsControllerManager.PersonControllers.GetPersonByNameAndType(_inspector, PERSON_TYPES.INSPECTOR);
+                        Domain.Settings.Person existingPerson = SettingsControllerManager.PersonControllers.GetPersonByNameAndType(_inspector, PERSON_TYPES.Inspector);
 
                         if (existingPerson == null)
                         {
@@ -60,7 +60,7 @@ namespace MVVM.DataProviders
                                                                                         {
                                                                                             Name = _inspector,
                                                                                             Status = 0,
-                                                                                            Type = (int)PERSON_TYPES.INSPECTOR,
+                                                                                            Type = (int)PERSON_TYPES.Inspector,
                                                                                         });
                         }
                         else
@@ -95,7 +95,7 @@ namespace MVVM.DataProviders
                             {
                                 int valueTypeId = -1;
 
-                                valueTypeId = (item.getMeasurmentType() != VALUE_TYPES.NONE ? (int)item.getMeasurmentType() : -1);
+                                valueTypeId = (item.getMeasurmentType() != VALUE_TYPES.ValueNaN ? (int)item.getMeasurmentType() : -1);
 
                                 //zabezpieczenie przed zapisywaniem pustych pomiarów
                                 if (valueTypeId != -1)
@@ -148,17 +148,17 @@ namespace MVVM.DataProviders
                 {
                     switch (test.getMeasurmentType())
                     {
-                        case VALUE_TYPES.NONE:
+                        case VALUE_TYPES.ValueNaN:
                             break;
                         case VALUE_TYPES.CONTINUITY:
                             break;
-                        case VALUE_TYPES.IECLAMP:
+                        case VALUE_TYPES.ValueIClamp:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Iclamp_Value", ((Database.Measurement.IclampTestResult)test).getVAL_Iclamp());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Iclamp_Limit", ((Database.Measurement.IclampTestResult)test).getVAL_Iclamp_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.IclampTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.IclampTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.IDELTA:
+                        case VALUE_TYPES.ValueIdelta:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Idelta_Idelta_Value", ((Database.Measurement.IdeltaTestResult)test).getVAL_Idelta_Idelta());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Idelta_Idelta_Limit", ((Database.Measurement.IdeltaTestResult)test).getVAL_Idelta_Idelta_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Idelta_Idelta_Frequency", ((Database.Measurement.IdeltaTestResult)test).getVAL_Idelta_Idelta_Freq());
@@ -166,14 +166,14 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.IdeltaTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.IdeltaTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.IEC:
+                        case VALUE_TYPES.ValueIEC:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Status", ((Database.Measurement.IECTestResult)test).getVAL_Status().ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.IECTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.IECTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
                         case VALUE_TYPES.INSULATION_CLASS_I:
                             break;
-                        case VALUE_TYPES.IPE:
+                        case VALUE_TYPES.ValueIPE:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_IPE_IPE_Value", ((Database.Measurement.IpeTestResult)test).getVAL_IPE_IPE());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_IPE_IPE_Limit", ((Database.Measurement.IpeTestResult)test).getVAL_IPE_IPE_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_IPE_IPE_Frequency", ((Database.Measurement.IpeTestResult)test).getVAL_IPE_IPE_Freq());
@@ -181,19 +181,19 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.IpeTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.IpeTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.ISUB:
+                        case VALUE_TYPES.ValueISUB:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_ISUB_ISUB_Value", ((Database.Measurement.IsubTestResult)test).getVAL_ISUB_ISUB());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_ISUB_ISUB_Limit", ((Database.Measurement.IsubTestResult)test).getVAL_ISUB_ISUB_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.IsubTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.IsubTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.IT:
+                        case VALUE_TYPES.ValueIt:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_It_It_Value", ((Database.Measurement.ItTestResult)test).getVAL_It_It());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_It_It_Limit", ((Database.Measurement.ItTestResult)test).getVAL_It_It_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.ItTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.ItTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.POWER:
+                        case VALUE_TYPES.ValuePower:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_E", ((Database.Measurement.PowerTestResult)test).getVAL_E());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_S", ((Database.Measurement.PowerTestResult)test).getVAL_S());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_I", ((Database.Measurement.PowerTestResult)test).getVAL_I());
@@ -207,7 +207,7 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.PowerTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.PowerTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.R_RCD:
+                        case VALUE_TYPES.ValueRCD:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_IaSinNegative", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_IaSinNegative());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_IaSinPositive", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_IaSinPositive());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive05x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative05x());
@@ -239,7 +239,7 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.PRCDTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.PRCDTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.RISO:
+                        case VALUE_TYPES.ValueRISO:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RISO_RISO_Value", ((Database.Measurement.RisoTestResult)test).getVAL_RISO_RISO());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RISO_RISO_Limit", ((Database.Measurement.RisoTestResult)test).getVAL_RISO_RISO_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RISO_Un", ((Database.Measurement.RisoTestResult)test).getVAL_RISO_Un());
@@ -248,7 +248,7 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.RisoTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.RisoTestResult)test).getVAL_Verdict()).ToString());
                             break;
-                        case VALUE_TYPES.RPE:
+                        case VALUE_TYPES.ValueRPE:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RPE_RPE_Value", ((Database.Measurement.RpeTestResult)test).getVAL_RPE_RPE());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RPE_RPE_Limit", ((Database.Measurement.RpeTestResult)test).getVAL_RPE_RPE_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RPE_TestMetod", ((Database.Measurement.RpeTestResult)test).getVAL_RPE_TestMetod());
@@ -256,19 +256,19 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.RpeTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.RpeTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.VISUAL:
+                        case VALUE_TYPES.ValueVisualInspection:
                             AddValue(patAnalyzeCommand, valueId, @"VIS_Values", ((Database.Measurement.VisualTestResult)test).getVisualText());
                             AddValue(patAnalyzeCommand, valueId, @"VIS_Image_Contains", "0");
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.VisualTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.VisualTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.UP:
+                        case VALUE_TYPES.ValueUP:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_UP_Value", ((Database.Measurement.UpPEAK)test).getVAL_U0_U0());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_UP_Limit", ((Database.Measurement.UpPEAK)test).getVAL_U0_U0_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.UpPEAK)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.UpPEAK)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                        case VALUE_TYPES.UR:
+                        case VALUE_TYPES.ValueUR:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_UR_Value", ((Database.Measurement.UpRMS)test).getVAL_UR_UR());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_UR_Limit", ((Database.Measurement.UpRMS)test).getVAL_UR_UR_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.UpRMS)test).getVAL_Verdict()).ToString());
@@ -298,13 +298,13 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.RisoPEW)test).getDateTime().ToString(TIME_FORMAT));
 
                             break;
-                        case VALUE_TYPES.IL:
+                        case VALUE_TYPES.ValueIL:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_IL_IL", ((Database.Measurement.ILTestResult)test).getVAL_IL_IL());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_IL_IL_Limit", ((Database.Measurement.ILTestResult)test).getVAL_IL_IL_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.ILTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.ILTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
-                            case VALUE_TYPES.IP:
+                            case VALUE_TYPES.ValueIP:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Ip_Ip", ((Database.Measurement.IpTestResult)test).getVAL_Ip_Ip());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Ip_Ip_Limit", ((Database.Measurement.IpTestResult)test).getVAL_Ip_Ip_Limit());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Ip_Ip_Frequency", ((Database.Measurement.IpTestResult)test).getVAL_Ip_Ip_Frequency());
@@ -315,7 +315,7 @@ namespace MVVM.DataProviders
                             break;
                         case VALUE_TYPES.TOLERANCE:
                             break;
-                        case VALUE_TYPES.SELV_PELV:
+                        case VALUE_TYPES.ValuePelVSelV:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_PELV_U", ((Database.Measurement.SELVPELVTestResult)test).getVAL_U_PELV());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_PELV_Lower_Limit", ((Database.Measurement.SELVPELVTestResult)test).getVAL_U_PELV_Limit_DOWN());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_PELV_Upper_Limit", ((Database.Measurement.SELVPELVTestResult)test).getVAL_U_PELV_Limit_UP());

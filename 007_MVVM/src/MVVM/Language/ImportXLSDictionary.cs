@@ -24,7 +24,7 @@ namespace MVVM.Dictionary
 
         public static readonly Dictionary<XLSTypes, string> importLabelWithSelectedColumn = new Dictionary<XLSTypes, string>()
        {
-           {XLSTypes.Client_Id,GetXLSRow(XLSTypes.Client_Id,_clientXLSPanel).SelectedXLSColumnHeader },
+           {XLSTypes.ClientId,GetXLSRow(XLSTypes.ClientId,_clientXLSPanel).SelectedXLSColumnHeader },
        };
     }
 }

@@ -9,26 +9,26 @@ namespace MVVM.Dictionary
 
         public static readonly Dictionary<LANGUAGE_TYPES, string> _languageWithCultureInfo = new Dictionary<LANGUAGE_TYPES, string>
         {
-            {LANGUAGE_TYPES.Polish, Constants.CultureInfoPL},
-            {LANGUAGE_TYPES.English, Constants.CultureInfoEN},
-            {LANGUAGE_TYPES.Deutsch, Constants.CultureInfoDE},
-            {LANGUAGE_TYPES.Nederlands, Constants.CultureInfoNL},
-            {LANGUAGE_TYPES.Czech, Constants.CultureInfoCS}
+            {LANGUAGE_TYPES.polish, Constants.CultureInfoPL},
+            {LANGUAGE_TYPES.english, Constants.CultureInfoEN},
+            {LANGUAGE_TYPES.german, Constants.CultureInfoDE},
+            {LANGUAGE_TYPES.dutch, Constants.CultureInfoNL},
+            {LANGUAGE_TYPES.czech, Constants.CultureInfoCS}
         };
 
         public static string GetLanguageName(LANGUAGE_TYPES languageType)
         {
             switch (languageType)
             {
-                case LANGUAGE_TYPES.Polish:
+                case LANGUAGE_TYPES.polish:
                     return "Polski";
-                case LANGUAGE_TYPES.English:
+                case LANGUAGE_TYPES.english:
                     return "English";
-                case LANGUAGE_TYPES.Deutsch:
+                case LANGUAGE_TYPES.german:
                     return "Deutsch";
-                case LANGUAGE_TYPES.Nederlands:
+                case LANGUAGE_TYPES.dutch:
                     return "Nederlands";
-                case LANGUAGE_TYPES.Czech:
+                case LANGUAGE_TYPES.czech:
                     return "Czech";
                 default:
                     return "";
@@ -40,18 +40,18 @@ namespace MVVM.Dictionary
             {
                 case "Polski":
                 case "polish":
-                    return LANGUAGE_TYPES.Polish;
+                    return LANGUAGE_TYPES.polish;
                 case "angielski":
                 case "English":
-                    return LANGUAGE_TYPES.English;
+                    return LANGUAGE_TYPES.english;
                 case "Deutsch":
-                    return LANGUAGE_TYPES.Deutsch;
+                    return LANGUAGE_TYPES.german;
                 case "Nederlands":
-                    return LANGUAGE_TYPES.Nederlands;
+                    return LANGUAGE_TYPES.dutch;
                 case "Czech":
-                    return LANGUAGE_TYPES.Czech;
+                    return LANGUAGE_TYPES.czech;
                 default:
-                    return LANGUAGE_TYPES.undefined;
+                    return LANGUAGE_TYPES.custom;
             }
         }
 

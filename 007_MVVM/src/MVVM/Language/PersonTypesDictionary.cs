@@ -10,7 +10,7 @@ namespace MVVM.Dictionary
         {
             switch (personType)
             {
-                case PERSON_TYPES.undefined:
+                case PERSON_TYPES.Undefined:
                     return "---";
                 case PERSON_TYPES.Admin:
                     return "Admin";
@@ -18,7 +18,7 @@ namespace MVVM.Dictionary
                     return LangDictionary.Properties.Resource.User;
                 case PERSON_TYPES.Inspector:
                     return LangDictionary.Properties.Resource.Inspector;
-                case PERSON_TYPES.ContactPerson:
+                case PERSON_TYPES.Person:
                     return LangDictionary.Properties.Resource.ContactPerson;
                 default:
                     return null;

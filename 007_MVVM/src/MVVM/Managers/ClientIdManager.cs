@@ -51,7 +51,7 @@ namespace MVVM.Managers
             {
                 using (var command = connection.CreateCommand())
                 {
-                    command.CommandText = string.Format("SELECT DISTINCT ShortName FROM Tree WHERE Type = '{0}'", (int)TREE_TYPES.CLIENT);
+                    command.CommandText = string.Format("SELECT DISTINCT ShortName FROM Tree WHERE Type = '{0}'", (int)TREE_TYPES.Client);
                     command.CommandType = CommandType.Text;
 
                     connection.Open();

@@ -34,7 +34,7 @@ namespace MVVM.Managers
 
                         using (var command = connection.CreateCommand())
                         {
-                            command.CommandText = @"SELECT DISTINCT Name,ShortName FROM Tree WHERE Type = '" + ((int)TREE_TYPES.CLIENT).ToString() + "'";
+                            command.CommandText = @"SELECT DISTINCT Name,ShortName FROM Tree WHERE Type = '" + ((int)TREE_TYPES.Client).ToString() + "'";
                             command.CommandType = CommandType.Text;
                             SQLiteDataReader dataReader = command.ExecuteReader();
 
@@ -66,7 +66,7 @@ namespace MVVM.Managers
 
                 using (var command = connection.CreateCommand())
                 {
-                    command.CommandText = @"SELECT DISTINCT Id, Name,ShortName FROM Tree WHERE Type = '" + ((int)TREE_TYPES.DEVICE).ToString() + "'";
+                    command.CommandText = @"SELECT DISTINCT Id, Name,ShortName FROM Tree WHERE Type = '" + ((int)TREE_TYPES.Device).ToString() + "'";
                     command.CommandType = CommandType.Text;
                     SQLiteDataReader dataReader = command.ExecuteReader();
 
@@ -95,7 +95,7 @@ namespace MVVM.Managers
             else
             {
                 str = GetLocationOfDevice(tree.ParentId, ref dbController);
-                if (tree.Type == (int)TREE_TYPES.DEVICE)
+                if (tree.Type == (int)TREE_TYPES.Device)
                     str = $"{str}{tree.ShortName}";
                 else
                     str = $"{str}{tree.ShortName}/";
@@ -108,11 +108,11 @@ namespace MVVM.Managers
         {
             switch (type)
             {
-                case TREE_TYPES.CLIENT:
+                case TREE_TYPES.Client:
                     return StyleResourceDictionary._styles["Client"] as Geometry;
-                case TREE_TYPES.DEVICE:
+                case TREE_TYPES.Device:
                     return StyleResourceDictionary._styles["Equipment"] as Geometry;
-                case TREE_TYPES.GROUP:
+                case TREE_TYPES.Localization:
                     return StyleResourceDictionary._styles["ObjectEmpty"] as Geometry;
                 default:
                     return null;

@@ -120,7 +120,7 @@ namespace MVVM.Models
                 else
                 {
                     var messagePopupWindow = new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, 
-                        LangDictionary.Properties.Resource.ImageNotSelected, DataTypes.Enums.MESSAGE_POPUP_TYPES.CONFIRMATION_WINDOW);
+                        LangDictionary.Properties.Resource.ImageNotSelected, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                     messagePopupWindow.ShowDialog();
                 }
             }

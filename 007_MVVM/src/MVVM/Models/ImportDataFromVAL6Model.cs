@@ -352,7 +352,7 @@ namespace MVVM.Models
 	        try {
                 List<Person> list = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(default(DataTypes.Enums.PERSON_TYPES));
                 if (list.Count > 0) {
-	                List<Person> filteredList = list.Where(x => x.Type == (int)DataTypes.Enums.PERSON_TYPES.PERSON_INSPECTOR).ToList();
+	                List<Person> filteredList = list.Where(x => x.Type == (int)DataTypes.Enums.PERSON_TYPES.Inspector).ToList();
 	                if (filteredList.Count > 0) 
 	                	InspectorsList = new ObservableCollection<Person>(filteredList);
                 }
@@ -398,21 +398,21 @@ namespace MVVM.Models
 		        if (SelectedInspector == null) {
 			        MessagePopupWindow msg = new MessagePopupWindow(Resource.Warning,
 				        Resource.InspectorNotChosen,
-				        DataTypes.Enums.MESSAGE_POPUP_TYPES.MESSAGE_POPUP_TYPE_WARNING);
+				        DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
 			        msg.ShowDialog();
 			        return true;
 		        }
 
 		        if (VAL6DataExtendeds.Any(x => x.Check && x.ClientHeader == null)) {
 			        MessagePopupWindow msg = new MessagePopupWindow(Resource.Warning, Resource.ClientNotChosen,
-				        DataTypes.Enums.MESSAGE_POPUP_TYPES.MESSAGE_POPUP_TYPE_WARNING);
+				        DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
 			        msg.ShowDialog();
 			        return true;
 		        }
 
 		        if (VAL6DataExtendeds.Where(x => x.Check).ToList().Count == 0) {
 			        MessagePopupWindow msg = new MessagePopupWindow(Resource.Warning, Resource.TestsNotSelected,
-				        DataTypes.Enums.MESSAGE_POPUP_TYPES.MESSAGE_POPUP_TYPE_WARNING);
+				        DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
 			        msg.ShowDialog();
 			        return true;
 		        }

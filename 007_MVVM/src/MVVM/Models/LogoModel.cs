@@ -59,7 +59,7 @@ namespace MVVM.Models
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.RemoveSetting(settings.FirstOrDefault(x => x.Key == "Image"));
             settings = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetAllSettings();
             LoadImageFromDB(settings);
-            MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, MESSAGE_POPUP_TYPES.POPUP);
+            MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, MESSAGE_POPUP_TYPES.Ok);
             messagePopupWindow.ShowDialog();
             return Image;
         }

@@ -90,7 +90,7 @@ namespace MVVM.Models
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.NoInternetConnectivityVisitHelpLink, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.NoInternetConnectivityVisitHelpLink, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
@@ -143,8 +143,8 @@ namespace MVVM.Models
             {
                 string imageFilePath = Path.Combine(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "Image"), "default.png");
                 DatabaseConnection.EstablishConnection();
-                Constants.ClientIdName = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.ACTIVE_CLIENT).Value;
-                if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.CLIENT_DEFAULT_IMAGE) == null)
+                Constants.ClientIdName = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LastSelectedClientFile).Value;
+                if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.DefaultImage) == null)
                 {
                     System.Drawing.Image img = System.Drawing.Image.FromFile(imageFilePath);
                     ImageProcessing imageProc = new ImageProcessing(256, 256);
@@ -164,7 +164,7 @@ namespace MVVM.Models
                 Logger.LogError(e);
                 return false;
             }
-            var langType = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LANGUAGE_TYPE);
+            var langType = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Language);
             if (langType != null)
             { LangConfigurator _ = new LangConfigurator(EnumTools.TryParseEnum<LANGUAGE_TYPES>(langType.Value)); }
             TreeViewModels = new ObservableCollection<TreeViewModel>();
@@ -262,7 +262,7 @@ namespace MVVM.Models
 
                     for (int i = 0; i < users.Count; ++i)
                     {
-                        if (users[i].Type == (int)PERSON_TYPES.INSPECTOR) { continue; }
+                        if (users[i].Type == (int)PERSON_TYPES.Inspector) { continue; }
                         using (SQLiteCommand command = conn.CreateCommand())
                         {
                             command.CommandType = CommandType.Text;
@@ -273,7 +273,7 @@ namespace MVVM.Models
                             if (value is long && (long)value > 0)
                             {
                                 string name = users[i].Name;
-                                var inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(name, PERSON_TYPES.INSPECTOR);
+                                var inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(name, PERSON_TYPES.Inspector);
 
                                 if (inspector != null)
                                 {
@@ -302,7 +302,7 @@ namespace MVVM.Models
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
@@ -395,13 +395,13 @@ namespace MVVM.Models
                     CommandText = query,
                     Connection = SQLiteConnectionToOldDb
                 }.ExecuteNonQuery();
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Ok, string.Format(Settings.DatetimeConvertSuccess, rows), MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Ok, string.Format(Settings.DatetimeConvertSuccess, rows), MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
         public void ExportDataFromPatPlus()
         {
-            MessagePopupWindow popup = new MessagePopupWindow(Settings.Restore, Settings.RestoreMessage, MESSAGE_POPUP_TYPES.OK_CANCEL);
+            MessagePopupWindow popup = new MessagePopupWindow(Settings.Restore, Settings.RestoreMessage, MESSAGE_POPUP_TYPES.OK_Cancel);
             if (popup.ShowDialog())
             {
                 Cursor.Current = Cursors.WaitCursor;
@@ -410,7 +410,7 @@ namespace MVVM.Models
                 { ChangeClient(); }
                 else
                 {
-                    MessagePopupWindow popup2 = new MessagePopupWindow(Settings.Warning, Settings.ExportFail, MESSAGE_POPUP_TYPES.OK);
+                    MessagePopupWindow popup2 = new MessagePopupWindow(Settings.Warning, Settings.ExportFail, MESSAGE_POPUP_TYPES.Ok);
                     popup2.ShowDialog();
                 }
                 Cursor.Current = Cursors.Default;
@@ -448,7 +448,7 @@ namespace MVVM.Models
                         }
                         else
                         {
-                            MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.OK);
+                            MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.Ok);
                             popup.ShowDialog();
                         }
                     }
@@ -475,7 +475,7 @@ namespace MVVM.Models
                         }
                         else
                         {
-                            MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, dbControllerImportCorrect.IsEmpty ? Settings.EmptyFile : Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.OK);
+                            MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, dbControllerImportCorrect.IsEmpty ? Settings.EmptyFile : Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.Ok);
                             popup.ShowDialog();
                         }
 
@@ -498,14 +498,14 @@ namespace MVVM.Models
                         }
                         else
                         {
-                            MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.OK);
+                            MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.Ok);
                             popup.ShowDialog();
                         }
                     }
                     else if (fileExtension.EndsWith("xls"))
                     {
                         MessagePopupWindow popupCopyDB = new MessagePopupWindow(Settings.Warning, Settings.ImportXLSInfo,
-                            MESSAGE_POPUP_TYPES.YES_NO);
+                            MESSAGE_POPUP_TYPES.Yes_No);
                         if (popupCopyDB.ShowDialog())
                         {
                             CreateBackupDB();
@@ -559,7 +559,7 @@ namespace MVVM.Models
                     }
                     else
                     {
-                        MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.OK);
+                        MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.WrongFileFormat, MESSAGE_POPUP_TYPES.Ok);
                         popup.ShowDialog();
                     }
                 }
@@ -569,7 +569,7 @@ namespace MVVM.Models
             catch (OleDbException ex)
             {
                 Logger.LogError(ex);
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.CannotImportXLS, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.CannotImportXLS, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
             catch (Exception e)
@@ -613,7 +613,7 @@ namespace MVVM.Models
             }
         }
 
-        public void ShowPrint(string windowTitle, Interfaces.IPrintRaport printRaport, RAPORT_TYPES raportPAT = RAPORT_TYPES.PAT_TEST)
+        public void ShowPrint(string windowTitle, Interfaces.IPrintRaport printRaport, RAPORT_TYPES raportPAT = RAPORT_TYPES.PatRaport)
         {
             if (TreeViewModels.Any())
             {
@@ -627,7 +627,7 @@ namespace MVVM.Models
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
@@ -645,7 +645,7 @@ namespace MVVM.Models
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
@@ -690,7 +690,7 @@ namespace MVVM.Models
         }
         private string GetLang()
         {
-            if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LANGUAGE_TYPE).Value != "polish") { return "_en"; }
+            if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Language).Value != "polish") { return "_en"; }
             else
             {
                 return string.Empty;
@@ -705,7 +705,7 @@ namespace MVVM.Models
                 var description = await HttpController.HttpGet(" https://www.updates.example/download.php?grupa=TelbetorPATAnaliza" + GetLang() + "&opis=true");
                 MessagePopupWindow popupCopyDB =
                 new MessagePopupWindow(Settings.Update2, Settings.CurrentVersion + ": " + Assembly.GetEntryAssembly().GetName().Version.ToString() + "\n" +
-                                                           Settings.NewestVersion + ": " + version + "\n" + description.Replace("<br/>", String.Empty), MESSAGE_POPUP_TYPES.UPDATE);
+                                                           Settings.NewestVersion + ": " + version + "\n" + description.Replace("<br/>", String.Empty), MESSAGE_POPUP_TYPES.Download_Cancel);
                 Cursor.Current = Cursors.Default;
                 if (popupCopyDB.ShowDialog())
                 {
@@ -715,7 +715,7 @@ namespace MVVM.Models
             catch (Exception)
             {
                 MessagePopupWindow popupCopyDB =
-                new MessagePopupWindow(Settings.Warning, Settings.InternetConnectionError, MESSAGE_POPUP_TYPES.OK);
+                new MessagePopupWindow(Settings.Warning, Settings.InternetConnectionError, MESSAGE_POPUP_TYPES.Ok);
                 popupCopyDB.ShowDialog();
             }
         }
@@ -739,7 +739,7 @@ namespace MVVM.Models
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
@@ -785,18 +785,18 @@ namespace MVVM.Models
                     MessagePopupWindow popup;
                     if (exp.ExportClient(saveFileDialog.FileName))
                     {
-                        popup = new MessagePopupWindow(Settings.Export, Settings.ExportSuccess, MESSAGE_POPUP_TYPES.OK);
+                        popup = new MessagePopupWindow(Settings.Export, Settings.ExportSuccess, MESSAGE_POPUP_TYPES.Ok);
                     }
                     else
                     {
-                        popup = new MessagePopupWindow(Settings.Export, Settings.ExportFail, MESSAGE_POPUP_TYPES.OK);
+                        popup = new MessagePopupWindow(Settings.Export, Settings.ExportFail, MESSAGE_POPUP_TYPES.Ok);
                     }
                     popup.ShowDialog();
                 }
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
@@ -815,17 +815,17 @@ namespace MVVM.Models
                     if (ZipFileController.CreateFileFromFiles(dict, newPathFileName))
                     {
                         File.Move(newPathFileName, newPathFileName.Substring(0, newPathFileName.Length - 3) + "cpadb");
-                        MessagePopupWindow success = new MessagePopupWindow(Settings.Export, Settings.ExportSuccess, MESSAGE_POPUP_TYPES.OK);
+                        MessagePopupWindow success = new MessagePopupWindow(Settings.Export, Settings.ExportSuccess, MESSAGE_POPUP_TYPES.Ok);
                     }
                     else
                     {
-                        MessagePopupWindow fail = new MessagePopupWindow(Settings.Export, Settings.ExportFail, MESSAGE_POPUP_TYPES.OK);
+                        MessagePopupWindow fail = new MessagePopupWindow(Settings.Export, Settings.ExportFail, MESSAGE_POPUP_TYPES.Ok);
                     }
                 }
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Warning, Settings.PleaseSelectClient, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
         }
@@ -865,7 +865,7 @@ namespace MVVM.Models
             {
                 Constants.ClientIdName = e.SearchedItem.ClientfileName;
 
-                Setting clientSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.ACTIVE_CLIENT);
+                Setting clientSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LastSelectedClientFile);
                 if (clientSetting != null)
                 {
                     clientSetting.Value = Constants.ClientIdName;
@@ -908,10 +908,10 @@ namespace MVVM.Models
                 DatabaseConnection.DisposeConnection();
                 var result = ZipFileController.CreateFile(Constants.PathToPatAnalyze, (fbd.SelectedPath + $"\\BackUpTelbetorPatAnalyze_{DateTime.Now.ToString("s").Replace(':', '_').Replace('.', '_')}.cpadb"));
                 DatabaseConnection.EstablishConnection();
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Backup, Settings.BackupCreated, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Backup, Settings.BackupCreated, MESSAGE_POPUP_TYPES.Ok);
                 if (result == false)
                 {
-                    popup = new MessagePopupWindow(Settings.Backup, Settings.Cancel, MESSAGE_POPUP_TYPES.OK);
+                    popup = new MessagePopupWindow(Settings.Backup, Settings.Cancel, MESSAGE_POPUP_TYPES.Ok);
                 }
 
                 popup.ShowDialog();
@@ -924,7 +924,7 @@ namespace MVVM.Models
         {
             try
             {
-                MessagePopupWindow popup = new MessagePopupWindow(Settings.Restore, Settings.RestoreMessage, MESSAGE_POPUP_TYPES.OK_CANCEL);
+                MessagePopupWindow popup = new MessagePopupWindow(Settings.Restore, Settings.RestoreMessage, MESSAGE_POPUP_TYPES.OK_Cancel);
                 if (popup.ShowDialog())
                 {
                     System.Windows.Forms.OpenFileDialog fbd = new System.Windows.Forms.OpenFileDialog();
@@ -949,10 +949,10 @@ namespace MVVM.Models
                         }
                         var result = ZipFileController.UnZipFile(fbd.FileName, Constants.PathToPatAnalyze);
                         DatabaseConnection.EstablishConnection();
-                        popup = new MessagePopupWindow(Settings.Restore, Settings.BackupRestored, MESSAGE_POPUP_TYPES.OK);
+                        popup = new MessagePopupWindow(Settings.Restore, Settings.BackupRestored, MESSAGE_POPUP_TYPES.Ok);
                         if (result == false)
                         {
-                            popup = new MessagePopupWindow(Settings.Restore, Settings.Cancel, MESSAGE_POPUP_TYPES.OK);
+                            popup = new MessagePopupWindow(Settings.Restore, Settings.Cancel, MESSAGE_POPUP_TYPES.Ok);
                         }
                         popup.ShowDialog();
                         Process.Start(Windows::Application.ResourceAssembly.Location);
@@ -979,7 +979,7 @@ namespace MVVM.Models
         {
             Task.Factory.StartNew(() =>
             {
-                var langType = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LANGUAGE_TYPE);
+                var langType = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Language);
                 global::Registration.Initialise(RegistrationAppId, false, CustomControls.LanguageDetector.GetLangLetters(EnumTools.TryParseEnum<LANGUAGE_TYPES>(langType.Value)));
                 global::Registration.CheckRegisterData(String.Empty);
                 RegistrationFor = global::Registration.GetFullInfo();
@@ -1021,7 +1021,7 @@ namespace MVVM.Models
         {
             FilePathTool.CreatePathsToDatabaseIfNotExist();
             DatabaseConnection.EstablishConnection();
-            Setting firstStart = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.FIRST_START);
+            Setting firstStart = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.InitialStartup);
             if (firstStart != null)
             {
                 if (firstStart.Value == "False")
@@ -1036,10 +1036,10 @@ namespace MVVM.Models
             new AutomaticBackup();
             if (DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons().Count >= 1)
             {
-                var langType = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LANGUAGE_TYPE);
+                var langType = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Language);
                 if (langType != null) { LangConfigurator _ = new LangConfigurator(EnumTools.TryParseEnum<LANGUAGE_TYPES>(langType.Value)); }
             }
-            else { LangConfigurator _ = new LangConfigurator(LANGUAGE_TYPES.POLISH); }
+            else { LangConfigurator _ = new LangConfigurator(LANGUAGE_TYPES.polish); }
             bool TwoProgram;
             _mutex = new Mutex(true, "PatAnalyze", out TwoProgram);
 
@@ -1048,7 +1048,7 @@ namespace MVVM.Models
             {
                 if (process.Id != current.Id)
                 {
-                    MessagePopupWindow popup = new MessagePopupWindow(Settings.Cancel, Settings.Cancel,MESSAGE_POPUP_TYPES.OK);
+                    MessagePopupWindow popup = new MessagePopupWindow(Settings.Cancel, Settings.Cancel,MESSAGE_POPUP_TYPES.Ok);
                     break;
                 }
             }
@@ -1088,14 +1088,14 @@ namespace MVVM.Models
         {
             switch (flag)
             {
-                case OBSERVER.CURRENT_TREE_SELECTED:
+                case OBSERVER.TreeSelected:
                     _treeSelected = _currentTreeSelected.GetTreeSelected;
                     break;
-                case OBSERVER.CURRENT_CLIENT_CHANGED:
+                case OBSERVER.ClientChanged:
                     _clientChanged = _currentClientChanged.GetClientChanged;
                     InitTreeViewModel();
                     break;
-                case OBSERVER.CURRENT_TEST_SELECTED:
+                case OBSERVER.TestSelected:
                     _testSelected = _currentTestSelected.GetTestSelected;
                     break;
             }
@@ -1120,7 +1120,7 @@ namespace MVVM.Models
                 IsSelected = true,
                 Parent = treemodel.SelectedItem,
                 RefreshTreeFlag = true,
-                GeometryIcon = TreeDatabaseManager.SelectTreeIcon(TREE_TYPES.OBJECT)
+                GeometryIcon = TreeDatabaseManager.SelectTreeIcon(TREE_TYPES.Localization)
             };
             AddElementToTree(treemodel.TreeElementsExtended, element);
             treemodel.ShowTreeView(treemodel.CheckTreeView(treemodel.lastSelectedTreeView.Value));
@@ -1136,9 +1136,9 @@ namespace MVVM.Models
         {
             switch (eventArgs.Type)
             {
-                case WINDOW_CLOSE_TYPES.CANCEL:
+                case WINDOW_CLOSE_TYPES.Close:
                     break;
-                case WINDOW_CLOSE_TYPES.OK:
+                case WINDOW_CLOSE_TYPES.Ok:
                     Cursor.Current = Cursors.WaitCursor;
                     InitTreeViewModel();
                     Cursor.Current = Cursors.Default;

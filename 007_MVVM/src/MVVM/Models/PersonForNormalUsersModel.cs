@@ -37,10 +37,10 @@ namespace MVVM.Models
             switch (type)
             {
                 
-                case PERSON_TYPES.INSPECTOR:
+                case PERSON_TYPES.Inspector:
                     GetInspectorsFromDatabase();
                     break;
-                case PERSON_TYPES.CONTACTPERSON:
+                case PERSON_TYPES.Person:
                     GetPersonsFromDatabase();
                     break;
             }
@@ -149,7 +149,7 @@ namespace MVVM.Models
         {
             try
             {
-                MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, "Czy usunąć załącznik?", MESSAGE_POPUP_TYPES.YESNO);
+                MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, "Czy usunąć załącznik?", MESSAGE_POPUP_TYPES.Yes_No);
 
                 if (messagePopupWindow.ShowDialog())
                 {
@@ -227,7 +227,7 @@ namespace MVVM.Models
         {
             try
             {
-                MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.DeletePersonInfo, MESSAGE_POPUP_TYPES.YESNO);
+                MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.DeletePersonInfo, MESSAGE_POPUP_TYPES.Yes_No);
 
                 if (messagePopupWindow.ShowDialog())
                 {
@@ -254,11 +254,11 @@ namespace MVVM.Models
                 switch (_type)
                 {
                     
-                    case PERSON_TYPES.INSPECTOR:
-                        person.Type = (int)PERSON_TYPES.INSPECTOR;
+                    case PERSON_TYPES.Inspector:
+                        person.Type = (int)PERSON_TYPES.Inspector;
                         break;
-                    case PERSON_TYPES.CONTACTPERSON:
-                        person.Type = (int)PERSON_TYPES.CONTACTPERSON;
+                    case PERSON_TYPES.Person:
+                        person.Type = (int)PERSON_TYPES.Person;
                         break;
                 }
                 person.Id = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.AddPerson(person);
@@ -298,10 +298,10 @@ namespace MVVM.Models
                     {
                         
                         case 0:
-                            _personsList[i].Person.Type =(int) PERSON_TYPES.INSPECTOR;
+                            _personsList[i].Person.Type =(int) PERSON_TYPES.Inspector;
                             break;
                         case 1:
-                            _personsList[i].Person.Type = (int)PERSON_TYPES.CONTACTPERSON;
+                            _personsList[i].Person.Type = (int)PERSON_TYPES.Person;
                             break;
                     }
                     var duplicateOtherPerson = allPersons.FirstOrDefault(x => x.Id != _personsList[i].Person.Id && x.Login == _personsList[i].Person.Login
@@ -315,7 +315,7 @@ namespace MVVM.Models
                         else
                         {
                             showInfoMessage = true;
-                            MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + duplicateOtherPerson.Login, MESSAGE_POPUP_TYPES.OK);
+                            MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + duplicateOtherPerson.Login, MESSAGE_POPUP_TYPES.Ok);
                             messagePopupWindow.ShowDialog();
                             return false;
                         }

@@ -87,8 +87,8 @@ namespace MVVM.Models
             {
                 PersonForAdminContent = new PersonForAdminViewModel(_mainWindowModel);
             }
-            InspectorsContent = new PersonForNormalUsersViewModel(_mainWindowModel, PERSON_TYPES.INSPECTOR);
-            ContactPersonsContent = new PersonForNormalUsersViewModel(_mainWindowModel, PERSON_TYPES.CONTACTPERSON);
+            InspectorsContent = new PersonForNormalUsersViewModel(_mainWindowModel, PERSON_TYPES.Inspector);
+            ContactPersonsContent = new PersonForNormalUsersViewModel(_mainWindowModel, PERSON_TYPES.Person);
 
         }
 
@@ -113,7 +113,7 @@ namespace MVVM.Models
 
             Close();
             var messagePopupWindow = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate,
-                MESSAGE_POPUP_TYPES.OK);
+                MESSAGE_POPUP_TYPES.Ok);
             messagePopupWindow.ShowDialog();
         }
 

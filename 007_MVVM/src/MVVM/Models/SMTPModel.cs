@@ -94,7 +94,7 @@ namespace MVVM.Models
 
         private void DisplaySMTPExceptionMessage(string message)
         {
-            var messagePopupWindow = new WindowService.MessagePopupWindow(Resource.Warning, message, DataTypes.Enums.MESSAGE_POPUP_TYPES.INFORMATION);
+            var messagePopupWindow = new WindowService.MessagePopupWindow(Resource.Warning, message, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
             messagePopupWindow.ShowDialog();
         }
 
@@ -102,7 +102,7 @@ namespace MVVM.Models
         {
             if (host.Contains("gmail"))
             {
-                var messagePopupWindow = new WindowService.MessagePopupWindow(Resource.Warning, Resource.WarningGoogleMail, DataTypes.Enums.MESSAGE_POPUP_TYPES.INFORMATION);
+                var messagePopupWindow = new WindowService.MessagePopupWindow(Resource.Warning, Resource.WarningGoogleMail, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                 messagePopupWindow.ShowDialog();
             }
         }

@@ -163,7 +163,7 @@ public class ScheduleModel : ObservableObject
         {
 
             var clientManager = dbController.DbClient.ClientControllerManager;
-            var client = clientManager.TreeControllers.GetTrees().FirstOrDefault(x => x.Type == (int)TREE_TYPE.CLIENT);
+            var client = clientManager.TreeControllers.GetTrees().FirstOrDefault(x => x.Type == (int)TREE_TYPES.Client);
             var schedule =
                 from p
                 in dbController.DbClient.Tree
@@ -269,7 +269,7 @@ public class ScheduleModel : ObservableObject
         else
         {
             path = GetLocationOfDevice(tree.ParentId, dbController);
-            if (tree.Type == (int)TREE_TYPE.DEVICE)
+            if (tree.Type == (int)TREE_TYPES.Device)
             {
                 path += tree.ShortName;
             }
@@ -331,12 +331,12 @@ public class ScheduleModel : ObservableObject
                     if (exportExcelFile.PrepareFile(Connection, columns, 7))
                     {
                         if (!TryExport(Connection))
-                            messagePopupWindow = new MessagePopupWindow(Lang.Resource.Export, Lang.Resource.ExportFail, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                            messagePopupWindow = new MessagePopupWindow(Lang.Resource.Export, Lang.Resource.ExportFail, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                         else
-                            messagePopupWindow = new MessagePopupWindow(Lang.Resource.Export, Lang.Resource.ExportSuccess, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                            messagePopupWindow = new MessagePopupWindow(Lang.Resource.Export, Lang.Resource.ExportSuccess, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                     }
                     else
-                        messagePopupWindow = new MessagePopupWindow(Lang.Resource.Export, Lang.Resource.ExportFail, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                        messagePopupWindow = new MessagePopupWindow(Lang.Resource.Export, Lang.Resource.ExportFail, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
 
                     messagePopupWindow.ShowDialog();
                     Connection.Close();

@@ -10,6 +10,7 @@ using Domain.Client;
 using MVVM.CustomControls;
 using MVVM.Event;
 using System.Windows;
+using Enums = DataTypes.Enums;
 
 namespace MVVM.Models
 {
@@ -175,8 +176,8 @@ namespace MVVM.Models
                 {
                     SearchedItem context = new SearchedItem()
                     {
-                        ClientID = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.NODE_TYPES.CLIENT && x.ParentId == null).FirstOrDefault().ShortName,
-                        ClientName = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.NODE_TYPES.CLIENT && x.ParentId == null).FirstOrDefault().Name,
+                        ClientID = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.TREE_TYPES.Client && x.ParentId == null).FirstOrDefault().ShortName,
+                        ClientName = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.TREE_TYPES.Client && x.ParentId == null).FirstOrDefault().Name,
                         DeviceName = device.Name,
                         DeviceShortName = device.ShortName,
                         ClientfileName = Constants.ClientIdName
@@ -190,15 +191,15 @@ namespace MVVM.Models
             List<Tree> trees;
             if (IncludeDevices && IncludeContainers)
             {
-                trees = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.NODE_TYPES.DEVICE || x.Type == (int)Enums.NODE_TYPES.CONTAINER).ToList();
+                trees = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.TREE_TYPES.Device || x.Type == (int)Enums.TREE_TYPES.Localization).ToList();
             }
             else if (IncludeContainers)
             {
-                trees = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.NODE_TYPES.CONTAINER).ToList();
+                trees = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.TREE_TYPES.Localization).ToList();
             }
             else
             {
-                trees = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.NODE_TYPES.DEVICE).ToList();
+                trees = db.DbClient.ClientControllerManager.TreeControllers.GetTrees().Where(x => x.Type == (int)Enums.TREE_TYPES.Device).ToList();
             }
 
             ObservableCollection<Tree> finalDeviceList = new ObservableCollection<Tree>();

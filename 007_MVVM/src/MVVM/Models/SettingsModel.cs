@@ -66,12 +66,12 @@ namespace MVVM.Models
                 HeadingView._headingModel.Save();
                 LogoView._logoModel.SaveImage();
                 OnClosedWindow();
-                message = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.ERROR_OK);
+                message = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
             }
             catch (Exception ex)
             {
                 Logger.LogError(ex);
-                message = new MessagePopupWindow(Resource.Warning, Resource.FailUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.ERROR_OK);
+                message = new MessagePopupWindow(Resource.Warning, Resource.FailUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
             }
             finally
             {

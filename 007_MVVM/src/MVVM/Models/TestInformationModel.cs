@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Enums = DataTypes.Enums;
 
 namespace MVVM.Models
 {
@@ -73,9 +74,9 @@ namespace MVVM.Models
                         DetailsList.Add(new Detail { Key = LangDictionary.Properties.Resource.ID, Value = _treeSelected.ShortName });
                         DetailsList.Add(new Detail { Key = LangDictionary.Properties.Resource.Name, Value = _treeSelected.Name });
 
-                        AddTreeDetails(Enums.TREE_DETAILS_DEVICE_TYPES.DEVICE_DATE_FOR_COLLECTING, treeDetailsList);
-                        AddTreeDetails(Enums.TREE_DETAILS_DEVICE_TYPES.DEVICE_DATE_OF_CALIBRATION, treeDetailsList);
-                        AddTreeDetails(Enums.TREE_DETAILS_DEVICE_TYPES.DEVICE_SERIES, treeDetailsList);
+                        AddTreeDetails(Enums.TREE_DETAILS_DEVICE_TYPES.DateOfNextTest, treeDetailsList);
+                        AddTreeDetails(Enums.TREE_DETAILS_DEVICE_TYPES.Date, treeDetailsList);
+                        AddTreeDetails(Enums.TREE_DETAILS_DEVICE_TYPES.SerialNumber, treeDetailsList);
                         return;
                     }
 
@@ -90,9 +91,9 @@ namespace MVVM.Models
                         DetailsList.Add(new Detail { Key = LangDictionary.Properties.Resource.Name, Value = _treeSelected.Name });
                     }
 
-                    AddTreeDetails(Enums.TREE_DETAILS_LOCALIZATION_TYPES.LOCATION_ADDRESS, treeDetailsList);
+                    AddTreeDetails(Enums.TREE_DETAILS_LOCALIZATION_TYPES.Address, treeDetailsList);
                     AddTreeDetails(Enums.TREE_DETAILS_LOCALIZATION_TYPES.LOCATION_BUILDING, treeDetailsList);
-                    AddTreeDetails(Enums.TREE_DETAILS_LOCALIZATION_TYPES.LOCATION_CITY, treeDetailsList);
+                    AddTreeDetails(Enums.TREE_DETAILS_LOCALIZATION_TYPES.City, treeDetailsList);
                     AddTreeDetails(Enums.TREE_DETAILS_LOCALIZATION_TYPES.LOCATION_LEVEL, treeDetailsList);
                     AddTreeDetails(Enums.TREE_DETAILS_LOCALIZATION_TYPES.LOCATION_ROOM, treeDetailsList);
                 }
@@ -143,7 +144,7 @@ namespace MVVM.Models
         {
             switch (flag)
             {
-                case Enums.OBSERVER.COMBOBOX_TREE_CONTENT:
+                case Enums.OBSERVER.TreeSelected:
                     {
                         _treeSelected = _currentTreeSelected.GetTreeSelected;
                         GetTreeElementInformation();

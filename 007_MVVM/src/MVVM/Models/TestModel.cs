@@ -16,7 +16,7 @@ using MVVM.Dictionary;
 
 namespace MVVM.Models
 {
-    public class TestModel : ObservableObject, IObserver<OBSERVER>
+    public class TestModel : ObservableObject, Observer.IObserver<OBSERVER>
     {
         #region Filds
         private ValueViewModel _valueViewModel;
@@ -104,7 +104,7 @@ namespace MVVM.Models
                     for (int i = 0; i < tests.Count; i++)
                     {
                         var deviceName = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetMeterById(tests[i].MeterId);
-                        var inspectorName = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(tests[i].InspectorId, DataTypes.Enums.PERSON_TYPES.INSPECTOR);
+                        var inspectorName = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(tests[i].InspectorId, DataTypes.Enums.PERSON_TYPES.Inspector);
 
                         string resultInspectorName = string.Empty;
                         string resultAutoprocedureValue = string.Empty;
@@ -145,16 +145,16 @@ namespace MVVM.Models
                 if (tests.Count == 0 && _treeSelected.Type != 2)
                 {
                     SelectedTest = null;
-                    VisibilityOfTestsAndGalleryTabs(VISIBILITY_TYPES.COLLAPSED);
-                    OnTestsTabItemSelected(TESTS_TAB_ITEM_SELECTED.VALUE);
-                    OnValueViewModelVisibilityChanged(VISIBILITY_TYPES.COLLAPSED);
+                    VisibilityOfTestsAndGalleryTabs(VISIBILITY_TYPES.Collapsed);
+                    OnTestsTabItemSelected(TESTS_TAB_ITEM_SELECTED.EditTabSelected);
+                    OnValueViewModelVisibilityChanged(VISIBILITY_TYPES.Collapsed);
                     _valueViewModel._valueModel.ValueExtendeds.Clear();
                 }
                 else
                 {
-                    OnValueViewModelVisibilityChanged(VISIBILITY_TYPES.VISIBLE);
-                    VisibilityOfTestsAndGalleryTabs(VISIBILITY_TYPES.VISIBLE);
-                    OnTestsTabItemSelected(TESTS_TAB_ITEM_SELECTED.TESTS);
+                    OnValueViewModelVisibilityChanged(VISIBILITY_TYPES.Visible);
+                    VisibilityOfTestsAndGalleryTabs(VISIBILITY_TYPES.Visible);
+                    OnTestsTabItemSelected(TESTS_TAB_ITEM_SELECTED.TestsTabSelected);
                 }
             }
         }
@@ -239,7 +239,7 @@ namespace MVVM.Models
 
         public void Update(OBSERVER flag)
         {
-            if (flag == OBSERVER.TREESELECTED)
+            if (flag == OBSERVER.TreeSelected)
             {
                 _treeSelected = _currentTreeSelected.GetTreeSelected;
                 try

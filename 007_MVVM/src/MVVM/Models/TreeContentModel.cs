@@ -4,6 +4,7 @@ using Domain.Client;
 using MVVM.ViewModels;
 using System;
 using System.Runtime.CompilerServices;
+using Enums = DataTypes.Enums;
 
 namespace MVVM.Models
 {
@@ -57,7 +58,7 @@ namespace MVVM.Models
         {
             switch (flag)
             {
-                case Enums.OBSERVER.COMBOBOX_TREE_CONTENT:
+                case Enums.OBSERVER.TreeSelected:
                     {
                         _treeElementSelected = _currentTreeSelected.GetTreeSelected;
                         break;

@@ -16,6 +16,7 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
+using Enums = DataTypes.Enums;
 
 namespace MVVM.Models
 {
@@ -74,7 +75,7 @@ namespace MVVM.Models
 
                 using (var databaseConnection = new Database.DatabaseConnection())
                 {
-                    _currentLanguge = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(Enums.SETTING_TYPES.LANGUAGE_TYPES);
+                    _currentLanguge = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(Enums.SETTING_TYPES.Language);
                     var cultInfo = new CultureInfo(LanguageDictionary.GetCultureInfo(_currentLanguge.Value.ParseEnum<Enums.LANGUAGE_TYPES>()), false);
 
                     List<Value> values = databaseConnection.DbClient.ClientControllerManager.ValueControllers.GetValues().Where(x => x.TestId == _testSelected.Id).ToList();
@@ -146,7 +147,7 @@ namespace MVVM.Models
                                 }
                             }
 
-                            if (values[i].Type.ParseEnum<Enums.VALUE_TYPES>() == Enums.VALUE_TYPES.VAL_PELV_TEST)
+                            if (values[i].Type.ParseEnum<Enums.VALUE_TYPES>() == Enums.VALUE_TYPES.ValuePelVSelV)
                             {
                                 string lowerLimit = "";
                                 string uppLimit = "";
@@ -250,12 +251,12 @@ namespace MVVM.Models
         {
             switch (flag)
             {
-                case Enums.OBSERVER.COMBOBOX_TREE_CONTENT:
+                case Enums.OBSERVER.TreeSelected:
                 {
                     _treeSelected = _currentTreeSelected.GetTreeSelected;
                     break;
                 }
-                case Enums.OBSERVER.COMBOBOX_TEST_CONTENT:
+                case Enums.OBSERVER.TestSelected:
                 {
                     _testSelected = _currentTestSelected.GetTestSelected;
 

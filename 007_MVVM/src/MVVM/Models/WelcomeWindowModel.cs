@@ -154,11 +154,11 @@ namespace MVVM.Models
                 DatabaseConnection.EstablishConnection();
                 new LangConfigurator(_languageEnums[SelectedIndex]);
 
-                Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.FIRST_USED);
+                Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.InitialStartup);
                 setting.Value = bool.TrueString;
                 DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(setting);
 
-                Setting setting2 = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LANGUAGE);
+                Setting setting2 = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Language);
                 setting2.Value = _languageEnums[SelectedIndex].ToString();
                 DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(setting2);
             }
@@ -177,7 +177,7 @@ namespace MVVM.Models
             }
             else
             {
-                var window2 = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.NoInternetConnectivityVisitHelpLink, MESSAGE_POPUP_TYPES.WARNING);
+                var window2 = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.NoInternetConnectivityVisitHelpLink, MESSAGE_POPUP_TYPES.Ok);
                 window2.ShowDialog();
             }
         }
@@ -193,7 +193,7 @@ namespace MVVM.Models
             }
             catch (Exception)
             {
-                var window2 = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.InternetConnectionError, MESSAGE_POPUP_TYPES.WARNING);
+                var window2 = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.InternetConnectionError, MESSAGE_POPUP_TYPES.Ok);
                 window2.ShowDialog();
             }
         }

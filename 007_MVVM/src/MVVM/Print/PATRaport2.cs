@@ -82,11 +82,11 @@ namespace MVVM.Print {
 					if (check1 == null) {
 						check1 = tempValue;
 						if (i == temp.Count - 1) {
-							DrawRowInTable(ref graphics, ref startHeight, margineLeft, enter, columnWidth, pageWidth, GetLang(GetEnum(check1.Key)), GetEnum(check1.Key) == TREE_DETAILS_DEVICE_TYPES.testingDateTime ? GetDeviceDetailValue("Date", treeDetails) : GetSettingsValue(GetEnum(check1.Key), treeDetails), "", "");
+							DrawRowInTable(ref graphics, ref startHeight, margineLeft, enter, columnWidth, pageWidth, GetLang(GetEnum(check1.Key)), GetEnum(check1.Key) == TREE_DETAILS_DEVICE_TYPES.Date ? GetDeviceDetailValue("Date", treeDetails) : GetSettingsValue(GetEnum(check1.Key), treeDetails), "", "");
 						}
 					} else if (check2 == null) {
 						check2 = tempValue;
-						DrawRowInTable(ref graphics, ref startHeight, margineLeft, enter, columnWidth, pageWidth, GetLang(GetEnum(check1.Key)), GetEnum(check1.Key) == TREE_DETAILS_DEVICE_TYPES.testingDateTime ? GetDeviceDetailValue("Date", treeDetails) : GetSettingsValue(GetEnum(check1.Key), treeDetails), GetLang(GetEnum(check2.Key)), GetEnum(check2.Key) == TREE_DETAILS_DEVICE_TYPES.testingDateTime ? GetDeviceDetailValue("Date", treeDetails) : GetSettingsValue(GetEnum(check2.Key), treeDetails));
+						DrawRowInTable(ref graphics, ref startHeight, margineLeft, enter, columnWidth, pageWidth, GetLang(GetEnum(check1.Key)), GetEnum(check1.Key) == TREE_DETAILS_DEVICE_TYPES.Date ? GetDeviceDetailValue("Date", treeDetails) : GetSettingsValue(GetEnum(check1.Key), treeDetails), GetLang(GetEnum(check2.Key)), GetEnum(check2.Key) == TREE_DETAILS_DEVICE_TYPES.Date ? GetDeviceDetailValue("Date", treeDetails) : GetSettingsValue(GetEnum(check2.Key), treeDetails));
 						check1 = null;
 						check2 = null;
 					}
@@ -104,31 +104,31 @@ namespace MVVM.Print {
 
 		private string GetLang(TREE_DETAILS_DEVICE_TYPES type) {
 			switch (type) {
-				case TREE_DETAILS_DEVICE_TYPES.manufacturer:
+				case TREE_DETAILS_DEVICE_TYPES.Manufacturer:
 					return Resource.Manufacturer;
-				case TREE_DETAILS_DEVICE_TYPES.model:
+				case TREE_DETAILS_DEVICE_TYPES.Model:
 					return Resource.Model;
-				case TREE_DETAILS_DEVICE_TYPES.serialNumber:
+				case TREE_DETAILS_DEVICE_TYPES.SerialNumber:
 					return Resource.SerialNumber;
-				case TREE_DETAILS_DEVICE_TYPES.madeYear:
+				case TREE_DETAILS_DEVICE_TYPES.MadeYear:
 					return Resource.YearOfManufacture;
-				case TREE_DETAILS_DEVICE_TYPES.nominalI:
+				case TREE_DETAILS_DEVICE_TYPES.NominalI:
 					return Resource.NominalIWithUnit;
-				case TREE_DETAILS_DEVICE_TYPES.nominalU:
+				case TREE_DETAILS_DEVICE_TYPES.NominalV:
 					return Resource.VoltageWithUnit;
-				case TREE_DETAILS_DEVICE_TYPES.nominalP:
+				case TREE_DETAILS_DEVICE_TYPES.NominalP:
 					return Resource.PowerWithUnit;
-				case TREE_DETAILS_DEVICE_TYPES.description1:
+				case TREE_DETAILS_DEVICE_TYPES.Custom1:
 					return Resource.Description1;
-				case TREE_DETAILS_DEVICE_TYPES.description2:
+				case TREE_DETAILS_DEVICE_TYPES.Custom2:
 					return Resource.Description2;
-				case TREE_DETAILS_DEVICE_TYPES.description3:
+				case TREE_DETAILS_DEVICE_TYPES.Custom3:
 					return Resource.Description3;
-				case TREE_DETAILS_DEVICE_TYPES.frequency:
+				case TREE_DETAILS_DEVICE_TYPES.TestInterval:
 					return Resource.Cycle;
-				case TREE_DETAILS_DEVICE_TYPES.testingDateTime:
+				case TREE_DETAILS_DEVICE_TYPES.Date:
 					return Resource.Date;
-				case TREE_DETAILS_DEVICE_TYPES.description:
+				case TREE_DETAILS_DEVICE_TYPES.Description:
 					return Resource.Description;
 				default:
 					return "";
@@ -217,9 +217,9 @@ namespace MVVM.Print {
 			try {
 				Setting? pdfSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.SignPhoto);
 				if (pdfSetting == null) {
-					pdfSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LogoPhoto);
+					pdfSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Image);
 				}
-				Setting? saveSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LogoPhotoSavePrint);
+				Setting? saveSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.PrintLogoOnRaport);
 
 				if (saveSetting != null && Convert.ToBoolean(saveSetting.Value) && pdfSetting != null) {
 					Image128x128 img128 = new Image128x128(128, 128);
@@ -237,7 +237,7 @@ namespace MVVM.Print {
 		#region PUBLIC
 
 		public void PrintToPDF() {
-			Setting savePathSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.PDFSaveName);
+			Setting savePathSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.PDFFileNameType);
 
 
 			var printerName = GetAllAvailablePrinters().FirstOrDefault(x => x.Contains("Microsoft Print To PDF")
@@ -251,7 +251,7 @@ namespace MVVM.Print {
 
 						printSettingExtensionReference = printSettingExtension;
 						
-						if (Convert.ToBoolean(DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.OpenPDFInAdobe).Value)) {
+						if (Convert.ToBoolean(DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.IsCatalogContainingPDFOpen).Value)) {
 							System.Diagnostics.Process.Start(fbd.SelectedPath);
 						}
 						System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
@@ -308,7 +308,7 @@ namespace MVVM.Print {
 
 							pdoc.Print();
 
-							SaveRaportNumber(SETTING_TYPES.ProtocolNumberPDF);
+							SaveRaportNumber(SETTING_TYPES.NumberPatRaport);
 							SaveSettingFilter();
 							PrintMain.correctNumber = 0;
 							PrintMain.currentRaportNumber = 1;
@@ -316,7 +316,7 @@ namespace MVVM.Print {
 					}
 				}
 			} else {
-				MessagePopupWindow popup = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.WARNING);
+				MessagePopupWindow popup = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Ok);
 				popup.ShowDialog();
 			}
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
@@ -362,7 +362,7 @@ namespace MVVM.Print {
 				PrintMain.currentRaportNumber = 1;
 				return false;
 			} else {
-				MVVM.WindowService.MessagePopupWindow popup = new MVVM.WindowService.MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, DataTypes.Enums.MESSAGE_POPUP_TYPES.WARNING);
+				MVVM.WindowService.MessagePopupWindow popup = new MVVM.WindowService.MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
 				popup.ShowDialog();
 			}
 			return true;
@@ -391,7 +391,7 @@ namespace MVVM.Print {
 				pdoc.DefaultPageSettings.PaperSource = ps.DefaultPageSettings.PaperSource;
 
 				pdoc.Print();
-				SaveRaportNumber(SETTING_TYPES.ProtocolNumberPDF);
+				SaveRaportNumber(SETTING_TYPES.NumberPatRaport);
 				SaveSettingFilter();
 			}
 			PrintMain.correctNumber = 0;

@@ -35,53 +35,53 @@ namespace MVVM.Print
 			for (int i = numberOfSkipMeas; i < valueDetails.Length; i++)
 			{
 				List<dynamic> measurementDetails = valueDetails.Where(a => a.Type == valueDetails[i].Type).ToList();
-				int numOfMeas = measurementDetails.Where(a => a.Details.Key == VALUE_DETAILS_TYPES.V.ToString()).ToList().Count;
+				int numOfMeas = measurementDetails.Where(a => a.Details.Key == VALUE_DETAILS_TYPES.VAL_Verdict.ToString()).ToList().Count;
 				dynamic valueDetailsType = ValueDictionary.GetValueName(Enum.Parse(typeof(VALUE_TYPES), valueDetails[i].Type.ToString())); // Parse ValueDetailsType
 				List<VALUE_DETAILS_TYPES> Uweld0measurements = new List<VALUE_DETAILS_TYPES>();
 
 				string buildKeyOfValue = string.Empty;
 				switch (valueDetails[i].Type)
 				{
-					case (int)VALUE_TYPES.P:
+					case (int)VALUE_TYPES.ValuePower:
 						buildKeyOfValue = "VAL_P"; break;
-					case (int)VALUE_TYPES.RISO_LNPE:
+					case (int)VALUE_TYPES.ValueRISO_LNPE:
 						buildKeyOfValue = "VAL_RISO_LNPE_Value"; break;
-					case (int)VALUE_TYPES.RISO_LNS:
+					case (int)VALUE_TYPES.ValueRISO_LNS:
 						buildKeyOfValue = "VAL_RISO_LNS_Value"; break;
-					case (int)VALUE_TYPES.RISO_PES:
+					case (int)VALUE_TYPES.ValueRISO_PES:
 						buildKeyOfValue = "VAL_RISO_PES_Value"; break;
 					case (int)VALUE_TYPES.RISO_SPE:
 					case (int)VALUE_TYPES.RISO_EPE:
 						buildKeyOfValue = "VAL_RISO_RISO_Value"; break;
-					case (int)VALUE_TYPES.UR:
+					case (int)VALUE_TYPES.ValueUR:
 						buildKeyOfValue = "VAL_UR_Value"; break;
-					case (int)VALUE_TYPES.UP:
+					case (int)VALUE_TYPES.ValueUP:
 						buildKeyOfValue = "VAL_UP_Value"; break;
-					case (int)VALUE_TYPES.IL:
+					case (int)VALUE_TYPES.ValueIL:
 						buildKeyOfValue = "VAL_IL_IL"; break;
-					case (int)VALUE_TYPES.Ip:
+					case (int)VALUE_TYPES.ValueIP:
 						buildKeyOfValue = "VAL_Ip_Ip"; break;
-					case (int)VALUE_TYPES.IPE:
+					case (int)VALUE_TYPES.ValueIPE:
 						buildKeyOfValue = "VAL_IPE_IPE_Value"; break;
-					case (int)VALUE_TYPES.ISUB:
+					case (int)VALUE_TYPES.ValueISUB:
 						buildKeyOfValue = "VAL_ISUB_ISUB_Value"; break;
-					case (int)VALUE_TYPES.Iclamp:
+					case (int)VALUE_TYPES.ValueIClamp:
 						buildKeyOfValue = "VAL_Iclamp_Value"; break;
-					case (int)VALUE_TYPES.PELV:
+					case (int)VALUE_TYPES.ValuePelVSelV:
 						buildKeyOfValue = "VAL_PELV_U"; break;
-					case (int)VALUE_TYPES.RPE:
+					case (int)VALUE_TYPES.ValueRPE:
 						buildKeyOfValue = "VAL_RPE_RPE_Value"; break;
-					case (int)VALUE_TYPES.RISO:
+					case (int)VALUE_TYPES.ValueRISO:
 						buildKeyOfValue = "VAL_RISO_RISO_Value"; break;
-					case (int)VALUE_TYPES.Idelta:
+					case (int)VALUE_TYPES.ValueIdelta:
 						buildKeyOfValue = "VAL_Idelta_Idelta_Value"; break;
-					case (int)VALUE_TYPES.UWELD:
+					case (int)VALUE_TYPES.ValueUWeld:
 						buildKeyOfValue = "VAL_UWELD_U0";
 						Uweld0measurements.Add(VALUE_DETAILS_TYPES.L1_L2);
 						Uweld0measurements.Add(VALUE_DETAILS_TYPES.L2_L3);
 						numOfMeas *= Uweld0measurements.Count();
 						break;
-					case (int)VALUE_TYPES.It:
+					case (int)VALUE_TYPES.ValueIt:
 						buildKeyOfValue = "VAL_It_It_Value"; break;
 					default:
 						buildKeyOfValue = valueDetailsType + "_" + valueDetailsType; break;
@@ -105,9 +105,9 @@ namespace MVVM.Print
 					if (valueDetails[i].Type == (int)VALUE_TYPES.INFO)
 					{
 						// Szukanie poprzedniego pomiaru
-						dynamic prevMes = measurementDetails.FirstOrDefault(a => a.Details.Key != VALUE_DETAILS_TYPES.V.ToString());
+						dynamic prevMes = measurementDetails.FirstOrDefault(a => a.Details.Key != VALUE_DETAILS_TYPES.VAL_Verdict.ToString());
 						// Szukanie obecnego pomiaru
-						dynamic currMes = measurementDetails.FirstOrDefault(a => a.Details.Key == VALUE_DETAILS_TYPES.V.ToString());
+						dynamic currMes = measurementDetails.FirstOrDefault(a => a.Details.Key == VALUE_DETAILS_TYPES.VAL_Verdict.ToString());
 						ValueDetails prevMesDetail = new ValueDetails()
 						{
 							Key = prevMes.Details.Key,
@@ -120,15 +120,15 @@ namespace MVVM.Print
 
 						string skipMesName = ValueDetailsDictionary.ValueDetalisDictionary(prevMesDetail, currMesDetail);
 						DrawColumnInRow(ref graphics, skipMesName, height, enter, (pageWidth - margineLeft) / 4, ref heightMeas, enterTmp, false, null);
-						measurementDetails.Remove(measurementDetails.FirstOrDefault(a => a.Details.Key != VALUE_DETAILS_TYPES.V.ToString())); // wyczyszczenie danych pomiarów przeskoczonych z klasy pomiarów
+						measurementDetails.Remove(measurementDetails.FirstOrDefault(a => a.Details.Key != VALUE_DETAILS_TYPES.VAL_Verdict.ToString())); // wyczyszczenie danych pomiarów przeskoczonych z klasy pomiarów
 						enterTmp += (pageWidth - margineLeft) / 4;
 					}
-					else if (valueDetails[i].Type == (int)VALUE_TYPES.VISUAL || valueDetails[i].Type == (int)VALUE_TYPES.FUNCTIONAL)
+					else if (valueDetails[i].Type == (int)VALUE_TYPES.ValueVisualInspection || valueDetails[i].Type == (int)VALUE_TYPES.FUNCTIONAL)
 					{
 						DrawColumnInRow(ref graphics, "---", height, enter, (pageWidth - margineLeft) / 4, ref heightMeas, enterTmp, false, null);
 						enterTmp += (pageWidth - margineLeft) / 4;
 					}
-					else if (valueDetails[i].Type == (int)VALUE_TYPES.P)
+					else if (valueDetails[i].Type == (int)VALUE_TYPES.ValuePower)
 					{
 						string value = measurementDetails.Where(a => a.Details.Key == buildKeyOfValue).Select(a => a.Details.Value).FirstOrDefault();
 						if (value == null)
@@ -155,7 +155,7 @@ namespace MVVM.Print
 						enterTmp += (pageWidth - margineLeft) / 4;
 					}
 
-					if (valueDetails[i].Type == (int)VALUE_TYPES.VISUAL)
+					if (valueDetails[i].Type == (int)VALUE_TYPES.ValueVisualInspection)
 					{
 						DrawColumnInRow(ref graphics, "---", height, enter, (pageWidth - margineLeft) / 4, ref heightMeas, enterTmp, false, null);
 						enterTmp += (pageWidth - margineLeft) / 4;
@@ -175,7 +175,7 @@ namespace MVVM.Print
 						string value = string.Empty;
 						if ((int)Uweld0measurements[iterationNumer] == (int)VALUE_DETAILS_TYPES.L1_L2)
 						{
-							value = VALUE_DETAILS_TYPES.U0.ToString();
+							value = VALUE_DETAILS_TYPES.VAL_U0_U0.ToString();
 							DrawColumnInRow(ref graphics, measurementDetails.FirstOrDefault(a => a.Details.Key == value) != null ? measurementDetails.Where(a => a.Details.Key == value).Select(a => a.Details.Value).FirstOrDefault() : "---", height, enter, (pageWidth - margineLeft) / 4, ref heightMeas, enterTmp);
 						}
 						else
@@ -188,11 +188,11 @@ namespace MVVM.Print
 						enterTmp += (pageWidth - margineLeft) / 4;
 					}
 
-					dynamic verdict = measurementDetails.Where(a => a.Details.Key == VALUE_DETAILS_TYPES.V.ToString()).Select(a => a.Details.Value).FirstOrDefault();
+					dynamic verdict = measurementDetails.Where(a => a.Details.Key == VALUE_DETAILS_TYPES.VAL_Verdict.ToString()).Select(a => a.Details.Value).FirstOrDefault();
 					DrawColumnInRow(ref graphics, verdict == "1" ? LangDictionary.Properties.Resource.Positive : verdict == "-1" ? LangDictionary.Properties.Resource.Negative : LangDictionary.Properties.Resource.Skip, height, enter, (pageWidth - margineLeft) / 4, ref heightMeas, enterTmp, false, null); // wyznaczanie werdyktu Pozytywny | Negatywny
 
 					if (buildKeyOfValue != "VAL_UWELD_U0")
-						measurementDetails.Remove(measurementDetails.FirstOrDefault(a => a.Details.Key == VALUE_DETAILS_TYPES.V.ToString())); // usunięcie danych pomiaru z klasy
+						measurementDetails.Remove(measurementDetails.FirstOrDefault(a => a.Details.Key == VALUE_DETAILS_TYPES.VAL_Verdict.ToString())); // usunięcie danych pomiaru z klasy
 
 					enterTmp += (pageWidth - margineLeft) / 4;
 					height = heightMeas;

@@ -117,7 +117,7 @@ namespace MVVM.SMTP
                         var meters = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetAllMeters().Where(x =>
                             x.TestDate == reminderDay.Date).ToArray();
 
-                        var inspectors = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.INSPECTOR);
+                        var inspectors = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.Inspector);
                         var tests = dbController.TestControllers.GetTests().ToArray();
 
                         for (int j = 0; j < meters.Length; j++)

@@ -35,7 +35,7 @@ namespace MVVM.Validations
             {
                 if (detailList[1].Value.Length > DataTypes.FieldValidationConstants.MaxClientNameCharactersLength || detailList[1].Value.Length < DataTypes.FieldValidationConstants.MinClientNameCharactersLength)
                 {
-                    msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsNameValidation + " " + DataTypes.FieldValidationConstants.MinClientNameCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.ValidationAnd + " " + DataTypes.FieldValidationConstants.MaxClientNameCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.OK);
+                    msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsNameValidation + " " + DataTypes.FieldValidationConstants.MinClientNameCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.ValidationAnd + " " + DataTypes.FieldValidationConstants.MaxClientNameCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.Ok);
                     msg.ShowDialog();
                     return false;
                 }
@@ -62,50 +62,50 @@ namespace MVVM.Validations
         {
             switch (Helpers.EnumTools.TryParseEnum<DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES>(Dictionary.TreeDetailsDictionary.TreeDetailsStrToEnumDictionary(detailListKey)))
             {
-                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.ADRESS:
+                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.Address:
                     if (detailListValue.Length > DataTypes.FieldValidationConstants.MaxClientAdressCharactersLength)
                     {
-                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsAddressValidation + " " + DataTypes.FieldValidationConstants.MaxClientAdressCharactersLength.ToString() + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.OK);
+                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsAddressValidation + " " + DataTypes.FieldValidationConstants.MaxClientAdressCharactersLength.ToString() + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.Ok);
                         msg.ShowDialog();
                         return false;
                     }
                     break;
-                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.CITY:
+                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.City:
                     if (detailListValue.Length > DataTypes.FieldValidationConstants.MaxClientCityCharactersLength)
                     {
-                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsCityValidation + " " + DataTypes.FieldValidationConstants.MaxClientCityCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.OK);
+                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsCityValidation + " " + DataTypes.FieldValidationConstants.MaxClientCityCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.Ok);
                         msg.ShowDialog();
                         return false;
                     }
                     break;
-                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.ZIP:
+                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.ZipCode:
                     if (detailListValue.Length > DataTypes.FieldValidationConstants.MaxPostalCodeCharactersLength)
                     {
-                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsPostalCodeValidation + " " + DataTypes.FieldValidationConstants.MaxPostalCodeCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.OK);
+                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsPostalCodeValidation + " " + DataTypes.FieldValidationConstants.MaxPostalCodeCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.Ok);
                         msg.ShowDialog();
                         return false;
                     }
                     break;
-                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.PHONE:
+                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.PhoneNumber:
                     if (detailListValue.Length > DataTypes.FieldValidationConstants.MaxPhoneNumberCharactersLength)
                     {
-                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsPhoneNumberValidation + " " + DataTypes.FieldValidationConstants.MaxPhoneNumberCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.OK);
+                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsPhoneNumberValidation + " " + DataTypes.FieldValidationConstants.MaxPhoneNumberCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.Ok);
                         msg.ShowDialog();
                         return false;
                     }
                     break;
-                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.EMAIL:
+                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.Email:
                     if (detailListValue.Length > DataTypes.FieldValidationConstants.MaxEmailNumberCharactersLength)
                     {
-                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsEmailValidation + " " + DataTypes.FieldValidationConstants.MaxEmailNumberCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.OK);
+                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.ClientsEmailValidation + " " + DataTypes.FieldValidationConstants.MaxEmailNumberCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.Ok);
                         msg.ShowDialog();
                         return false;
                     }
                     break;
-                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.DESCRIPTION:
+                case DataTypes.Enums.TREE_DETAILS_CLIENT_TYPES.Description:
                     if (detailListValue.Length > DataTypes.FieldValidationConstants.MaxDescriptionCharactersLength)
                     {
-                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.DescriptionValidation + " " + DataTypes.FieldValidationConstants.MaxLocalizationDescriptionCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.OK);
+                        msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.DescriptionValidation + " " + DataTypes.FieldValidationConstants.MaxLocalizationDescriptionCharactersLength.ToString() + " " + LangDictionary.Properties.Resource.Characters, MESSAGE_POPUP_TYPES.Ok);
                         msg.ShowDialog();
                         return false;
                     }

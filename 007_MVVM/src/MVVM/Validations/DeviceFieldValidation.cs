@@ -72,7 +72,7 @@ namespace MVVM.Validations
             // using validations method specified in Field Validation
             switch (tdl)
             {
-                case TREE_DETAILS_DEVICE_TYPES.Przedsiebiorca_producent:
+                case TREE_DETAILS_DEVICE_TYPES.Manufacturer:
                     if (ExamineManufacturer(detailListValue.Length))
                     {
                         msg = new MessagePopupWindow(Resource.Warning, Resource.Manufacturer +
@@ -82,7 +82,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Procedura_testownicza:
+                case TREE_DETAILS_DEVICE_TYPES.AutoTestMethod:
                     if (detailListValue?.Length != 0)
                     {
                         if (ExamineAutoTestMethod(detailListValue))
@@ -94,7 +94,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Interwal:
+                case TREE_DETAILS_DEVICE_TYPES.TestInterval:
                     if (detailListValue?.Length != 0)
                     {
                         int.TryParse(detailListValue, out value);
@@ -117,7 +117,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Numer_fabryczny:
+                case TREE_DETAILS_DEVICE_TYPES.SerialNumber:
                     if (ExamineSerialNumber(detailListValue.Length))
                     {
                         msg = new MessagePopupWindow(Resource.Warning, Resource.SerialNumber +
@@ -127,7 +127,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Rok_produkcji:
+                case TREE_DETAILS_DEVICE_TYPES.MadeYear:
                     if (detailListValue?.Length != 0)
                     {
                         int.TryParse(detailListValue, out value);
@@ -141,7 +141,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Klasa:
+                case TREE_DETAILS_DEVICE_TYPES.DeviceClass:
                     if (ExamineDeviceClass(detailListValue))
                     {
                         if (detailListValue?.Length != 0)
@@ -155,7 +155,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Znamionowe_I:
+                case TREE_DETAILS_DEVICE_TYPES.NominalI:
                     if (detailListValue?.Length != 0)
                     {
                         float value1 = 0;
@@ -171,7 +171,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Znamionowe_V:
+                case TREE_DETAILS_DEVICE_TYPES.NominalV:
                     if (detailListValue?.Length != 0)
                     {
                         float value1 = 0;
@@ -187,7 +187,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_DEVICE_TYPES.Znamionowe_P:
+                case TREE_DETAILS_DEVICE_TYPES.NominalP:
                     if (detailListValue?.Length != 0)
                     {
                         float value1 = 0;

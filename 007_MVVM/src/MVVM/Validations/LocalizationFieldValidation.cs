@@ -54,7 +54,7 @@ namespace MVVM.Validations
             // using validations method specified in Field Validation
             switch (tld)
             {
-                case TREE_DETAILS_LOCALIZATION_TYPES.Adres:
+                case TREE_DETAILS_LOCALIZATION_TYPES.Address:
                     if (ExamineAddress(detailListValue.Length))
                     {
                         msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.Address +
@@ -64,7 +64,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_LOCALIZATION_TYPES.Miasto:
+                case TREE_DETAILS_LOCALIZATION_TYPES.City:
                     if (ExamineCity(detailListValue.Length))
                     {
                         msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.City +
@@ -74,7 +74,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_LOCALIZATION_TYPES.Kod_pocztowy:
+                case TREE_DETAILS_LOCALIZATION_TYPES.ZipCode:
                     if (ExamineZipCode(detailListValue.Length))
                     {
                         msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.PostalCode +
@@ -84,7 +84,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_LOCALIZATION_TYPES.Numer_telefonu:
+                case TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber:
                     if (ExaminePhoneNumber(detailListValue.Length))
                     {
                         msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.PhoneNumber +
@@ -104,7 +104,7 @@ namespace MVVM.Validations
                     }
                     break;
 
-                case TREE_DETAILS_LOCALIZATION_TYPES.Opis:
+                case TREE_DETAILS_LOCALIZATION_TYPES.Description:
                     if (detailListValue.Length > FieldValidationConstants.MaxLocalizationDescriptionCharactersLength)
                     {
                         msg = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.DescriptionValidation

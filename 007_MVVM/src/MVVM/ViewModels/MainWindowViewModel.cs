@@ -18,6 +18,7 @@ using System.Windows.Media;
 using DataTypes.Enums;
 using Domain.Client;
 using DataTypes;
+using Enums = DataTypes.Enums;
 
 namespace MVVM.ViewModels
 {
@@ -354,7 +355,7 @@ namespace MVVM.ViewModels
                     (x) =>
                     {
                         _mainWindowModel.ShowPrint(Properties.Resource.PrintPatRaport,
-                            new PatRaport(), Enums.RAPORT_TYPES.PAT);
+                            new PatRaport(), Enums.RAPORT_TYPES.PatRaport);
                     }),
                 GeometryIcon = StyleResourceDictionary._styles["PatRaport"] as Geometry
             };
@@ -367,7 +368,7 @@ namespace MVVM.ViewModels
                     (x) =>
                     {
                         _mainWindowModel.ShowPrint(Properties.Resource.PrintPatRaport + " II",
-                            new PATRaport2(), Enums.RAPORT_TYPES.PAT2);
+                            new PATRaport2(), Enums.RAPORT_TYPES.PatRaport2);
                     }),
                 GeometryIcon = StyleResourceDictionary._styles["PatRaport"] as Geometry
             };
@@ -380,7 +381,7 @@ namespace MVVM.ViewModels
                     (x) =>
                     {
                         _mainWindowModel.ShowPrint(Properties.Resource.PrintGeneralRaport,
-                            new GeneralRaport(), Enums.RAPORT_TYPES.GRAL);
+                            new GeneralRaport(), Enums.RAPORT_TYPES.NotPatRaport);
                     }),
                 GeometryIcon = StyleResourceDictionary._styles["GeneralRaport"] as Geometry
             };
@@ -393,7 +394,7 @@ namespace MVVM.ViewModels
                     (x) =>
                     {
                         _mainWindowModel.ShowPrint(Properties.Resource.PrintDetailRaport,
-                            new DetailRaport(), Enums.RAPORT_TYPES.GRAL);
+                            new DetailRaport(), Enums.RAPORT_TYPES.NotPatRaport);
                     }),
                 GeometryIcon = StyleResourceDictionary._styles["DetailRaport"] as Geometry
             };
@@ -407,7 +408,7 @@ namespace MVVM.ViewModels
                     (x) =>
                     {
                         _mainWindowModel.ShowPrint(Properties.Resource.PrintSummaryRaport,
-                            new SummaryRaport(), Enums.RAPORT_TYPES.GRAL);
+                            new SummaryRaport(), Enums.RAPORT_TYPES.NotPatRaport);
                     })
             };
 

@@ -106,7 +106,7 @@ namespace MVVM.ViewModels
                     saveTest(data);
                     break;
                 case "error":
-                    var dialog = new MessagePopupWindow(Resource.Warning, Resource.NoProceduresInMeter, MESSAGE_POPUP_TYPES.WARNING);
+                    var dialog = new MessagePopupWindow(Resource.Warning, Resource.NoProceduresInMeter, MESSAGE_POPUP_TYPES.Ok);
                     dialog.ShowDialog();
                     break;
             }
@@ -140,7 +140,7 @@ namespace MVVM.ViewModels
 
             if (meters.Count == 0)
             {
-                var searchDialog = new MessagePopupWindow(Resource.Warning, "Nie znaleziono żadnego miernika!", MESSAGE_POPUP_TYPES.WARNING);
+                var searchDialog = new MessagePopupWindow(Resource.Warning, "Nie znaleziono żadnego miernika!", MESSAGE_POPUP_TYPES.Ok);
                 searchDialog.ShowDialog();
                 return;
             }
@@ -175,7 +175,7 @@ namespace MVVM.ViewModels
             m_meter = $"Telbetor {meter.BasicInformation.MeterName} ({meter.BasicInformation.SerialNumber})";
 
             m_communication.startProcedure(meter, m_procedure.ProcedureSettings);
-            m_testDialog = new MessagePopupWindow(Resource.Warning, Resource.demandTestDialogMessage, MESSAGE_POPUP_TYPES.WAITING);
+            m_testDialog = new MessagePopupWindow(Resource.Warning, Resource.demandTestDialogMessage, MESSAGE_POPUP_TYPES.StopTest);
 
             if (m_testDialog.ShowDialog())
             {
@@ -236,14 +236,14 @@ namespace MVVM.ViewModels
 
                 switch (item.getVAL_Verdict())
                 {
-                    case EVALUATION.FAIL:
+                    case EVALUATION.Fail:
                         details.Evaluate = Resource.Negative;
                         break;
-                    case EVALUATION.PASS:
+                    case EVALUATION.Pass:
                         details.Evaluate = Resource.Positive;
                         break;
                     case EVALUATION.NONE:
-                    case EVALUATION.WARNING:
+                    case EVALUATION.Other:
                         details.Evaluate = Resource.Skip;
                         break;
                 }
@@ -263,7 +263,7 @@ namespace MVVM.ViewModels
             if (m_testPoint == null)
             {
                 var waringDialog = new MessagePopupWindow(Resource.Warning, Resource.NoDataToSave,
-                                                              MESSAGE_POPUP_TYPES.WARNING);
+                                                              MESSAGE_POPUP_TYPES.Ok);
                 waringDialog.ShowDialog();
                 return;
             }
@@ -278,7 +278,7 @@ namespace MVVM.ViewModels
         private void startSearch()
         {
             m_communication.startSearchMeter();
-            m_searchDialog = new MessagePopupWindow(Resource.Warning, Resource.MeterSearchingInProgress, MESSAGE_POPUP_TYPES.SEARCHING);
+            m_searchDialog = new MessagePopupWindow(Resource.Warning, Resource.MeterSearchingInProgress, MESSAGE_POPUP_TYPES.StopSearching);
             setTimer();
             m_searchDialog.ShowDialog();
         }
@@ -290,7 +290,7 @@ namespace MVVM.ViewModels
                 m_testDialog.HideDialog();
             }
 
-            MessagePopupWindow startCommunication = new MessagePopupWindow(Resource.Warning, Resource.noConnectionDialogMessage, MESSAGE_POPUP_TYPES.WARNING);
+            MessagePopupWindow startCommunication = new MessagePopupWindow(Resource.Warning, Resource.noConnectionDialogMessage, MESSAGE_POPUP_TYPES.Ok);
             startCommunication.ShowDialog();
         }
         private void setTimer()

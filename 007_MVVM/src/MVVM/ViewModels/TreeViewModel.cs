@@ -73,7 +73,7 @@ namespace MVVM.ViewModels
             {
                 _showTreeViewByIDCommand = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.ShowTreeView(TREE_VIEW_TYPES.SHOW_ID);
+                    _treeModel.ShowTreeView(TREE_VIEW_TYPES.ShortName);
                     IsShowTreeViewChecked1 = true;
                     IsShowTreeViewChecked2 = false;
                     IsShowTreeViewChecked3 = false;
@@ -88,7 +88,7 @@ namespace MVVM.ViewModels
             {
                 _showTreeViewByNameCommand = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.ShowTreeView(TREE_VIEW_TYPES.SHOW_NAME);
+                    _treeModel.ShowTreeView(TREE_VIEW_TYPES.Name);
                     IsShowTreeViewChecked1 = false;
                     IsShowTreeViewChecked2 = true;
                     IsShowTreeViewChecked3 = false;
@@ -103,7 +103,7 @@ namespace MVVM.ViewModels
             {
                 _showTreeViewByIDAndNameCommand = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.ShowTreeView(TREE_VIEW_TYPES.SHOW_ID_NAME);
+                    _treeModel.ShowTreeView(TREE_VIEW_TYPES.NameAndShortName);
                     IsShowTreeViewChecked1 = false;
                     IsShowTreeViewChecked2 = false;
                     IsShowTreeViewChecked3 = true;
@@ -118,7 +118,7 @@ namespace MVVM.ViewModels
             {
                 _sortTreeElementsByDefaultCommand = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.UpdateSortTreeElementByTypeSetting(SORT_TREE_ELEMENTS_TYPE.SORT_DEFAULT);
+                    _treeModel.UpdateSortTreeElementByTypeSetting(SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType);
                     IsSortTreeChecked1 = true;
                     IsSortTreeChecked2 = false;
                     IsSortTreeChecked3 = false;
@@ -133,7 +133,7 @@ namespace MVVM.ViewModels
             {
                 _sortTreeElementsByIDCommand = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.UpdateSortTreeElementByTypeSetting(SORT_TREE_ELEMENTS_TYPE.SORT_ID);
+                    _treeModel.UpdateSortTreeElementByTypeSetting(SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName);
                     IsSortTreeChecked1 = false;
                     IsSortTreeChecked2 = true;
                     IsSortTreeChecked3 = false;
@@ -148,7 +148,7 @@ namespace MVVM.ViewModels
             {
                 _sortTreeElementsByNameCommand = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.UpdateSortTreeElementByTypeSetting(SORT_TREE_ELEMENTS_TYPE.SORT_NAME);
+                    _treeModel.UpdateSortTreeElementByTypeSetting(SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName);
                     IsSortTreeChecked1 = false;
                     IsSortTreeChecked2 = false;
                     IsSortTreeChecked3 = true;
@@ -248,26 +248,26 @@ namespace MVVM.ViewModels
         {
             switch (tREE_VIEW_TYPES)
             {
-                case TREE_VIEW_TYPES.SHOW_ID:
+                case TREE_VIEW_TYPES.ShortName:
                     IsShowTreeViewChecked1 = true;
                     break;
-                case TREE_VIEW_TYPES.SHOW_NAME:
+                case TREE_VIEW_TYPES.Name:
                     IsShowTreeViewChecked2 = true;
                     break;
-                case TREE_VIEW_TYPES.SHOW_ID_NAME:
+                case TREE_VIEW_TYPES.NameAndShortName:
                     IsShowTreeViewChecked3 = true;
                     break;
             }
 
             switch (sortTreeElementsType)
             {
-                case SORT_TREE_ELEMENTS_TYPE.SORT_DEFAULT:
+                case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType:
                     IsSortTreeChecked1 = true;
                     break;
-                case SORT_TREE_ELEMENTS_TYPE.SORT_ID:
+                case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName:
                     IsSortTreeChecked2 = true;
                     break;
-                case SORT_TREE_ELEMENTS_TYPE.SORT_NAME:
+                case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName:
                     IsSortTreeChecked3 = true;
                     break;
             }
@@ -282,7 +282,7 @@ namespace MVVM.ViewModels
                 Content = LangDictionary.Properties.Resource.Object,
                 CommandAction = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.AddTree(TREE_TYPES.OBJECT, LangDictionary.Properties.Resource.Object);
+                    _treeModel.AddTree(TREE_TYPES.Localization, LangDictionary.Properties.Resource.Object);
                 }),
                 ToolTip = LangDictionary.Properties.Resource.AddObject,
                 GeometryIcon = StyleResourceDictionary._styles["ObjectAdd"] as Geometry
@@ -293,7 +293,7 @@ namespace MVVM.ViewModels
                 Content = LangDictionary.Properties.Resource.Device,
                 CommandAction = new RelayCommand<object>((x) =>
                 {
-                    _treeModel.AddTree(TREE_TYPES.DEVICE, LangDictionary.Properties.Resource.Device);
+                    _treeModel.AddTree(TREE_TYPES.Device, LangDictionary.Properties.Resource.Device);
                 }),
                 ToolTip = LangDictionary.Properties.Resource.AddDevice,
                 GeometryIcon = StyleResourceDictionary._styles["EquipmentAdd"] as Geometry
@@ -329,7 +329,7 @@ namespace MVVM.ViewModels
 
         public void DisableButtons()
         {
-            if (_treeModel.SelectedItem.Element.Type == TREE_ELEMENT_TYPES.CLIENT)
+            if (_treeModel.SelectedItem.Element.Type == (int)TREE_TYPES.Client)
             {
                 DeleteTreeButton.CanActive = false;
             }
@@ -358,7 +358,7 @@ namespace MVVM.ViewModels
 
         public void Update(OBSERVER flag)
         {
-            if (flag == OBSERVER.OBS_TREE_SELECTED)
+            if (flag == OBSERVER.TreeSelected)
             {
                 _treeSelected = _currentTreeSelected.GetTreeSelected;
                 if (_treeModel != null && !_treeModel.CanAddTree(_treeSelected))

@@ -262,7 +262,7 @@ namespace MVVM.ViewModels
 
         public void Update(OBSERVER flag)
         {
-            if (flag == OBSERVER.TREE_SELECTED_UPDATE)
+            if (flag == OBSERVER.TreeSelected)
             {
                 _treeSelected = _currentTreeSelected.GetTreeSelected;
                 ButtonVisible(_treeSelected);

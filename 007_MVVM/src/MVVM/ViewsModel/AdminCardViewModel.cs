@@ -55,7 +55,7 @@ namespace MVVM.ViewModels
             {
                 _englishButton = new Helpers.RelayCommand<object>(x =>
                 {
-                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.ENGLISH);
+                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.english);
                 });
                 return _englishButton;
             }
@@ -66,7 +66,7 @@ namespace MVVM.ViewModels
             {
                 _polishButton = new Helpers.RelayCommand<object>(x =>
                 {
-                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.POLISH);
+                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.polish);
                 });
                 return _polishButton;
             }
@@ -77,7 +77,7 @@ namespace MVVM.ViewModels
             {
                 _dutchButton = new Helpers.RelayCommand<object>(x =>
                 {
-                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.DUTCH);
+                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.dutch);
                 });
                 return _dutchButton;
             }
@@ -88,7 +88,7 @@ namespace MVVM.ViewModels
             {
                 _germanButton = new Helpers.RelayCommand<object>(x =>
                 {
-                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.GERMAN);
+                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.german);
                 });
                 return _germanButton;
             }
@@ -99,7 +99,7 @@ namespace MVVM.ViewModels
             {
                 _czechButton = new Helpers.RelayCommand<object>(x =>
                 {
-                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.CZECH);
+                    _adminCardModel.ChangeLanguage(LANGUAGE_TYPES.czech);
                 });
                 return _czechButton;
             }

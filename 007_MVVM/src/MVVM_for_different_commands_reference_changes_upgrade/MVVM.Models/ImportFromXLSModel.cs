@@ -445,15 +445,15 @@ namespace MVVM.Models
                 DeviceId = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceId) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceId]].ToString() : string.Empty,
                 DeviceName = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceName) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceName]].ToString() : string.Empty,
                 DeviceManufacturer = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceManufacturer) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceManufacturer]].ToString() : string.Empty,
-                DeviceAutoprocedure = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceAutoProcedure) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceAutoProcedure]].ToString() : string.Empty,
+                DeviceAutoprocedure = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceAutoprocedure) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceAutoprocedure]].ToString() : string.Empty,
                 DeviceCycle = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceCycle) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceCycle]].ToString() : string.Empty,
                 DeviceModel = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceModel) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceModel]].ToString() : string.Empty,
-                DeviceSerialNumer = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceSerialNumber) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceSerialNumber]].ToString() : string.Empty,
+                DeviceSerialNumer = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceSerialNumer) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceSerialNumer]].ToString() : string.Empty,
                 DeviceYearOfProduction = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceYearOfProduction) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceYearOfProduction]].ToString() : string.Empty,
                 DeviceClass = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceClass) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceClass]].ToString() : string.Empty,
-                DeviceVoltage = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.Voltage) ? reader[_traitWithSelectedXLSColumn[XLSTypes.Voltage]].ToString() : string.Empty,
-                DeviceTension = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.Temperature) ? reader[_traitWithSelectedXLSColumn[XLSTypes.Temperature]].ToString() : string.Empty,
-                DevicePower = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.Power) ? reader[_traitWithSelectedXLSColumn[XLSTypes.Power]].ToString() : string.Empty,
+                DeviceVoltage = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceVoltage) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceVoltage]].ToString() : string.Empty,
+                DeviceTension = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceTension) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceTension]].ToString() : string.Empty,
+                DevicePower = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DevicePower) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DevicePower]].ToString() : string.Empty,
                 DeviceDescription = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceDescription) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceDescription]].ToString() : string.Empty,
                 DeviceDescription1 = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceDescription1) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceDescription1]].ToString() : string.Empty,
                 DeviceDescription2 = _traitWithSelectedXLSColumn.ContainsKey(XLSTypes.DeviceDescription2) ? reader[_traitWithSelectedXLSColumn[XLSTypes.DeviceDescription2]].ToString() : string.Empty,
@@ -566,7 +566,7 @@ namespace MVVM.Models
 
                 switch (mergeChangesXLSViewModel._model._dialogResult)
                 {
-                    case XLS_MERGE_TYPES.UPDATE:
+                    case XLS_MERGE_TYPES.KeepXLSValue:
                         updateDbValueFromXLS.Add(nameOfTrait, variance.ValueFromXLS.ToString());
                         break;
                 }
@@ -598,15 +598,15 @@ namespace MVVM.Models
                 DeviceId = deviceSaveInDatabase.DeviceId,
                 DeviceName = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceName, out string deviceName) ? deviceName : string.Empty,
                 DeviceManufacturer = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceManufacturer, out string deviceManufacturer) ? deviceManufacturer : string.Empty,
-                DeviceAutoprocedure = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceAutoProcedure, out string deviceAutoprocedure) ? deviceAutoprocedure : string.Empty,
+                DeviceAutoprocedure = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceAutoprocedure, out string deviceAutoprocedure) ? deviceAutoprocedure : string.Empty,
                 DeviceCycle = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceCycle, out string deviceCycle) ? deviceCycle : string.Empty,
                 DeviceModel = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceModel, out string deviceModel) ? deviceModel : string.Empty,
-                DeviceSerialNumer = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceSerialNumber, out string deviceSerialNumer) ? deviceSerialNumer : string.Empty,
+                DeviceSerialNumer = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceSerialNumer, out string deviceSerialNumer) ? deviceSerialNumer : string.Empty,
                 DeviceYearOfProduction = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceYearOfProduction, out string deviceYearOfProduction) ? deviceYearOfProduction : string.Empty,
                 DeviceClass = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceClass, out string deviceClass) ? deviceClass : string.Empty,
-                DeviceVoltage = updateDbValueFromXLS.TryGetValue(XLSTypes.Voltage, out string deviceVoltage) ? deviceVoltage : string.Empty,
-                DeviceTension = updateDbValueFromXLS.TryGetValue(XLSTypes.Temperature, out string deviceTension) ? deviceTension : string.Empty,
-                DevicePower = updateDbValueFromXLS.TryGetValue(XLSTypes.Power, out string devicePower) ? devicePower : string.Empty,
+                DeviceVoltage = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceVoltage, out string deviceVoltage) ? deviceVoltage : string.Empty,
+                DeviceTension = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceTension, out string deviceTension) ? deviceTension : string.Empty,
+                DevicePower = updateDbValueFromXLS.TryGetValue(XLSTypes.DevicePower, out string devicePower) ? devicePower : string.Empty,
                 DeviceDescription = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceDescription, out string deviceDescription) ? deviceDescription : string.Empty,
                 DeviceDescription1 = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceDescription1, out string deviceDescription1) ? deviceDescription1 : string.Empty,
                 DeviceDescription2 = updateDbValueFromXLS.TryGetValue(XLSTypes.DeviceDescription2, out string deviceDescription2) ? deviceDescription2 : string.Empty,

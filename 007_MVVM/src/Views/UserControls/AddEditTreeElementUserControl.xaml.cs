@@ -164,7 +164,7 @@ namespace MVVM.Models
         /// </summary>
         private string GetNameOfContractPerson(int personId)
         {
-            var person = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(personId, PERSON_TYPES.CONTACT_PERSON);
+            var person = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(personId, PERSON_TYPES.Person);
 
             if (person == null)
                 return string.Empty;
@@ -178,7 +178,7 @@ namespace MVVM.Models
         private int GetIdOfContactPerson(string name)
         {
             var person = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers
-                .GetAllPersons(PERSON_TYPES.ALL).ToList().FirstOrDefault(x => x.Status == (int)PERSON_STATUS_TYPES.Active && x.Type == (int)PERSON_TYPES.CONTACT_PERSON && x.Name == name);
+                .GetAllPersons(PERSON_TYPES.ALL).ToList().FirstOrDefault(x => x.Status == (int)STATUS_TYPES.Visible && x.Type == (int)PERSON_TYPES.Person && x.Name == name);
 
             return person.Id;
             
@@ -196,18 +196,18 @@ namespace MVVM.Models
                     if (DetailsList != null)
                         DetailsList.Clear();
                     var detailList = conn.DbClient.ClientControllerManager.TreeDetailsControllers.GetTreeDetails().Where(x => x.TreeId == _treeSelected.Id && x.Key != "Image").OrderBy(x => x.Id).ToList();
-                    if (_treeSelected.Type == (int)TREE_CLIENT_TYPES.CLIENT)
+                    if (_treeSelected.Type == (int)TREE_TYPES.Client)
                     {
                         DetailsList.Add(new Detail { Key = Resource.ID, Value = _treeSelected.ShortName, KeyUpCommand = new Helpers.RelayCommand<System.Windows.RoutedEventArgs>(LostFocusOnCell) });
                         DetailsList.Add(new Detail { Key = Resource.Name, Value = _treeSelected.Name, KeyUpCommand = new Helpers.RelayCommand<System.Windows.RoutedEventArgs>(LostFocusOnCell) });
                         AddTreeDetails(TREE_DETAILS_CLIENT_TYPES.LegalForm, detailList);
                     }
-                    else if (_treeSelected.Type == (int)TREE_CLIENT_TYPES.LOCALIZATION)
+                    else if (_treeSelected.Type == (int)TREE_TYPES.Localization)
                     {
                         DetailsList.Add(new Detail { Key = Resource.Name, Value = _treeSelected.ShortName, KeyUpCommand = new Helpers.RelayCommand<System.Windows.RoutedEventArgs>(LostFocusOnCell) });
 
                     }
-                    else if (_treeSelected.Type == (int)TREE_CLIENT_TYPES.DEVICE)
+                    else if (_treeSelected.Type == (int)TREE_TYPES.Device)
                     {
                         DetailsList.Add(new Detail { Key = Resource.ID, Value = _treeSelected.ShortName, KeyUpCommand = new Helpers.RelayCommand<System.Windows.RoutedEventArgs>(LostFocusOnCell) });
                         DetailsList.Add(new Detail { Key = Resource.Name, Value = _treeSelected.Name, KeyUpCommand = new Helpers.RelayCommand<System.Windows.RoutedEventArgs>(LostFocusOnCell) });
@@ -217,7 +217,7 @@ namespace MVVM.Models
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.Order, detailList);
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.OperationOwner, detailList);
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.Description, detailList);
-                    AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.Street, detailList);
+                    AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.Address, detailList);
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, detailList);
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.City, detailList);
 
@@ -229,12 +229,12 @@ namespace MVVM.Models
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.WithoutMaintanance, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.NoTest_ideal_device, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Title, detailList);
-                    AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Adress, detailList);
+                    AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Address, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.City, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Country, detailList);
-                    AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Phone, detailList);
+                    AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.PhoneNumber, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.ECC, detailList);
-                    AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.EMail, detailList);
+                    AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Email, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Internet, detailList);
 
                 }
@@ -345,7 +345,7 @@ namespace MVVM.Models
         private ObservableCollection<string> GetAllContactPersons()
         {
             var persons = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers
-                                        .GetAllPersons(PERSON_TYPES.ALL).ToList().Where(x => x.Type == (int)PERSON_TYPES.CONTACT_PERSON && x.Status == (int)PERSON_STATUS_TYPES.Active).Select(x => x.Name);
+                                        .GetAllPersons(PERSON_TYPES.ALL).ToList().Where(x => x.Type == (int)PERSON_TYPES.Person && x.Status == (int)STATUS_TYPES.Visible).Select(x => x.Name);
 
             return new ObservableCollection<string>(persons);
         }
@@ -372,9 +372,9 @@ namespace MVVM.Models
         {
             try
             {
-                switch ((TREE_CLIENT_TYPES)_treeSelected.Type)
+                switch ((TREE_TYPES)_treeSelected.Type)
                 {
-                    case TREE_CLIENT_TYPES.CLIENT:
+                    case TREE_TYPES.Client:
 
                         Validations.ClientFieldValidation validationClient = new Validations.ClientFieldValidation();
 
@@ -383,7 +383,7 @@ namespace MVVM.Models
                             return;
                         }
                         break;
-                    case TREE_CLIENT_TYPES.LOCALIZATION:
+                    case TREE_TYPES.Localization:
                         Validations.LocalizationFieldValidation validationLocalization = new Validations.LocalizationFieldValidation();
                         if (!validationLocalization.IsFieldsValidated(DetailsList))
                         {
@@ -391,7 +391,7 @@ namespace MVVM.Models
                         }
 
                         break;
-                    case TREE_CLIENT_TYPES.DEVICE:
+                    case TREE_TYPES.Device:
                         Validations.DeviceFieldValidation validationDevice = new Validations.DeviceFieldValidation();
                         if (!validationDevice.IsFieldsValidated(DetailsList))
                         {
@@ -411,15 +411,15 @@ namespace MVVM.Models
                     if (DetailsList[0].Value != currentTree.ShortName && tree != null)
                     {
 
-                        if (currentTree.Type == (int)TREE_CLIENT_TYPES.LOCALIZATION)
+                        if (currentTree.Type == (int)TREE_TYPES.Localization)
                         {
-                            WindowService.MessagePopupWindow messagePopup = new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.NameOfObjectExistsOnThisNode, MESSAGE_POPUP_TYPES.OK);
+                            WindowService.MessagePopupWindow messagePopup = new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.NameOfObjectExistsOnThisNode, MESSAGE_POPUP_TYPES.Ok);
                             messagePopup.ShowDialog();
                             return;
                         }
                         else
                         {
-                            WindowService.MessagePopupWindow messagePopup = new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.IdOfDeviceExistsInDatabase, MESSAGE_POPUP_TYPES.OK);
+                            WindowService.MessagePopupWindow messagePopup = new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.IdOfDeviceExistsInDatabase, MESSAGE_POPUP_TYPES.Ok);
                             messagePopup.ShowDialog();
                             return;
                         }
@@ -428,7 +428,7 @@ namespace MVVM.Models
 
                     currentTree.ShortName = DetailsList[0].Value;
                     int start = 1;
-                    if (currentTree.Type != (int)TREE_CLIENT_TYPES.LOCALIZATION)
+                    if (currentTree.Type != (int)TREE_TYPES.Localization)
                     {
                         currentTree.Name = DetailsList[1].Value;
                         start = 2;
@@ -552,7 +552,7 @@ namespace MVVM.Models
         {
             if (string.IsNullOrEmpty(DetailsList.FirstOrDefault(x => x.Key == LangDictionary.Properties.Resource.Autoprocedure)?.Value))
             {
-                WindowService.MessagePopupWindow messagePopup = new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.NoProcedureInApplianceWarning, MESSAGE_POPUP_TYPES.OK);
+                WindowService.MessagePopupWindow messagePopup = new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.NoProcedureInApplianceWarning, MESSAGE_POPUP_TYPES.Ok);
                 messagePopup.ShowDialog();
                 return;
             }
@@ -584,7 +584,7 @@ namespace MVVM.Models
 
         public void Update(OBSERVER flag)
         {
-            if (flag == OBSERVER.REPAIRE_LIST)
+            if (flag == OBSERVER.TreeSelected)
             {
                 _treeSelected = _currentTreeSelected.GetTreeSelected;
                 if (_treeSelected != null)

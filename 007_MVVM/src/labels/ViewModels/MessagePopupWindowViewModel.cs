@@ -21,28 +21,28 @@ namespace MVVM.ViewModels {
             InitStyleResourcesDictionary();
             _model = new MessagePopupWindowModel();
 
-            NotificationsVisibility = VISIBILITY_TYPES.HIDDEN; 
+            NotificationsVisibility = VISIBILITY_TYPES.Hidden; 
             switch(type) {
-                case MESSAGE_POPUP_TYPES.OK:
+                case MESSAGE_POPUP_TYPES.Ok:
                     InitOkButton();
                     break;
-                case MESSAGE_POPUP_TYPES.OKCANCELL:
+                case MESSAGE_POPUP_TYPES.OK_Cancel:
                     InitOkCancellButton();
                     break;
-                case MESSAGE_POPUP_TYPES.YESNO:
+                case MESSAGE_POPUP_TYPES.Yes_No:
                     InitYesNoButton();
                     break;
-                case MESSAGE_POPUP_TYPES.DOWNLOADCANCEL:
+                case MESSAGE_POPUP_TYPES.Download_Cancel:
                     InitDownloadCancelButton();
                     break;
-                case MESSAGE_POPUP_TYPES.OKCANCELLNOTIFICATIONS :
+                case MESSAGE_POPUP_TYPES.SendNoticifations :
                     InitOkCancellButton();
-                    NotificationsVisibility = VISIBILITY_TYPES.VISIBLE; 
+                    NotificationsVisibility = VISIBILITY_TYPES.Visible; 
                     break;
-                case MESSAGE_POPUP_TYPES.STOPTEST:
+                case MESSAGE_POPUP_TYPES.StopTest:
                     InitStopTestButton();
                     break;
-                case MESSAGE_POPUP_TYPES.STOPSEARCHING:
+                case MESSAGE_POPUP_TYPES.StopSearching:
                     InitStopSearchingTestButton();
                     break;
             }

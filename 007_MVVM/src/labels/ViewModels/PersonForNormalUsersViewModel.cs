@@ -78,10 +78,10 @@ namespace MVVM.ViewModels {
             };
 
             switch(_type) {
-                case PERSON_TYPES.INSPECTORS :
+                case PERSON_TYPES.Inspector :
                     AddPersonsButton.ToolTip = Resource.AddInspector;
                 break;
-                case PERSON_TYPES.CONTACTPERSONS :
+                case PERSON_TYPES.Person :
                     AddPersonsButton.ToolTip = Resource.AddPerson;
                 break;
             }

@@ -169,7 +169,7 @@ namespace MVVM.ViewModels {
         }
 
         public void Update(DataTypes.Enums.OBSERVER flag) {
-            if (flag == DataTypes.Enums.OBSERVER.TREESELECTED) {
+            if (flag == DataTypes.Enums.OBSERVER.TreeSelected) {
 
                 _treeSelected = _currentTreeSelected.GetTreeSelected;
             }

@@ -359,16 +359,16 @@ namespace MVVM.Models
         }
 
 
-        public PrintModel(Tree treeSelected, RAPORT_TYPES PatRaport = RAPORT_TYPES.RAPORT)
+        public PrintModel(Tree treeSelected, RAPORT_TYPES PatRaport = RAPORT_TYPES.NotPatRaport)
         {
             _treeSelected = treeSelected;
             AllChecked = true;
-            if (PatRaport != RAPORT_TYPES.RAPORT)
+            if (PatRaport != RAPORT_TYPES.NotPatRaport)
             {
                 IsPatRaport = true;
                 IsVisibleSummarySection = true;
                 IsRaportPAT2 = false;
-                if(PatRaport == RAPORT_TYPES.RaportPAT2)
+                if(PatRaport == RAPORT_TYPES.PatRaport2)
                 {
                     IsRaportPAT2 = true;
                     IsVisibleSummarySection = false;
@@ -426,10 +426,10 @@ namespace MVVM.Models
         public void GetCurrentLanguage()
         {
             PrintingLanguageList = new List<string>();
-            PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.en_EN));
+            PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.english));
             PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.ru_RU));
-            PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.pl_PL));
-            PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.de_DE));
+            PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.polish));
+            PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.german));
             PrintingLanguageList.Add(LanguageDictionary.GetLanguageName(LANGUAGE_TYPES.es_ES));
 
             _currentLanguge = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Language);
@@ -466,7 +466,7 @@ namespace MVVM.Models
                 using (DatabaseConnection db = new DatabaseConnection())
                 {
                     var testsList = db.DbClient.ClientControllerManager.TestControllers.GetTests();
-                    var inspectorList = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.INSPECTOR);
+                    var inspectorList = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.Inspector);
 
                     InspectorList = inspectorList.Join(testsList, p => p.Id, t => t.InspectorId, (p, t) => p).Distinct().ToList();
 
@@ -514,15 +514,15 @@ namespace MVVM.Models
                     List<DANGER_INFO_EVALUATE> dangerInfos = new List<DANGER_INFO_EVALUATE>();
                     if (IsCheckedFireDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.FIRE_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.FireDanger);
                     }
                     if (IsCheckedElectricDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.ELECTRIC_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.Electrocution);
                     }
                     if (IsCheckedMechanicDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.MECHANIC_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.MechanicDanger);
                     }
 
                     printRaport.printSettingExtension.DangerInfo = dangerInfos;
@@ -572,15 +572,15 @@ namespace MVVM.Models
                     List<DANGER_INFO_EVALUATE> dangerInfos = new List<DANGER_INFO_EVALUATE>();
                     if (IsCheckedFireDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.FIRE_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.FireDanger);
                     }
                     if (IsCheckedElectricDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.ELECTRIC_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.Electrocution);
                     }
                     if (IsCheckedMechanicDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.MECHANIC_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.MechanicDanger);
                     }
                     printRaport.printSettingExtension.DangerInfo = dangerInfos;
                     printRaport.printSettingExtension.Settings.AddRange(SummaryCheckBoxs.ToList());
@@ -630,15 +630,15 @@ namespace MVVM.Models
                     List<DANGER_INFO_EVALUATE> dangerInfos = new List<DANGER_INFO_EVALUATE>();
                     if (IsCheckedFireDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.FIRE_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.FireDanger);
                     }
                     if (IsCheckedElectricDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.ELECTRIC_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.Electrocution);
                     }
                     if (IsCheckedMechanicDanger)
                     {
-                        dangerInfos.Add(DANGER_INFO_EVALUATE.MECHANIC_DANGER);
+                        dangerInfos.Add(DANGER_INFO_EVALUATE.MechanicDanger);
                     }
                     printRaport.printSettingExtension.DangerInfo = dangerInfos;
                     printRaport.printSettingExtension.Settings.AddRange(SummaryCheckBoxs.ToList());
@@ -689,98 +689,98 @@ namespace MVVM.Models
             {
                 IsChecked = CheckValueChecked("SerialNumber", ref settings),
                 Content = Resource.SerialNumber,
-                Typ = TREE_DETAILS_DEVICE_TYPES.SERIAL_NUMBER,
+                Typ = TREE_DETAILS_DEVICE_TYPES.SerialNumber,
                 Key = "SerialNumber"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("Manufacturer", ref settings),
                 Content = Resource.Manufacturer,
-                Typ = TREE_DETAILS_DEVICE_TYPES.MANUFACTURER,
+                Typ = TREE_DETAILS_DEVICE_TYPES.Manufacturer,
                 Key = "Manufacturer"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("Model", ref settings),
                 Content = Resource.Model,
-                Typ = TREE_DETAILS_DEVICE_TYPES.MODEL,
+                Typ = TREE_DETAILS_DEVICE_TYPES.Model,
                 Key = "Model"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("MadeYear", ref settings),
                 Content = Resource.YearOfManufacture,
-                Typ = TREE_DETAILS_DEVICE_TYPES.YEAR_PRODUCTION,
+                Typ = TREE_DETAILS_DEVICE_TYPES.MadeYear,
                 Key = "MadeYear"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("DeviceClass", ref settings),
                 Content = Resource.Class,
-                Typ = TREE_DETAILS_DEVICE_TYPES.DEVICE_CLASS,
+                Typ = TREE_DETAILS_DEVICE_TYPES.DeviceClass,
                 Key = "DeviceClass"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("TestInterval", ref settings),
                 Content = Resource.Cycle,
-                Typ = TREE_DETAILS_DEVICE_TYPES.NEXT_TEST_INTERVAL,
+                Typ = TREE_DETAILS_DEVICE_TYPES.TestInterval,
                 Key = "TestInterval"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("NominalI", ref settings),
                 Content = Resource.NominalIWithUnit,
-                Typ = TREE_DETAILS_DEVICE_TYPES.NOMINAL_I,
+                Typ = TREE_DETAILS_DEVICE_TYPES.NominalI,
                 Key = "NominalI"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("NominalV", ref settings),
                 Content = Resource.VoltageWithUnit,
-                Typ = TREE_DETAILS_DEVICE_TYPES.NOMINAL_U,
+                Typ = TREE_DETAILS_DEVICE_TYPES.NominalV,
                 Key = "NominalV"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("NominalP", ref settings),
                 Content = Resource.PowerWithUnit,
-                Typ = TREE_DETAILS_DEVICE_TYPES.NOMINAL_P,
+                Typ = TREE_DETAILS_DEVICE_TYPES.NominalP,
                 Key = "NominalP"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("Description", ref settings),
                 Content = Resource.Description,
-                Typ = TREE_DETAILS_DEVICE_TYPES.DESCRIPTION_1,
+                Typ = TREE_DETAILS_DEVICE_TYPES.Description,
                 Key = "Description"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("Custom1", ref settings),
                 Content = Resource.Description1,
-                Typ = TREE_DETAILS_DEVICE_TYPES.DESCRIPTION_2,
+                Typ = TREE_DETAILS_DEVICE_TYPES.Custom1,
                 Key = "Custom1"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("Custom2", ref settings),
                 Content = Resource.Description2,
-                Typ = TREE_DETAILS_DEVICE_TYPES.DESCRIPTION_3,
+                Typ = TREE_DETAILS_DEVICE_TYPES.Custom2,
                 Key = "Custom2"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("Custom3", ref settings),
                 Content = Resource.Description3,
-                Typ = TREE_DETAILS_DEVICE_TYPES.DESCRIPTION_4,
+                Typ = TREE_DETAILS_DEVICE_TYPES.Custom3,
                 Key = "Custom3"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
             {
                 IsChecked = CheckValueChecked("AutoTestMethod", ref settings),
                 Content = Resource.Autoprocedure,
-                Typ = TREE_DETAILS_DEVICE_TYPES.AUTO_PROCEDURE,
+                Typ = TREE_DETAILS_DEVICE_TYPES.AutoTestMethod,
                 Key = "AutoTestMethod"
             });
             DeviceCheckBoxs.Add(new CheckBoxExtended()
@@ -793,7 +793,7 @@ namespace MVVM.Models
 
             SummaryCheckBoxs = new ObservableCollection<CheckBoxExtended>();
 
-            if (raportPAT == RAPORT_TYPES.RaportPAT2) return;
+            if (raportPAT == RAPORT_TYPES.PatRaport2) return;
 
             SummaryCheckBoxs.Add(new CheckBoxExtended()
             {

@@ -152,7 +152,7 @@ namespace MVVM.Models
                     FillTreeStructureWithChilds(TreeElementsExtended[0].Element, TreeElementsExtended[0], trees);
                 }
                 //wybór opcji drzewa
-                lastSelectedTreeView = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.WyświetlanieDrzewa);
+                lastSelectedTreeView = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LastSelectedTreeView);
                 ShowTreeView(CheckTreeView(lastSelectedTreeView.Value));
             }
             catch (Exception e)
@@ -309,16 +309,16 @@ namespace MVVM.Models
                 case 2:
                     switch (SortTreeElementsType)
                     {
-                        case SORT_TREE_ELEMENTS_TYPE.Kolejność_dodawnia:
+                        case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType:
                             return tree.Children.Count;
-                        case SORT_TREE_ELEMENTS_TYPE.Nazwa:
+                        case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName:
                             {
                                 sortedElements = tree.Children.Select(x => x.Element.Name).ToList();
                                 sortedElements.Add(addedTree.Name);
                                 index = sortedElements.OrderBy(x => x).ToList().FindIndex(x => x == addedTree.Name);
                                 break;
                             }
-                        case SORT_TREE_ELEMENTS_TYPE.Skrót:
+                        case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName:
                             {
                                 sortedElements = tree.Children.Select(x => x.Element.ShortName).ToList();
                                 sortedElements.Add(addedTree.ShortName);
@@ -330,16 +330,16 @@ namespace MVVM.Models
                 case 1:
                     switch (SortTreeElementsType)
                     {
-                        case SORT_TREE_ELEMENTS_TYPE.Kolejność_dodawnia:
+                        case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType:
                             return tree.Children.Where(x => x.Element.Type == 1).ToList().Count;
-                        case SORT_TREE_ELEMENTS_TYPE.Skrót:
+                        case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName:
                             {
                                 sortedElements = tree.Children.Where(x => x.Element.Type == 1).Select(x => x.Element.ShortName).ToList();
                                 sortedElements.Add(addedTree.ShortName);
                                 index = sortedElements.OrderBy(x => x).ToList().FindIndex(x => x == addedTree.ShortName);
                                 break;
                             }
-                        case SORT_TREE_ELEMENTS_TYPE.Nazwa:
+                        case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName:
                             {
                                 sortedElements = tree.Children.Where(x => x.Element.Type == 1).Select(x => x.Element.ShortName).ToList();
                                 sortedElements.Add(addedTree.ShortName);
@@ -438,12 +438,12 @@ namespace MVVM.Models
         {
             if (SelectedItem.Element.Type == 0)
             {
-                var popup = new MessagePopupWindow(Resource.Warning, Resource.DeleteFail, MESSAGE_POPUP_TYPES.INFORMATION);
+                var popup = new MessagePopupWindow(Resource.Warning, Resource.DeleteFail, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
             }
             else
             {
-                var popup = new MessagePopupWindow(Resource.Warning, Resource.DeleteElementWarning, MESSAGE_POPUP_TYPES.YES_NO);
+                var popup = new MessagePopupWindow(Resource.Warning, Resource.DeleteElementWarning, MESSAGE_POPUP_TYPES.Yes_No);
                 if (popup.ShowDialog())
                 {
                     await DeleteTreeFromDataBase(SelectedItem.Element.Id);
@@ -509,13 +509,13 @@ namespace MVVM.Models
                 case 2:
                     switch (type)
                     {
-                        case TREE_VIEW_TYPES.SKROT:
+                        case TREE_VIEW_TYPES.ShortName:
                             treeExtended.ViewedName = treeExtended.Element.ShortName;
                             break;
-                        case TREE_VIEW_TYPES.NAZWA:
+                        case TREE_VIEW_TYPES.Name:
                             treeExtended.ViewedName = treeExtended.Element.Name;
                             break;
-                        case TREE_VIEW_TYPES.NAZWA_SKROT:
+                        case TREE_VIEW_TYPES.NameAndShortName:
                             treeExtended.ViewedName = treeExtended.Element.ShortName + " / " + treeExtended.Element.Name;
                             break;
                     }
@@ -742,22 +742,22 @@ namespace MVVM.Models
         /// <param name="treeChilds"></param>
         private void SortTreeElementsOptions(List<Tree> treeChilds)
         {
-            Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.SortowanieObiektów);
+            Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.SortTreeElementsType);
             SORT_TREE_ELEMENTS_TYPE sortType = EnumTools.ParseEnum<SORT_TREE_ELEMENTS_TYPE>(setting.Value);
             switch (sortType)
             {
-                case SORT_TREE_ELEMENTS_TYPE.Kolejność_dodawnia:
-                    SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.Kolejność_dodawnia;
+                case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType:
+                    SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType;
                     break;
-                case SORT_TREE_ELEMENTS_TYPE.Skrót:
-                    SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.Skrót;
+                case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName:
+                    SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName;
                     var treeChildsLocal = treeChilds.Where(x => x.Type == 1).OrderBy(x => x.ShortName, StringComparer.CurrentCultureIgnoreCase).ToList();
                     var treeChildsDevice = treeChilds.Where(x => x.Type == 2).OrderBy(x => x.ShortName, StringComparer.CurrentCultureIgnoreCase).ToList();
                     treeChildsLocal.AddRange(treeChildsDevice);
                     treeChilds = treeChildsLocal;
                     break;
-                case SORT_TREE_ELEMENTS_TYPE.Nazwa:
-                    SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.Nazwa;
+                case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName:
+                    SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName;
                     var treeChildsLocal2 = treeChilds.Where(x => x.Type == 1).OrderBy(x => x.ShortName, StringComparer.CurrentCultureIgnoreCase).ToList();
                     var treeChildsDevice2 = treeChilds.Where(x => x.Type == 2).OrderBy(x => x.Name, StringComparer.CurrentCultureIgnoreCase).ToList();
                     treeChildsLocal2.AddRange(treeChildsDevice2);
@@ -774,17 +774,17 @@ namespace MVVM.Models
         /// <returns></returns>
         public TREE_VIEW_TYPES CheckTreeView(string viewType)
         {
-            TREE_VIEW_TYPES value = TREE_VIEW_TYPES.SKROT;
+            TREE_VIEW_TYPES value = TREE_VIEW_TYPES.ShortName;
             switch (viewType)
             {
                 case "ShortName":
-                    value = TREE_VIEW_TYPES.SKROT;
+                    value = TREE_VIEW_TYPES.ShortName;
                     break;
                 case "Name":
-                    value = TREE_VIEW_TYPES.NAZWA;
+                    value = TREE_VIEW_TYPES.Name;
                     break;
                 case "NameAndShortName":
-                    value = TREE_VIEW_TYPES.NAZWA_SKROT;
+                    value = TREE_VIEW_TYPES.NameAndShortName;
                     break;
                 default:
                     break;
@@ -809,7 +809,7 @@ namespace MVVM.Models
         public void UpdateSortTreeElementByTypeSetting(SORT_TREE_ELEMENTS_TYPE value)
         {
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
-            Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.SortowanieObiektów);
+            Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.SortTreeElementsType);
             setting.Value = value.ToString();
             DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(setting);
             ChangeTreeSortView(value, TreeElementsExtended[0], true);
@@ -827,19 +827,19 @@ namespace MVVM.Models
             {
                 switch (type)
                 {
-                    case SORT_TREE_ELEMENTS_TYPE.Kolejność_dodawnia:
-                        SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.Kolejność_dodawnia;
+                    case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType:
+                        SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType;
                         selectedTree.Children = new ObservableCollection<TreeExtended>(selectedTree.Children.OrderBy(x => x.Element.Id).OrderBy(x => x.Element.Type).ToList());
                         break;
-                    case SORT_TREE_ELEMENTS_TYPE.Skrót:
-                        SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.Skrót;
+                    case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName:
+                        SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByShortName;
                         var treeChildsLocal = selectedTree.Children.Where(x => x.Element.Type == 1).OrderBy(x => x.Element.ShortName, StringComparer.CurrentCultureIgnoreCase).ToList();
                         var treeChildsDevice = selectedTree.Children.Where(x => x.Element.Type == 2).OrderBy(x => x.Element.ShortName, StringComparer.CurrentCultureIgnoreCase).ToList();
                         treeChildsLocal.AddRange(treeChildsDevice);
                         selectedTree.Children = new ObservableCollection<TreeExtended>(treeChildsLocal);
                         break;
-                    case SORT_TREE_ELEMENTS_TYPE.Nazwa:
-                        SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.Nazwa;
+                    case SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName:
+                        SortTreeElementsType = SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByName;
                         var treeChildsLocal2 = selectedTree.Children.Where(x => x.Element.Type == 1).OrderBy(x => x.Element.ShortName, StringComparer.CurrentCultureIgnoreCase).ToList();
                         var treeChildsDevice2 = selectedTree.Children.Where(x => x.Element.Type == 2).OrderBy(x => x.Element.Name, StringComparer.CurrentCultureIgnoreCase).ToList();
                         treeChildsLocal2.AddRange(treeChildsDevice2);
@@ -874,10 +874,10 @@ namespace MVVM.Models
         {
             switch (flag)
             {
-                case DataTypes.Enums.OBSERVER.CurrentTreeSelected:
+                case DataTypes.Enums.OBSERVER.TreeSelected:
                     _treeSelected = _currentTreeSelected.GetTreeSelected;
                     break;
-                case DataTypes.Enums.OBSERVER.CurrentClientChanged:
+                case DataTypes.Enums.OBSERVER.ClientChanged:
                     _clientChanged = _currentClientChanged.GetClientChanged;
                     break;
             }

@@ -146,13 +146,13 @@ namespace MVVM.DataProviders.TelbetorReader
                             query.Parameters.Add(new SQLiteParameter("@state", sourceTree[i].State));
                             query.Parameters.Add(new SQLiteParameter("@value1", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.Factory,
                                 sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
-                            if (sourceTree[i].Type == (int)TREE_TYPES.DEVICE)
+                            if (sourceTree[i].Type == (int)TREE_TYPES.Device)
                             {
                                 query.Parameters.Add(new SQLiteParameter("@value2", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.Manufacturer,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
-                                query.Parameters.Add(new SQLiteParameter("@value3", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.Type, sourceTreeDetails,
+                                query.Parameters.Add(new SQLiteParameter("@value3", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.Model, sourceTreeDetails,
                                     (TREE_TYPES)sourceTree[i].Type)));
-                                query.Parameters.Add(new SQLiteParameter("@value4", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.Serial,
+                                query.Parameters.Add(new SQLiteParameter("@value4", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.SerialNumber,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
                                 query.Parameters.Add(new SQLiteParameter("@value5", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.InventoryCode, sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
                                 var regulationView = GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.RegulationView, sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type);
@@ -183,13 +183,13 @@ namespace MVVM.DataProviders.TelbetorReader
 
                                 query.Parameters.Add(new SQLiteParameter("@value13", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.LastTestWho,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
-                                query.Parameters.Add(new SQLiteParameter("@value14", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.AccuracyClass,
+                                query.Parameters.Add(new SQLiteParameter("@value14", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.DeviceClass,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
                                 query.Parameters.Add(new SQLiteParameter("@value15", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.CurrentMain,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
                                 query.Parameters.Add(new SQLiteParameter("@value16", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.CurrentLoad,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
-                                string autoprocedure = GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.AutomatycznaProcedura,
+                                string autoprocedure = GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.AutoTestMethod,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type);
 
                                 //validation
@@ -213,7 +213,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             {
                                 query.Parameters.Add(new SQLiteParameter("@value2", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.Address,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
-                                query.Parameters.Add(new SQLiteParameter("@value3", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.Telephone,
+                                query.Parameters.Add(new SQLiteParameter("@value3", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.PhoneNumber,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
                                 query.Parameters.Add(new SQLiteParameter("@value4", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.Fax,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
@@ -224,7 +224,7 @@ namespace MVVM.DataProviders.TelbetorReader
                                 if (int.TryParse(test, out int serviceTmpId))
                                 {
                                     var service = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(serviceTmpId,
-                                        PERSON_TYPES.TASK_OPERATOR);
+                                        PERSON_TYPES.Inspector);
                                     query.Parameters.Add(new SQLiteParameter("@value6", service != null ? service.Name : string.Empty));
                                 }
                                 else
@@ -419,12 +419,12 @@ namespace MVVM.DataProviders.TelbetorReader
         private string GetValueTreeDetails(int enumValue, List<TreeDetails> treeDetails, TREE_TYPES type)
         {
             TreeDetails tree = null;
-            if (type == TREE_TYPES.DEVICE)
+            if (type == TREE_TYPES.Device)
             {
                 TREE_DETAILS_DEVICE_TYPES enumName = (TREE_DETAILS_DEVICE_TYPES)enumValue;
                 tree = treeDetails.AsParallel().Where(x => x.Key == enumName.ToString()).FirstOrDefault();
             }
-            else if (type == TREE_TYPES.CUSTOMER)
+            else if (type == TREE_TYPES.Client)
             {
                 TREE_DETAILS_CLIENT_TYPES enumName = (TREE_DETAILS_CLIENT_TYPES)enumValue;
                 tree = treeDetails.AsParallel().Where(x => x.Key == enumName.ToString()).FirstOrDefault();

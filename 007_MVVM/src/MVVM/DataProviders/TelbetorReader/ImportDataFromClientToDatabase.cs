@@ -74,19 +74,19 @@ namespace MVVM.DataProviders.TelbetorReader
                     if (newTreeStructure)
                     {
                         cmd.CommandText = string.Format("SELECT {0}, {1} FROM Tree WHERE {2} = '{3}' ORDER BY {4} ",
-                                  MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName,
-                                  MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Name,
+                                  MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName,
+                                  MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Name,
                                   MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ElementType,
-                                  (int)MeterDatabaseSchemaTypes.METER_TREE_TYPES.CLIENT,
-                                  MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName);
+                                  (int)TREE_TYPES.Client,
+                                  MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName);
 
                     }
                     else
                     {
                         cmd.CommandText = string.Format("SELECT shortName as {0}, name as {1} FROM Tree WHERE typeNode = '{2}' ORDER BY shortName ",
-                                    MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName,
-                                    MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Name,
-                                   (int)MeterDatabaseSchemaTypes.METER_TREE_TYPES.CLIENT);
+                                    MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName,
+                                    MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Name,
+                                   (int)TREE_TYPES.Client);
 
                     }
 
@@ -103,8 +103,8 @@ namespace MVVM.DataProviders.TelbetorReader
                     {
                         importClient = new ImportClient
                         {
-                            ClientId = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName]),
-                            ClientName = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Name])
+                            ClientId = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName]),
+                            ClientName = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Name])
                         };
                     }
                 }
@@ -117,7 +117,7 @@ namespace MVVM.DataProviders.TelbetorReader
                     {
                         Mouse.OverrideCursor = Cursors.Arrow;
                         MainWindowModel.progress.Hide();
-                        MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.WrongFileFormat + " " + importClient.ClientId, MESSAGE_POPUP_TYPES.WARNING);
+                        MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.WrongFileFormat + " " + importClient.ClientId, MESSAGE_POPUP_TYPES.Ok);
                         messagePopupWindow.ShowDialog();
                     }));
                     return;
@@ -157,7 +157,7 @@ namespace MVVM.DataProviders.TelbetorReader
                 {
                     Mouse.OverrideCursor = Cursors.Arrow;
                     MainWindowModel.progress.Hide();
-                    MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.WrongFileFormat, MESSAGE_POPUP_TYPES.WARNING);
+                    MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.WrongFileFormat, MESSAGE_POPUP_TYPES.Ok);
                     messagePopupWindow.ShowDialog();
                 }));
             }
@@ -283,64 +283,64 @@ namespace MVVM.DataProviders.TelbetorReader
                     patAnalizeCommand.ExecuteNonQuery();
                 }
 
-                TREE_VALIDATION_TYPES validationResult = TREE_VALIDATION_TYPES.OK;
+                TREE_VALIDATION_TYPES validationResult = TREE_VALIDATION_TYPES.PositiveClientValidation;
                 switch (EnumTools.ParseEnum<TREE_TYPES>(type))
                 {
-                    case TREE_TYPES.CLIENT:
+                    case TREE_TYPES.Client:
                         {
                             if (clientFieldValidation.ExamineShortName(shortName.Length))
                             {
                                 string formerShortName = shortName;
                                 shortName = CreateTreeShortName(patTreeId, Resource.Client.Substring(0, 3));
-                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.LOCALIZATION);
-                                validationResult = TREE_VALIDATION_TYPES.CLIENT_CHANGED;
+                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.Localization);
+                                validationResult = TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                             if (clientFieldValidation.ExamineName(name.Length))
                             {
                                 name = string.Empty;
-                                validationResult = TREE_VALIDATION_TYPES.CLIENT_CHANGED;
+                                validationResult = TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                         }
                         break;
 
-                    case TREE_TYPES.DEVICE:
+                    case TREE_TYPES.Device:
                         {
                             if (deviceFieldValidation.ExamineShortName(shortName.Length))
                             {
                                 string formerShortName = shortName;
                                 shortName = CreateTreeShortName(patTreeId, Resource.Device.Substring(0, 3));
-                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.DEVICE);
-                                validationResult = TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.Device);
+                                validationResult = TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             if (deviceFieldValidation.ExamineName(name.Length))
                             {
                                 name = string.Empty;
-                                validationResult = TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                validationResult = TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                         }
                         break;
 
-                    case TREE_TYPES.LOCALIZATION:
+                    case TREE_TYPES.Localization:
                         {
                             if (localizationFieldValidation.ExamineName(shortName.Length))
                             {
                                 string formerShortName = shortName;
                                 shortName = CreateTreeShortName(patTreeId, Resource.Object.Substring(0, 3));
-                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.LOCALIZATION);
-                                validationResult = TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.Localization);
+                                validationResult = TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             if (localizationFieldValidation.ExamineName(name.Length))
                             {
                                 name = string.Empty;
-                                validationResult = TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                validationResult = TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                         }
                         break;
                 }
 
-                if (validationResult == TREE_VALIDATION_TYPES.CLIENT_CHANGED ||
-                    validationResult == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED ||
-                    validationResult == TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED)
+                if (validationResult == TREE_VALIDATION_TYPES.WithChangesClientValidation ||
+                    validationResult == TREE_VALIDATION_TYPES.WithChangesDeviceValidation ||
+                    validationResult == TREE_VALIDATION_TYPES.WithChangesLocalizationValidation)
                 {
                     patAnalizeCommand.CommandType = CommandType.Text;
                     patAnalizeCommand.CommandText = "Update Tree set Name = @param1 , ShortName = @param2 Where Id = @param3";
@@ -352,13 +352,13 @@ namespace MVVM.DataProviders.TelbetorReader
 
                 ImportTreeDetails(meterTreesTable.Rows[j], patAnalizeCommand, patTreeId, EnumTools.ParseEnum<TREE_TYPES>(type), validationResult);
 
-                if (type.Equals((int)TREE_TYPES.CLIENT) || type.Equals((int)TREE_TYPES.LOCALIZATION))
+                if (type.Equals((int)TREE_TYPES.Client) || type.Equals((int)TREE_TYPES.Localization))
                 {
                     ImportTreeElements(cmd, patAnalizeCommand, treeId, patTreeId);
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
                 }
-                else if (type.Equals((int)TREE_TYPES.DEVICE))
+                else if (type.Equals((int)TREE_TYPES.Device))
                 {
                     ImportTest(cmd, patAnalizeCommand, treeId, patTreeId);
                     GC.Collect();
@@ -427,16 +427,16 @@ namespace MVVM.DataProviders.TelbetorReader
 
             switch (type)
             {
-                case TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK:
+                case TREE_VALIDATION_TYPES.PositiveDeviceValidation:
                     _importedDevices++;
                     break;
-                case TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK:
+                case TREE_VALIDATION_TYPES.PositiveLocalizationValidation:
                     _importedLocalizations++;
                     break;
-                case TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED:
+                case TREE_VALIDATION_TYPES.WithChangesDeviceValidation:
                     _withChangesImportedDevices++;
                     break;
-                case TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED:
+                case TREE_VALIDATION_TYPES.WithChangesLocalizationValidation:
                     _withChangesImportedLocalizations++;
                     break;
                 default:
@@ -447,88 +447,88 @@ namespace MVVM.DataProviders.TelbetorReader
         {
             switch (type)
             {
-                case TREE_TYPES.CLIENT:
-                case TREE_TYPES.LOCALIZATION:
+                case TREE_TYPES.Client:
+                case TREE_TYPES.Localization:
                     {
                         bool validationProgressFailed = false;
-                        var localizationAdress = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value1]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.LocalizationAddress, TREE_DETAILS_DEVICE_TYPES.Empty_Value, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (localizationAdress == TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK || localizationAdress == TREE_VALIDATION_TYPES.OK)
+                        var localizationAdress = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value1]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Address, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (localizationAdress == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationAdress == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value1]),
-                                                                    TREE_DETAILS_LOCALIZATION_TYPES.LocalizationAddress, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value1]),
+                                                                    TREE_DETAILS_LOCALIZATION_TYPES.Address, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var localizationZipCode = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.LocalizationZipCode, TREE_DETAILS_DEVICE_TYPES.Empty_Value, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (localizationZipCode == TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK || localizationZipCode == TREE_VALIDATION_TYPES.OK)
+                        var localizationZipCode = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (localizationZipCode == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationZipCode == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
-                                                                    TREE_DETAILS_LOCALIZATION_TYPES.LocalizationZipCode, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                                                                    TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var localizationCity = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.LocalizationCity, TREE_DETAILS_DEVICE_TYPES.Empty_Value, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (localizationCity == TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK || localizationCity == TREE_VALIDATION_TYPES.OK)
+                        var localizationCity = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.City, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (localizationCity == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationCity == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
-                                                                    TREE_DETAILS_LOCALIZATION_TYPES.LocalizationCity, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                                                                    TREE_DETAILS_LOCALIZATION_TYPES.City, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
-                        var localizationPhoneNumber = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.LocalizationPhoneNumber, TREE_DETAILS_DEVICE_TYPES.Empty_Value, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (localizationPhoneNumber == TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK || localizationPhoneNumber == TREE_VALIDATION_TYPES.OK)
+                        var localizationPhoneNumber = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (localizationPhoneNumber == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationPhoneNumber == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
-                                                                    TREE_DETAILS_LOCALIZATION_TYPES.LocalizationPhoneNumber, patTreeId);
-                        }
-                        else
-                        {
-                            validationProgressFailed = true;
-                        }
-
-                        var localizationEmail = ExamineTreeValidations(TREE_TYPES.LOCALIZATION, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.LocalizationEmail, TREE_DETAILS_DEVICE_TYPES.Empty_Value, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (localizationEmail == TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK || localizationEmail == TREE_VALIDATION_TYPES.OK)
-                        {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
-                                                                    TREE_DETAILS_LOCALIZATION_TYPES.LocalizationEmail, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                                                                    TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        if (validationProgressFailed || validationResult == TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED)
+                        var localizationEmail = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Email, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (localizationEmail == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationEmail == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            if (type == TREE_TYPES.LOCALIZATION)
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                                                                    TREE_DETAILS_LOCALIZATION_TYPES.Email, patTreeId);
+                        }
+                        else
+                        {
+                            validationProgressFailed = true;
+                        }
+
+                        if (validationProgressFailed || validationResult == TREE_VALIDATION_TYPES.WithChangesLocalizationValidation)
+                        {
+                            if (type == TREE_TYPES.Localization)
                             {
-                                IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED);
+                                IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.WithChangesLocalizationValidation);
                             }
                         }
                         else
                         {
-                            if (type == TREE_TYPES.LOCALIZATION)
+                            if (type == TREE_TYPES.Localization)
                             {
-                                IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK);
+                                IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.PositiveLocalizationValidation);
                             }
                         }
                         int contactPersonId = 0;
-                        string contactPersonName = Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]);
+                        string contactPersonName = Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]);
                         if (!string.IsNullOrEmpty(contactPersonName))
                         {
-                            Person person = Database.DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.CustomerContact).FirstOrDefault(x => x.Status == 0 && x.Type == 4 && x.Name == contactPersonName);
+                            Person person = Database.DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.Person).FirstOrDefault(x => x.Status == 0 && x.Type == 4 && x.Name == contactPersonName);
                             if (person != null)
                             {
                                 contactPersonId = person.Id;
@@ -538,60 +538,60 @@ namespace MVVM.DataProviders.TelbetorReader
                                 Person contactPerson = new Person { Name = contactPersonName, Status = 0, Type = 4 };
                                 contactPersonId = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.AddPerson(contactPerson);
                             }
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(contactPersonId), TREE_DETAILS_LOCALIZATION_TYPES.PersonContact,
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(contactPersonId), TREE_DETAILS_LOCALIZATION_TYPES.ContactPerson,
                                                                     patTreeId);
                         }
                     }
                     break;
 
-                case TREE_TYPES.DEVICE:
+                case TREE_TYPES.Device:
                     {
                         bool validationProgressFailed = false;
 
-                        var deviceSerialNumber = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceSerialNumber, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceSerialNumber == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceSerialNumber = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.SerialNumber, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceSerialNumber == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceSerialNumber, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                                                                                TREE_DETAILS_DEVICE_TYPES.SerialNumber, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var deviceManufacturer = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceManufacturer, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceManufacturer == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceManufacturer = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.Manufacturer, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceManufacturer == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceManufacturer, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                                                                                TREE_DETAILS_DEVICE_TYPES.Manufacturer, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var deviceModel = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceModel, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceModel == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceModel = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.Model, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceModel == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceModel, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                                                                                TREE_DETAILS_DEVICE_TYPES.Model, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]).Equals("-1"))
+                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]).Equals("-1"))
                         {
-                            var deviceMadeYear = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
-                                                                    TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceMadeYear, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                            if (deviceMadeYear == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                            var deviceMadeYear = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                                                                    TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.MadeYear, TREE_DETAILS_CLIENT_TYPES.Default);
+                            if (deviceMadeYear == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                             {
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
-                                                                                    TREE_DETAILS_DEVICE_TYPES.DeviceMadeYear, patTreeId);
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                                                                                    TREE_DETAILS_DEVICE_TYPES.MadeYear, patTreeId);
                             }
                             else
                             {
@@ -599,13 +599,13 @@ namespace MVVM.DataProviders.TelbetorReader
                             }
                         }
 
-                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]).Equals("0"))
+                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]).Equals("0"))
                         {
-                            var deviceClass = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]),
-                                                                    TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceClass, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                            if (deviceClass == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                            var deviceClass = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]),
+                                                                    TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.DeviceClass, TREE_DETAILS_CLIENT_TYPES.Default);
+                            if (deviceClass == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                             {
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]),
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]),
                                                                                     TREE_DETAILS_DEVICE_TYPES.DeviceClass, patTreeId);
                             }
                             else
@@ -614,11 +614,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             }
                         }
 
-                        var deviceFabricationNumber = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value7]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceFabricationNumber, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceFabricationNumber == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceFabricationNumber = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value7]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.DeviceFabricationNumber, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceFabricationNumber == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value7]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value7]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.DeviceFabricationNumber, patTreeId);
                         }
                         else
@@ -626,63 +626,63 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceAutoTestCycle = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value8]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceAutoTestCycle, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceAutoTestCycle == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceAutoTestCycle = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value8]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceAutoTestCycle == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value8]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceAutoTestCycle, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value8]),
+                                                                                TREE_DETAILS_DEVICE_TYPES.TestInterval, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var deviceNominalI = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value9]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceNominalI, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceNominalI == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceNominalI = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value9]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.NominalI, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceNominalI == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value9]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceNominalI, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value9]),
+                                                                                TREE_DETAILS_DEVICE_TYPES.NominalI, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var deviceNominalV = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value10]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceNominalV, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceNominalV == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceNominalV = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value10]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.NominalV, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceNominalV == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value10]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceNominalV, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value10]),
+                                                                                TREE_DETAILS_DEVICE_TYPES.NominalV, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var deviceNominalP = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value11]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceNominalP, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceNominalP == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceNominalP = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value11]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.NominalP, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceNominalP == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value11]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceNominalP, patTreeId);
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value11]),
+                                                                                TREE_DETAILS_DEVICE_TYPES.NominalP, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var deviceLastTestDate = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceLastTestDate, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceLastTestDate == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceLastTestDate = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.LastTestDate, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceLastTestDate == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]).StartsWith("01.01.1970"))
+                            if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]).StartsWith("01.01.1970"))
                             {
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]),
-                                                                                    TREE_DETAILS_DEVICE_TYPES.DeviceLastTestDate, patTreeId);
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]),
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]),
+                                                                                    TREE_DETAILS_DEVICE_TYPES.LastTestDate, patTreeId);
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]),
                                                                                     TREE_DETAILS_DEVICE_TYPES.DeviceCycleStartDate, patTreeId);
                             }
                             else
@@ -695,9 +695,9 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceApartmentNumber = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow["TRE_Value13"]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceApartmentNumber, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceApartmentNumber == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceApartmentNumber = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow["TRE_Value13"]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.DeviceApartmentNumber, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceApartmentNumber == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
                             AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow["TRE_Value13"]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.DeviceApartmentNumber, patTreeId);
@@ -707,21 +707,21 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceDescription = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow["TRE_Value14"]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceDescription, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceDescription == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceDescription = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow["TRE_Value14"]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.Description, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceDescription == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
                             AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow["TRE_Value14"]),
-                                                                                TREE_DETAILS_DEVICE_TYPES.DeviceDescription, patTreeId);
+                                                                                TREE_DETAILS_DEVICE_TYPES.Description, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
 
-                        var deviceUser = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow["TRE_Value15"]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceUser, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceUser == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceUser = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow["TRE_Value15"]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.DeviceUser, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceUser == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
                             AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow["TRE_Value15"]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.DeviceUser, patTreeId);
@@ -731,9 +731,9 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceRoom = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow["TRE_Value16"]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceRoom, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceRoom == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceRoom = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow["TRE_Value16"]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.DeviceRoom, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceRoom == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
                             AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow["TRE_Value16"]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.DeviceRoom, patTreeId);
@@ -743,14 +743,14 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceAutoTestMethod = ExamineTreeValidations(TREE_TYPES.DEVICE, Convert.ToString(meterDataRow["TRE_Value17"]),
-                                                                TREE_DETAILS_LOCALIZATION_TYPES.Empty_Value, TREE_DETAILS_DEVICE_TYPES.DeviceAutoTestMethod, TREE_DETAILS_CLIENT_TYPES.Empty_Value);
-                        if (deviceAutoTestMethod == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK)
+                        var deviceAutoTestMethod = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow["TRE_Value17"]),
+                                                                TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.AutoTestMethod, TREE_DETAILS_CLIENT_TYPES.Default);
+                        if (deviceAutoTestMethod == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
                             if (CheckCurrentAutoTestMetodIsCompatibleWithPAT8x(patAnalizeCommand, patTreeId))
                             {
                                 AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow["TRE_Value17"]),
-                                                                                    TREE_DETAILS_DEVICE_TYPES.DeviceAutoTestMethod, patTreeId);
+                                                                                    TREE_DETAILS_DEVICE_TYPES.AutoTestMethod, patTreeId);
                             }
                         }
                         else
@@ -758,13 +758,13 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        if (validationProgressFailed || validationResult == TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED)
+                        if (validationProgressFailed || validationResult == TREE_VALIDATION_TYPES.WithChangesDeviceValidation)
                         {
-                            IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED);
+                            IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.WithChangesDeviceValidation);
                         }
                         else
                         {
-                            IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK);
+                            IncrementImportedDeviceAndObjectsCounter(TREE_VALIDATION_TYPES.PositiveDeviceValidation);
                         }
                     }
                     break;
@@ -805,160 +805,160 @@ namespace MVVM.DataProviders.TelbetorReader
             TREE_VALIDATION_TYPES result;
             switch (treeType)
             {
-                case TREE_TYPES.CLIENT:
-                    result = TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK;
+                case TREE_TYPES.Client:
+                    result = TREE_VALIDATION_TYPES.PositiveLocalizationValidation;
                     if (value.Equals(string.Empty) || value.Equals(null))
                         return result;
 
                     switch (clientType)
                     {
-                        case TREE_DETAILS_CLIENT_TYPES.ClientAddress:
+                        case TREE_DETAILS_CLIENT_TYPES.Address:
                             if (clientFieldValidation.ExamineAddress(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                             break;
-                        case TREE_DETAILS_CLIENT_TYPES.ClientCity:
+                        case TREE_DETAILS_CLIENT_TYPES.City:
                             if (clientFieldValidation.ExamineCity(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                             break;
-                        case TREE_DETAILS_CLIENT_TYPES.ClientZipCode:
+                        case TREE_DETAILS_CLIENT_TYPES.ZipCode:
                             if (clientFieldValidation.ExamineZipCode(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                             break;
-                        case TREE_DETAILS_CLIENT_TYPES.ClientPhoneNumber:
+                        case TREE_DETAILS_CLIENT_TYPES.PhoneNumber:
                             if (clientFieldValidation.ExaminePhoneNumber(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                             break;
-                        case TREE_DETAILS_CLIENT_TYPES.ClientEmail:
+                        case TREE_DETAILS_CLIENT_TYPES.Email:
                             if (clientFieldValidation.ExamineEmail(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                             break;
                     }
-                    return TREE_VALIDATION_TYPES.OK;
-                case TREE_TYPES.DEVICE:
-                    result = TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_OK;
+                    return TREE_VALIDATION_TYPES.PositiveClientValidation;
+                case TREE_TYPES.Device:
+                    result = TREE_VALIDATION_TYPES.PositiveDeviceValidation;
                     if (string.IsNullOrEmpty(value))
                         return result;
                     switch (deviceType)
                     {
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceManufacturer:
+                        case TREE_DETAILS_DEVICE_TYPES.Manufacturer:
                             if (deviceFieldValidation.ExamineManufacturer(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceAutoTestMethod:
+                        case TREE_DETAILS_DEVICE_TYPES.AutoTestMethod:
                             if (value.Equals("---"))
                             {
                                 return result;
                             }
                             if (deviceFieldValidation.ExamineAutoTestMethod(value))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceAutoTestCycle:
+                        case TREE_DETAILS_DEVICE_TYPES.TestInterval:
                             if (!RegexUtil.regexNumbers.IsMatch(value) || deviceFieldValidation.ExamineInterval(int.Parse(value)))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceModel:
+                        case TREE_DETAILS_DEVICE_TYPES.Model:
                             if (deviceFieldValidation.ExamineModel(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceSerialNumber:
+                        case TREE_DETAILS_DEVICE_TYPES.SerialNumber:
                             if (deviceFieldValidation.ExamineSerialNumber(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceMadeYear:
+                        case TREE_DETAILS_DEVICE_TYPES.MadeYear:
                             if (!RegexUtil.regexNumbers.IsMatch(value) || deviceFieldValidation.ExamineMadeYear(int.Parse(value)))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
                         case TREE_DETAILS_DEVICE_TYPES.DeviceClass:
                             if (deviceFieldValidation.ExamineDeviceClass(value))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceNominalI:
+                        case TREE_DETAILS_DEVICE_TYPES.NominalI:
                             if (deviceFieldValidation.ExamineNominalI(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceNominalV:
+                        case TREE_DETAILS_DEVICE_TYPES.NominalV:
                             if (deviceFieldValidation.ExamineNominalV(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
-                        case TREE_DETAILS_DEVICE_TYPES.DeviceNominalP:
+                        case TREE_DETAILS_DEVICE_TYPES.NominalP:
                             if (deviceFieldValidation.ExamineNominalP(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_DEVICE_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
                             }
                             break;
                     }
                     return result;
-                case TREE_TYPES.LOCALIZATION:
-                    result = TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK;
+                case TREE_TYPES.Localization:
+                    result = TREE_VALIDATION_TYPES.PositiveLocalizationValidation;
                     if (value.Equals(string.Empty) || value.Equals(null))
                         return result;
                     switch (localizationType)
                     {
-                        case TREE_DETAILS_LOCALIZATION_TYPES.LocalizationAddress:
+                        case TREE_DETAILS_LOCALIZATION_TYPES.Address:
                             if (localizationFieldValidation.ExamineAddress(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
                             }
                             break;
 
-                        case TREE_DETAILS_LOCALIZATION_TYPES.LocalizationCity:
+                        case TREE_DETAILS_LOCALIZATION_TYPES.City:
                             if (localizationFieldValidation.ExamineCity(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
                             }
                             break;
 
-                        case TREE_DETAILS_LOCALIZATION_TYPES.LocalizationZipCode:
+                        case TREE_DETAILS_LOCALIZATION_TYPES.ZipCode:
                             if (localizationFieldValidation.ExamineZipCode(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
                             }
                             break;
 
-                        case TREE_DETAILS_LOCALIZATION_TYPES.LocalizationPhoneNumber:
+                        case TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber:
                             if (localizationFieldValidation.ExaminePhoneNumber(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
                             }
                             break;
-                        case TREE_DETAILS_LOCALIZATION_TYPES.LocalizationEmail:
+                        case TREE_DETAILS_LOCALIZATION_TYPES.Email:
                             if (localizationFieldValidation.ExamineEmail(value.Length))
                             {
-                                return TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_CHANGED;
+                                return TREE_VALIDATION_TYPES.WithChangesLocalizationValidation;
                             }
                             break;
                     }
-                    return TREE_VALIDATION_TYPES.CLIENT_WITH_LOCALIZATION_OK;
+                    return TREE_VALIDATION_TYPES.PositiveLocalizationValidation;
                 default:
-                    return TREE_VALIDATION_TYPES.OK;
+                    return TREE_VALIDATION_TYPES.PositiveClientValidation;
             }
         }
         private string CreateTreeShortName(int number, string text)
@@ -1046,7 +1046,7 @@ namespace MVVM.DataProviders.TelbetorReader
                                 meterId = existedMeter.Id;
                             }
                             string inspectorValue = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Inspector]);
-                            Person inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(inspectorValue, PERSON_TYPES.Employee);
+                            Person inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(inspectorValue, PERSON_TYPES.Inspector);
 
                             if (inspector == null)
                             {
@@ -1190,7 +1190,7 @@ namespace MVVM.DataProviders.TelbetorReader
             {
                 using (SQLiteCommand command = dataBaseConnection.CreateCommand())
                 {
-                    command.CommandText = "SELECT DISTINCT ShortName FROM Tree WHERE Type = '" + ((int)TREE_TYPES.CLIENT).ToString() + "'";
+                    command.CommandText = "SELECT DISTINCT ShortName FROM Tree WHERE Type = '" + ((int)TREE_TYPES.Client).ToString() + "'";
                     command.CommandType = CommandType.Text;
                     dataBaseConnection.Open();
                     SQLiteDataReader dataReader = command.ExecuteReader();
@@ -1225,7 +1225,7 @@ namespace MVVM.DataProviders.TelbetorReader
                 patAnalizeCommand.CommandType = CommandType.Text;
                 patAnalizeCommand.CommandText = "SELECT Value FROM TreeDetails WHERE TreeId=@TreeId AND Key=@Key;";
                 patAnalizeCommand.Parameters.AddWithValue("@TreeId", valueId);
-                patAnalizeCommand.Parameters.AddWithValue("@Key", Convert.ToString(TREE_DETAILS_DEVICE_TYPES.DeviceAutoTestMethod));
+                patAnalizeCommand.Parameters.AddWithValue("@Key", Convert.ToString(TREE_DETAILS_DEVICE_TYPES.AutoTestMethod));
                 string autoTestValue = patAnalizeCommand.ExecuteScalar() as string;
                 if (autoTestValue != null && autoTestValue.StartsWith("[{") && autoTestValue.EndsWith("}]"))
                 {

@@ -216,7 +216,7 @@ namespace MVVM.DataProviders.TelbetorReader
             try
             {
                 PersonControllers personList = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers;
-                List<Person> persons = personList.GetAllPersons(PERSON_TYPES.INSPECTOR);
+                List<Person> persons = personList.GetAllPersons(PERSON_TYPES.Inspector);
                 foreach (KeyValuePair<int, string> insp in inspectors)
                 {
 

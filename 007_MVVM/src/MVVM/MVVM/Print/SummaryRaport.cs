@@ -66,7 +66,7 @@ namespace MVVM.Print
                 pdoc.DefaultPageSettings.PaperSource = printerSettings.DefaultPageSettings.PaperSource;
 
                 pdoc.Print();
-                SaveRaportNumber(SETTING_TYPES.SumarryRaportNumber);
+                SaveRaportNumber(SETTING_TYPES.NumberSummaryRaport);
             }
             correctNumber = 0;
             currentRaportNumber = 1;
@@ -117,7 +117,7 @@ namespace MVVM.Print
             }
             else
             {
-                var msg = new WindowService.MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Warning);
+                var msg = new WindowService.MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Ok);
                 msg.ShowDialog();
                 return true;
             }
@@ -164,7 +164,7 @@ namespace MVVM.Print
                     height_ += logo.Size.Height + enter * 2;
                 }
 
-                PrintRaportName(ref G, SETTING_TYPES.SumarryRaport, ref height_, margineLeft, SETTING_TYPES.SumarryRaport, pageWidth_);
+                PrintRaportName(ref G, SETTING_TYPES.SummaryRaportName, ref height_, margineLeft, SETTING_TYPES.SummaryRaportName, pageWidth_);
                 height_ += 7;
                 PrintMainArray(ref G, ref height_, pageWidth_, margineLeft, margineRight, enter);
                 height_ += enter;

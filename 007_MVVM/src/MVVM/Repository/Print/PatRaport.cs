@@ -117,7 +117,7 @@ namespace MVVM.Print
 						headerHightSpace += logo.Height + (enter * 2);
 					}
 
-					PrintRaportName(ref graphics, SETTING_TYPES.PRINT_RAPORT_NAME, ref headerHightSpace, margineLeft, SETTING_TYPES.PRINT_RAPORT_NAME, paperWidth);
+					PrintRaportName(ref graphics, SETTING_TYPES.PatRaportName, ref headerHightSpace, margineLeft, SETTING_TYPES.PatRaportName, paperWidth);
 					headerHightSpace += 7;
 					PrintMainArray(ref graphics, ref headerHightSpace, paperWidth, margineLeft, margineRight, enter);
 					headerHightSpace += enter;
@@ -141,7 +141,7 @@ namespace MVVM.Print
 
 		public void PrintToPDF()
 		{
-			Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.EXPORT_PAT_REPORT);
+			Setting setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.PDFFileNameType);
 			string printer = GetAllAvailablePrinters().FirstOrDefault(x => x.Contains("Microsoft Print To PDF") || x.Contains("Microsoft Print to PDF"));
 			if (printer != null)
 			{
@@ -151,7 +151,7 @@ namespace MVVM.Print
 					if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 					{
 						printSettingExtensionReference = printSettingExtension;
-						if (Convert.ToBoolean(DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.OPEN_EXPORT_PAT_REPORT_FOLDER).Value))
+						if (Convert.ToBoolean(DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.IsCatalogContainingPDFOpen).Value))
 						{
 							System.Diagnostics.Process.Start(dialog.SelectedPath);
 						}
@@ -203,7 +203,7 @@ namespace MVVM.Print
 							}
 							pdoc.Print();
 
-							SaveRaportNumber(SETTING_TYPES.PRINT_PAT_REPORT_NUMBER);
+							SaveRaportNumber(SETTING_TYPES.NumberPatRaport);
 							SaveSettingFilter();
 							PrintMain.correctNumber = 0;
 							PrintMain.currentRaportNumber = 1;
@@ -213,7 +213,7 @@ namespace MVVM.Print
 			}
 			else
 			{
-				MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.WARINING);
+				MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Ok);
 				messagePopupWindow.ShowDialog();
 			}
 			System.Windows.Forms.Cursor.Current = Cursors.Default;
@@ -244,7 +244,7 @@ namespace MVVM.Print
 				pdoc.DefaultPageSettings.PaperSource = (PaperSource)ps.DefaultPageSettings.PaperSource;
 				pdoc.Print();
 
-				SaveRaportNumber(SETTING_TYPES.PRINT_PAT_REPORT_NUMBER);
+				SaveRaportNumber(SETTING_TYPES.NumberPatRaport);
 				SaveSettingFilter();
 			}
 			PrintMain.correctNumber = 0;
@@ -286,7 +286,7 @@ namespace MVVM.Print
 			}
 			else
 			{
-				MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.WARINING);
+				MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Ok);
 				messagePopupWindow.ShowDialog();
 				return true;
 			}

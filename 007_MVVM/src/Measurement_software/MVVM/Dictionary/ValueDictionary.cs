@@ -15,82 +15,82 @@ namespace MVVM.Dictionary
             string genericWord = "";
             switch (valueType)
             {
-                case VALUE_TYPES.VALUE_VIS:
+                case VALUE_TYPES.ValueVisualInspection:
                     genericWord = LangDictionary.Properties.Resource.VisualTest;
                     break;
-                case VALUE_TYPES.VALUE_RPE:
+                case VALUE_TYPES.ValueRPE:
                     genericWord = "RPE";
                     break;
-                case VALUE_TYPES.VALUE_RISO:
+                case VALUE_TYPES.ValueRISO:
                     genericWord = "RISO";
                     break;
-                case VALUE_TYPES.VALUE_RCDIEC:
+                case VALUE_TYPES.ValueRCDIEC:
                     genericWord = "RCDIEC";
                     break;
-                case VALUE_TYPES.VALUE_RCD:
+                case VALUE_TYPES.ValueRCD:
                     genericWord = "RCD";
                     break;
-                case VALUE_TYPES.VALUE_POWER:
+                case VALUE_TYPES.ValuePower:
                     genericWord = LangDictionary.Properties.Resource.Power;
                     break;
-                case VALUE_TYPES.VALUE_IEC_IT:
+                case VALUE_TYPES.ValueIt:
                     genericWord = "It";
                     break;
-                case VALUE_TYPES.VALUE_IEC_ISUB:
+                case VALUE_TYPES.ValueISUB:
                     genericWord = "ISUB";
                     break;
-                case VALUE_TYPES.VALUE_IEC_IPE:
+                case VALUE_TYPES.ValueIPE:
                     genericWord = "IPE";
                     break;
-                case VALUE_TYPES.VALUE_IEC_COMPLETE:
+                case VALUE_TYPES.ValueIEC_Complete:
                     genericWord = "IEC complete";
                     break;
-                case VALUE_TYPES.VALUE_IEC_IEC:
+                case VALUE_TYPES.ValueIEC:
                     genericWord = "IEC";
                     break;
-                case VALUE_TYPES.VALUE_IEC_IDELTA:
+                case VALUE_TYPES.ValueIdelta:
                     genericWord = "∆Id";
                     break;
-                case VALUE_TYPES.VALUE_IEC_ICLAMP:
+                case VALUE_TYPES.ValueIClamp:
                     genericWord = "IClamp";
                     break;
-                case VALUE_TYPES.VALUE_HV:
+                case VALUE_TYPES.ValueHV:
                     genericWord = "HV";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNPE:
+                case VALUE_TYPES.ValueUP:
                     genericWord = "UP";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNS:
+                case VALUE_TYPES.ValueUR:
                     genericWord = "UR";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNPE_LIMIT:
+                case VALUE_TYPES.ValueRISO_LNPE:
                     genericWord = "RISO LNPE";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNS_LIMIT:
+                case VALUE_TYPES.ValueRISO_LNS:
                     genericWord = "RISO LNS";
                     break;
-                case VALUE_TYPES.VALUE_RISO_PES_LIMIT:
+                case VALUE_TYPES.ValueRISO_PES:
                     genericWord = "RISO PES";
                     break;
-                case VALUE_TYPES.VALUE_RCD_TT:
+                case VALUE_TYPES.ValueRISOLNS:
                     genericWord = "RISO LNS";
                     break;
-                case VALUE_TYPES.VALUE_RCD_TN:
+                case VALUE_TYPES.ValueRISOPES:
                     genericWord = "RISO PES";
                     break;
-                case VALUE_TYPES.IL:
+                case VALUE_TYPES.ValueIL:
                     genericWord = "IL";
                     break;
-                case VALUE_TYPES.IP:
+                case VALUE_TYPES.ValueIP:
                     genericWord = "IP";
                     break;
-                case VALUE_TYPES.U0:
+                case VALUE_TYPES.ValueU0:
                     genericWord = "U0";
                     break;
-                case VALUE_TYPES.SELV:
+                case VALUE_TYPES.ValuePelVSelV:
                     genericWord = "SELV/PELV";
                     break;
-                case VALUE_TYPES.VALUE_WELD_U0:
+                case VALUE_TYPES.ValueUWeld:
                     genericWord = LangDictionary.Properties.Resource.u0Weld;
                     break;
                 default:
@@ -109,82 +109,82 @@ namespace MVVM.Dictionary
             string genericWord = "";
             switch (valueType)
             {
-                case VALUE_TYPES.VALUE_VIS:
+                case VALUE_TYPES.ValueVisualInspection:
                     genericWord = LangDictionary.Properties.Resource.VisualTest;
                     break;
-                case VALUE_TYPES.VALUE_RPE:
+                case VALUE_TYPES.ValueRPE:
                     genericWord = "R{PE}";
                     break;
-                case VALUE_TYPES.VALUE_RISO:
+                case VALUE_TYPES.ValueRISO:
                     genericWord =  "R{ISO}";
                     break;
-                case VALUE_TYPES.VALUE_RCDIEC:
+                case VALUE_TYPES.ValueRCDIEC:
                     genericWord = "RCDIEC";
                     break;
-                case VALUE_TYPES.VALUE_RCD:
+                case VALUE_TYPES.ValueRCD:
                     genericWord = "RCD";
                     break;
-                case VALUE_TYPES.VALUE_POWER:
+                case VALUE_TYPES.ValuePower:
                     genericWord = LangDictionary.Properties.Resource.Power;
                     break;
-                case VALUE_TYPES.VALUE_IEC_IT:
+                case VALUE_TYPES.ValueIt:
                     genericWord = "It";
                     break;
-                case VALUE_TYPES.VALUE_IEC_ISUB:
+                case VALUE_TYPES.ValueISUB:
                     genericWord = "I{SUB}";
                     break;
-                case VALUE_TYPES.VALUE_IEC_IPE:
+                case VALUE_TYPES.ValueIPE:
                     genericWord = "I{PE}";
                     break;
-                case VALUE_TYPES.VALUE_IEC_COMPLETE:
+                case VALUE_TYPES.ValueIEC_Complete:
                     genericWord = "IEC complete";
                     break;
-                case VALUE_TYPES.VALUE_IEC_IEC:
+                case VALUE_TYPES.ValueIEC:
                     genericWord = "IEC";
                     break;
-                case VALUE_TYPES.VALUE_IEC_IDELTA:
+                case VALUE_TYPES.ValueIdelta:
                     genericWord = "I{Δ}";
                     break;
-                case VALUE_TYPES.VALUE_IEC_ICLAMP:
+                case VALUE_TYPES.ValueIClamp:
                     genericWord = "IClamp";
                     break;
-                case VALUE_TYPES.VALUE_HV:
+                case VALUE_TYPES.ValueHV:
                     genericWord = "H{V}";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNPE:
+                case VALUE_TYPES.ValueUP:
                     genericWord = "U{P}";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNS:
+                case VALUE_TYPES.ValueUR:
                     genericWord = "U{R}";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNPE_LIMIT:
+                case VALUE_TYPES.ValueRISO_LNPE:
                     genericWord = "R{ISO LNPE}";
                     break;
-                case VALUE_TYPES.VALUE_RISO_LNS_LIMIT:
+                case VALUE_TYPES.ValueRISO_LNS:
                     genericWord = "R{ISO LNS}";
                     break;
-                case VALUE_TYPES.VALUE_RISO_PES_LIMIT:
+                case VALUE_TYPES.ValueRISO_PES:
                     genericWord = "R{ISO PES}";
                     break;
-                case VALUE_TYPES.VALUE_RCD_TT:
+                case VALUE_TYPES.ValueRISOLNS:
                     genericWord = "R{ISO LNS}";
                     break;
-                case VALUE_TYPES.VALUE_RCD_TN:
+                case VALUE_TYPES.ValueRISOPES:
                     genericWord = "R{ISO PES}";
                     break;
-                case VALUE_TYPES.IL:
+                case VALUE_TYPES.ValueIL:
                     genericWord = "I{L}";
                     break;
-                case VALUE_TYPES.IP:
+                case VALUE_TYPES.ValueIP:
                     genericWord = "I{P}";
                     break;
-                case VALUE_TYPES.U0:
+                case VALUE_TYPES.ValueU0:
                     genericWord = "U{0}";
                     break;
-                case VALUE_TYPES.SELV:
+                case VALUE_TYPES.ValuePelVSelV:
                     genericWord = "SELV/PELV";
                     break;
-                case VALUE_TYPES.VALUE_WELD_U0:
+                case VALUE_TYPES.ValueUWeld:
                     genericWord = LangDictionary.Properties.Resource.u0Weld;
                     break;
                 default:

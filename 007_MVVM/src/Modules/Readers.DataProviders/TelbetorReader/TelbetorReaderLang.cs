@@ -22,20 +22,20 @@ namespace MVVM.DataProviders.TelbetorReader
         public TelbetorReaderLang()
         {
             _language = Helpers.EnumTools.TryParseEnum<LANGUAGE_TYPES>(DatabaseConnection.DbSettings.SettingsControllerManager
-                                                                              .SettingControllers.GetSettingByType(SETTING_TYPES.LANGUAGE).Value);
+                                                                              .SettingControllers.GetSettingByType(SETTING_TYPES.Language).Value);
         }
 
         public string GetLang()
         {
             switch (_language)
             {
-                case LANGUAGE_TYPES.EN:
+                case LANGUAGE_TYPES.english:
                     return "EN";
-                case LANGUAGE_TYPES.NL:
+                case LANGUAGE_TYPES.dutch:
                     return "NL";
-                case LANGUAGE_TYPES.DE:
+                case LANGUAGE_TYPES.german:
                     return "DE";
-                case LANGUAGE_TYPES.CS:
+                case LANGUAGE_TYPES.czech:
                     return "CS";
                 default:
                     return "PL";

@@ -114,7 +114,7 @@ namespace MVVM.ViewModels
                 _useDatabaseCommand = new RelayCommand<object>(
                 (x) =>
                 {
-                    _model.KeepValue(DataTypes.XLS_MERGE_TYPES.DATA_BASE);
+                    _model.KeepValue(DataTypes.XLS_MERGE_TYPES.KeepDabaseValue);
                 });
                 return _useDatabaseCommand;
             }
@@ -128,7 +128,7 @@ namespace MVVM.ViewModels
                 _useXLSCommand = new RelayCommand<object>(
                 (x) =>
                 {
-                    _model.KeepValue(DataTypes.XLS_MERGE_TYPES.XLS);
+                    _model.KeepValue(DataTypes.XLS_MERGE_TYPES.KeepXLSValue);
                 });
                 return _useXLSCommand;
             }

@@ -8,9 +8,9 @@ namespace MVVM.CustomControls
         {
             switch (type)
             {
-                case LANGUAGE_TYPES.POLISH:
+                case LANGUAGE_TYPES.polish:
                     return "PL";
-                case LANGUAGE_TYPES.ENGLISH:
+                case LANGUAGE_TYPES.english:
                     return "EN";
             }
 

@@ -16,7 +16,7 @@ using MVVM.Interfaces;
 
 namespace MVVM.ViewModels
 {
-    public class PrintViewModel : ObservableObject, IObserver<OBSERVER>
+    public class PrintViewModel : ObservableObject, Observer.IObserver<OBSERVER>
     {
         #region Fileds
         private ICommand _testCommand;
@@ -27,7 +27,7 @@ namespace MVVM.ViewModels
         #endregion
 
         #region Constructor
-        public PrintViewModel(MainWindowModel mainWindowModel, DataTypes.Enums.RAPORT_TYPES patRaport = RAPORT_TYPES.PAT2)
+        public PrintViewModel(MainWindowModel mainWindowModel, DataTypes.Enums.RAPORT_TYPES patRaport = RAPORT_TYPES.PatRaport2)
         {          
             _mainWindowModel = mainWindowModel;
             InitObserver(mainWindowModel);
@@ -300,7 +300,7 @@ namespace MVVM.ViewModels
             };
             PrintPanel.ButtonList.Add(PrintSettingsButton);
             PrintPanel.ButtonList.Add(PrintButton);
-            if (isPatRaport != RAPORT_TYPES.PAT2)
+            if (isPatRaport != RAPORT_TYPES.PatRaport2)
             {
                 PrintPanel.ButtonList.Add(PrintToPDF);
             }
@@ -364,7 +364,7 @@ namespace MVVM.ViewModels
 
         public void Update(OBSERVER flag)
         {
-            if (flag == OBSERVER.SelectedTreeNode)
+            if (flag == OBSERVER.TreeSelected)
             {
                 _treeSelected = _currentTreeSelected.GetTreeSelected;
             }

@@ -215,27 +215,27 @@ namespace MVVM.Models
         private void InitTestTyp()
         {
             TestTypItemSource = new ObservableCollection<CheckBoxExtended>();
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = Resource.VisualTest, Value = ((short)VALUE_TYPES.SIGHT_TEST).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO", Value = ((short)VALUE_TYPES.RISO).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "ISUB", Value = ((short)VALUE_TYPES.ISUB).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IT", Value = ((short)VALUE_TYPES.IT).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "P", Value = ((short)VALUE_TYPES.P).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RPE", Value = ((short)VALUE_TYPES.RPE).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IPE", Value = ((short)VALUE_TYPES.IPE).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IDELTA", Value = ((short)VALUE_TYPES.IDELTA).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "HV", Value = ((short)VALUE_TYPES.HV).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IClamp", Value = ((short)VALUE_TYPES.ICLAMP).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IEC", Value = ((short)VALUE_TYPES.IEC).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IEC_Complete", Value = ((short)VALUE_TYPES.IEC_COMPLETE).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RCD", Value = ((short)VALUE_TYPES.RCD).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RCDIEC", Value = ((short)VALUE_TYPES.RCDIEC).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "UP", Value = ((short)VALUE_TYPES.UP).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "UR", Value = ((short)VALUE_TYPES.UR).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO_LNPE", Value = ((short)VALUE_TYPES.RISO_LNPE).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO_LNS", Value = ((short)VALUE_TYPES.RISO_LNS).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO_PES", Value = ((short)VALUE_TYPES.RISO_PES).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IL", Value = ((short)VALUE_TYPES.IL).ToString() });
-            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IP", Value = ((short)VALUE_TYPES.IP).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = Resource.VisualTest, Value = ((short)VALUE_TYPES.ValueVisualInspection).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO", Value = ((short)VALUE_TYPES.ValueRISO).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "ISUB", Value = ((short)VALUE_TYPES.ValueISUB).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IT", Value = ((short)VALUE_TYPES.ValueIt).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "P", Value = ((short)VALUE_TYPES.ValuePower).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RPE", Value = ((short)VALUE_TYPES.ValueRPE).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IPE", Value = ((short)VALUE_TYPES.ValueIPE).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IDELTA", Value = ((short)VALUE_TYPES.ValueIdelta).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "HV", Value = ((short)VALUE_TYPES.ValueHV).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IClamp", Value = ((short)VALUE_TYPES.ValueIClamp).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IEC", Value = ((short)VALUE_TYPES.ValueIEC).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IEC_Complete", Value = ((short)VALUE_TYPES.ValueIEC_Complete).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RCD", Value = ((short)VALUE_TYPES.ValueRCD).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RCDIEC", Value = ((short)VALUE_TYPES.ValueRCDIEC).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "UP", Value = ((short)VALUE_TYPES.ValueUP).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "UR", Value = ((short)VALUE_TYPES.ValueUR).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO_LNPE", Value = ((short)VALUE_TYPES.ValueRISO_LNPE).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO_LNS", Value = ((short)VALUE_TYPES.ValueRISO_LNS).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "RISO_PES", Value = ((short)VALUE_TYPES.ValueRISO_PES).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IL", Value = ((short)VALUE_TYPES.ValueIL).ToString() });
+            TestTypItemSource.Add(new CheckBoxExtended { IsChecked = true, Content = "IP", Value = ((short)VALUE_TYPES.ValueIP).ToString() });
         }
 
         public async Task<bool> ExportToXls_New()
@@ -369,7 +369,7 @@ namespace MVVM.Models
         {
             worksheet.Column(GetColumn(Resource.No)).Cell(rowIndex).Value = rowIndex;
 
-            var client = dbController.TreeControllers.GetTrees().Where(x => x.Type == (short)TREE_TYPES.CLIENT).FirstOrDefault();
+            var client = dbController.TreeControllers.GetTrees().Where(x => x.Type == (short)TREE_TYPES.Client).FirstOrDefault();
             worksheet.Column(GetColumn(Resource.ClientID)).Cell(rowIndex).Value = client.ShortName;
             worksheet.Column(GetColumn(Resource.ClientName)).Cell(rowIndex).Value = client.Name;
         }
@@ -430,7 +430,7 @@ namespace MVVM.Models
 
         private string GetDeviceData(CheckBoxExtended element, ClientControllerManager dbController, Tree treeElement, TreeDetails[] deviceDetail)
         {
-            _currentLanguge = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.LANGUAGE);
+            _currentLanguge = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Language);
             string cultureInfoString = LanguageDictionary.GetCultureInfo(_currentLanguge.Value.ParseEnum<LANGUAGE_TYPES>());
 
             try
@@ -479,7 +479,7 @@ namespace MVVM.Models
         {
             try
             {
-                var inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(test.InspectorId, PERSON_TYPES.INSPECTOR);
+                var inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(test.InspectorId, PERSON_TYPES.Inspector);
                 var tDevice = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetMeterById(test.MeterId);
                 if (element.Content.Equals(Resource.Verdict))
                     return VerdictDictionary.GetValueName((EVALUATION)test.Evaluation);
@@ -509,20 +509,20 @@ namespace MVVM.Models
                 ValueDetails valueItem = null;
                 if(value == null)
                 {
-                    if(valueTyp == ((short)VALUE_TYPES.RISO_LNS))
+                    if(valueTyp == ((short)VALUE_TYPES.ValueRISO_LNS))
                     {
                         value = dbController.ValueControllers.GetValues().Where(x => x.TestId == testElement.Id && 
-                                                                                x.Type == ((short)VALUE_TYPES.RISO_LNPE_OLD)).FirstOrDefault();
+                                                                                x.Type == ((short)VALUE_TYPES.ValueRISOLNS)).FirstOrDefault();
                     }
-                    if (valueTyp == ((short)VALUE_TYPES.RISO_PES))
+                    if (valueTyp == ((short)VALUE_TYPES.ValueRISO_PES))
                     {
                         value = dbController.ValueControllers.GetValues().Where(x => x.TestId == testElement.Id 
-                        && x.Type == ((short)VALUE_TYPES.RISO_PES_OLD)).FirstOrDefault();
+                        && x.Type == ((short)VALUE_TYPES.ValueRISOPES)).FirstOrDefault();
                     }
-                    if (valueTyp == ((short)VALUE_TYPES.UP))
+                    if (valueTyp == ((short)VALUE_TYPES.ValueUP))
                     {
                         value = dbController.ValueControllers.GetValues().Where(x => x.TestId == testElement.Id 
-                        && x.Type == ((short)VALUE_TYPES.U0)).FirstOrDefault();
+                        && x.Type == ((short)VALUE_TYPES.ValueU0)).FirstOrDefault();
                     }
                 }
 
@@ -532,38 +532,38 @@ namespace MVVM.Models
 
                     switch ((VALUE_TYPES)value.Type)
                     {
-                        case VALUE_TYPES.SIGHT_TEST:
+                        case VALUE_TYPES.ValueVisualInspection:
                             valueItem = details.Where(x => x.Key == "VAL_Verdict").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.RISO:
+                        case VALUE_TYPES.ValueRISO:
                             valueItem = details.Where(x => x.Key == "VAL_RISO_RISO_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.ISUB:
+                        case VALUE_TYPES.ValueISUB:
                             valueItem = details.Where(x => x.Key == "VAL_ISUB_ISUB_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.IT:
+                        case VALUE_TYPES.ValueIt:
                             valueItem = details.Where(x => x.Key == "VAL_It_It_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.P:
+                        case VALUE_TYPES.ValuePower:
                             valueItem =  details.Where(x => x.Key == "VAL_P").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.RPE:
+                        case VALUE_TYPES.ValueRPE:
                             valueItem =  details.Where(x => x.Key == "VAL_RPE_RPE_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.IPE:
+                        case VALUE_TYPES.ValueIPE:
                             valueItem =  details.Where(x => x.Key == "VAL_IPE_IPE_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.IDELTA:
+                        case VALUE_TYPES.ValueIdelta:
                             valueItem =  details.Where(x => x.Key == "VAL_Idelta_Idelta_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.HV:
+                        case VALUE_TYPES.ValueHV:
                             valueItem =  details.Where(x => x.Key == "VAL_HV_IHV_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.ICLAMP:
+                        case VALUE_TYPES.ValueIClamp:
                             valueItem =  details.Where(x => x.Key == "VAL_Iclamp_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.IEC:
-                        case VALUE_TYPES.IEC_COMPLETE:
+                        case VALUE_TYPES.ValueIEC:
+                        case VALUE_TYPES.ValueIEC_Complete:
                             valueItem =  details.Where(x => x.Key == "VAL_Verdict").FirstOrDefault();
 
                             if (valueItem != null)
@@ -573,49 +573,49 @@ namespace MVVM.Models
                                 valueItem.Value = result;
                             }
                             break;
-                        case VALUE_TYPES.RCD:
-                        case VALUE_TYPES.RCDIEC:
+                        case VALUE_TYPES.ValueRCD:
+                        case VALUE_TYPES.ValueRCDIEC:
                             valueItem =  details.Where(x => x.Key == "VAL_RCD_taSinPositive1x").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.UP:
-                        case VALUE_TYPES.U0:
+                        case VALUE_TYPES.ValueUP:
+                        case VALUE_TYPES.ValueU0:
                             valueItem = details.Where(x => x.Key == "VAL_UP_Value").FirstOrDefault();
                             if (valueItem == null)
                             {
                                 valueItem = details.Where(x => x.Key == "VAL_U0_U0").FirstOrDefault();
                             }
                             break;
-                        case VALUE_TYPES.UR:
+                        case VALUE_TYPES.ValueUR:
                             valueItem = details.Where(x => x.Key == "VAL_UR_Value").FirstOrDefault();
                             if (valueItem == null)
                             {
                                 valueItem = details.Where(x => x.Key == "VAL_UR_UR").FirstOrDefault();
                             }
                             break;
-                        case VALUE_TYPES.RISO_LNPE:
+                        case VALUE_TYPES.ValueRISO_LNPE:
                             valueItem = details.Where(x => x.Key == "VAL_RISO_LNPE_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.RISO_LNS:
+                        case VALUE_TYPES.ValueRISO_LNS:
                             valueItem = details.Where(x => x.Key == "VAL_RISO_LNS_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.RISO_PES:
+                        case VALUE_TYPES.ValueRISO_PES:
                             valueItem = details.Where(x => x.Key == "VAL_RISO_PES_Value").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.IL:
+                        case VALUE_TYPES.ValueIL:
                             valueItem = details.Where(x => x.Key == "VAL_IL_IL").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.IP:
+                        case VALUE_TYPES.ValueIP:
                             valueItem = details.Where(x => x.Key == "VAL_Ip_Ip").FirstOrDefault();
                             break;
-                        case VALUE_TYPES.RISO_LNPE_OLD:
-                        case VALUE_TYPES.RISO_PES_OLD:
+                        case VALUE_TYPES.ValueRISOLNS:
+                        case VALUE_TYPES.ValueRISOPES:
                             valueItem = details.Where(x => x.Key == "VAL_RISO_RISO_Value").FirstOrDefault();
                             break;
                         default:
                             break;
 
                     }
-                    if(valueTyp == ((short)VALUE_TYPES.SIGHT_TEST))
+                    if(valueTyp == ((short)VALUE_TYPES.ValueVisualInspection))
                     {
                         data = valueItem != null ? VerdictDictionary.GetValueName((EVALUATION)Convert.ToInt16(valueItem.Value)) : String.Empty;
                     }
@@ -642,7 +642,7 @@ namespace MVVM.Models
             else
             {
                 tempValue = GetLocationOfDevice((int)tmpElement.ParentId, dbController);
-                if (tmpElement.Type == (int)TREE_TYPES.DEVICE)
+                if (tmpElement.Type == (int)TREE_TYPES.Device)
                     tempValue += tmpElement.ShortName;
                 else
                     tempValue = tempValue + tmpElement.ShortName + "/";

@@ -129,7 +129,7 @@ namespace MVVM.Print
                 pdoc.DefaultPageSettings = PageSettings;
                 pdoc.DefaultPageSettings.PaperSource = settings.DefaultPageSettings.PaperSource;
                 pdoc.Print();
-                SaveRaportNumber(SETTING_TYPES.SET_Print_RaportId);
+                SaveRaportNumber(SETTING_TYPES.NumberDetailRaport);
             }
             correctNumber = 0;
             currentRaportNumber = 1;
@@ -170,7 +170,7 @@ namespace MVVM.Print
             }
             else
             {
-                MessagePopupWindow popup = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.OK);
+                MessagePopupWindow popup = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Ok);
                 popup.ShowDialog();
                 return true;
             }
@@ -364,7 +364,7 @@ namespace MVVM.Print
                     {
                         if (vizValues.FirstOrDefault(x => x.Key == "VIS_Values") != null)
                         {
-                            if (PrintVisualTask(ref graphics, ref height, pageWidth, margineLeft, enter, pageHeight, vizValues, MVVM.Dictionary.ValueDictionary.GetValueName(VALUE_TYPES.VIS_Value)))
+                            if (PrintVisualTask(ref graphics, ref height, pageWidth, margineLeft, enter, pageHeight, vizValues, MVVM.Dictionary.ValueDictionary.GetValueName(VALUE_TYPES.ValueVisualInspection)))
                             {
                                 skipVisualTask = true;
                                 return true;
@@ -391,7 +391,7 @@ namespace MVVM.Print
                     }
 
 
-                    if (!values[i].Type.Equals((int)VALUE_TYPES.VIS_Value))
+                    if (!values[i].Type.Equals((int)VALUE_TYPES.ValueVisualInspection))
                     {
                         if (!skipValueRow)
                         {
@@ -650,7 +650,7 @@ namespace MVVM.Print
             float startMargine = margineLeft;
             float topMargine = height;
             float bottomMargin = 0;
-            if (type == VALUE_TYPES.VIS_Value)
+            if (type == VALUE_TYPES.ValueVisualInspection)
             {
                 height = height = height + enter;
                 bottomMargin = height;
@@ -760,7 +760,7 @@ namespace MVVM.Print
                     graphics.DrawImage(imageLogo, DrawAtMiddlePage(margineLeft, margineRight, maximumPageWidth, imageLogo.Width, height));
                     height = height + imageLogo.Size.Height + (enter * 2);
                 }
-                PrintRaportName(ref graphics, SETTING_TYPES.SET_PrintRaportName_DetailRaportName, ref height, margineLeft, SETTING_TYPES.SET_PrintRaportName_DetailRaportName, pageWidthMain);
+                PrintRaportName(ref graphics, SETTING_TYPES.DetailRaportName, ref height, margineLeft, SETTING_TYPES.DetailRaportName, pageWidthMain);
                 height = height + 7;
                 PrintMainArray(ref graphics, ref height, pageWidthCorret, margineLeft, margineRight, enter);
                 height = height + enter;

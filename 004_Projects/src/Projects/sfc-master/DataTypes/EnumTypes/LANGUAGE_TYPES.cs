@@ -14,6 +14,8 @@ namespace DataTypes.Enums
         [Description("Deutsch")]
         german = 4,
         [Description("Czech")]
-        czech = 5
+        czech = 5,
+        ru_RU = 6,
+        es_ES = 7
     }
 }

@@ -4,6 +4,8 @@ namespace DataTypes.Enums
     {
         Visible = 0,
         Hidden = 1,
-        Collapsed = 2
+        Collapsed = 2,
+        COMBOBOX = 3,
+        AUTOSTART = 4
     }
 }

@@ -45,7 +45,7 @@ namespace MVVM.Print
             get
             {
                 var margin = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                    .GetSettingByType(SETTING_TYPES.MARGINLEFT);
+                    .GetSettingByType(SETTING_TYPES.MarginLeft);
                 if (margin != null && Int32.TryParse(margin.Value, out _leftMargin))
                     return _leftMargin;
                 else
@@ -55,7 +55,7 @@ namespace MVVM.Print
             {
                 var leftMarginModel = new Setting { Key = "MarginLeft", Value = _leftMargin.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                        .GetSettingByType(SETTING_TYPES.MARGINLEFT) == null)
+                        .GetSettingByType(SETTING_TYPES.MarginLeft) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.AddSetting(leftMarginModel);
                 else
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
@@ -68,7 +68,7 @@ namespace MVVM.Print
             get
             {
                 var margin = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                    .GetSettingByType(SETTING_TYPES.MARGINRIGHT);
+                    .GetSettingByType(SETTING_TYPES.MarginRight);
                 if (margin != null && Int32.TryParse(margin.Value, out _rightMargin))
                     return _rightMargin;
                 else
@@ -78,7 +78,7 @@ namespace MVVM.Print
             {
                 var rightMarginModel = new Setting { Key = "MarginRight", Value = _rightMargin.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                        .GetSettingByType(SETTING_TYPES.MARGINRIGHT) == null)
+                        .GetSettingByType(SETTING_TYPES.MarginRight) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
                         .AddSetting(rightMarginModel);
                 else
@@ -92,7 +92,7 @@ namespace MVVM.Print
             get
             {
                 var margin = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                    .GetSettingByType(SETTING_TYPES.MARGINTOP);
+                    .GetSettingByType(SETTING_TYPES.MarginTop);
                 if (margin != null && Int32.TryParse(margin.Value, out _topMargin))
                     return _topMargin;
                 else
@@ -102,7 +102,7 @@ namespace MVVM.Print
             {
                 var topMarginModel = new Setting { Key = "MarginTop", Value = _topMargin.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                        .GetSettingByType(SETTING_TYPES.MARGINTOP) == null)
+                        .GetSettingByType(SETTING_TYPES.MarginTop) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.AddSetting(topMarginModel);
                 else
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
@@ -115,7 +115,7 @@ namespace MVVM.Print
             get
             {
                 var margin = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                    .GetSettingByType(SETTING_TYPES.MARGINBOTTOM);
+                    .GetSettingByType(SETTING_TYPES.MarginBottom);
                 if (margin != null && Int32.TryParse(margin.Value, out _bottomMargin))
                     return _bottomMargin;
                 else
@@ -125,7 +125,7 @@ namespace MVVM.Print
             {
                 var bottomMarginModel = new Setting { Key = "MarginBottom", Value = _bottomMargin.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                        .GetSettingByType(SETTING_TYPES.MARGINBOTTOM) == null)
+                        .GetSettingByType(SETTING_TYPES.MarginBottom) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
                         .AddSetting(bottomMarginModel);
                 else
@@ -148,13 +148,13 @@ namespace MVVM.Print
             try
             {
                 var logo = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                    .GetSettingByType(SETTING_TYPES.RAPORT_LOGO_BLACK);
+                    .GetSettingByType(SETTING_TYPES.Image);
                 if (logo == null)
                     logo = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                        .GetSettingByType(SETTING_TYPES.LOGO_BLACK);
+                        .GetSettingByType(SETTING_TYPES.DefaultImage);
                 Setting isSet =
                     Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
-                        .GetSettingByType(SETTING_TYPES.LOGOOPTION);
+                        .GetSettingByType(SETTING_TYPES.PrintLogoOnRaport);
                 if (isSet != null && Convert.ToBoolean(isSet.Value))
                     if (logo != null)
                     {
@@ -310,7 +310,7 @@ namespace MVVM.Print
         {
             try
             {
-                var results = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.RAPORT_NUMBERING);
+                var results = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.RaportNumbering);
                 if (results != null)
                 {
                     if (Convert.ToBoolean(results.Value))
@@ -381,16 +381,16 @@ namespace MVVM.Print
         {
             switch (type)
             {
-                case SETTING_TYPES.RAPORTNAMEINSPECTION:
-                    return SETTING_TYPES.PROTOCOLID;
-                case SETTING_TYPES.RAPORTNAMEINSPECTIONTEST:
-                    return SETTING_TYPES.INSPECTIONID;
-                case SETTING_TYPES.RAPORTNAMECONFORMITYTEST:
-                    return SETTING_TYPES.CONFIRMATIONID;
-                case SETTING_TYPES.RAPORTNAMETEST:
-                    return SETTING_TYPES.CERTIFICATEID;
+                case SETTING_TYPES.GeneralRaportName:
+                    return SETTING_TYPES.NumberGeneralRaport;
+                case SETTING_TYPES.DetailRaportName:
+                    return SETTING_TYPES.NumberDetailRaport;
+                case SETTING_TYPES.SummaryRaportName:
+                    return SETTING_TYPES.NumberSummaryRaport;
+                case SETTING_TYPES.PatRaportName:
+                    return SETTING_TYPES.NumberPatRaport;
                 default:
-                    return SETTING_TYPES.PROTOCOLID;
+                    return SETTING_TYPES.NumberGeneralRaport;
             }
         }
 

@@ -13,6 +13,7 @@ using DataTypes;
 using System.Dynamic;
 using Helpers.ExtensionMethod;
 using Helpers;
+using Enums = DataTypes.Enums;
 
 namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
 {
@@ -114,14 +115,14 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
 
                     }
 
-                    objects = GetNewId(SQL, Enums.TREE_TYPES.OBJECT);
-                    devices = GetNewId(SQL, Enums.TREE_TYPES.DEVICE);
+                    objects = GetNewId(SQL, Enums.TREE_TYPES.Localization);
+                    devices = GetNewId(SQL, Enums.TREE_TYPES.Device);
 
                     if(devices.Count > 0)
                     {
                         for (int k = 0; k < devices.Count; k++)
                         {
-                            notepad.AddLine(devices[k].Item1, devices[k].Item2, Enums.TREE_TYPES.DEVICE);
+                            notepad.AddLine(devices[k].Item1, devices[k].Item2, Enums.TREE_TYPES.Device);
                         }
                     }
 
@@ -129,7 +130,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                     {
                         for (int k = 0; k < objects.Count; k++)
                         {
-                            notepad.AddLine(objects[k].Item1, objects[k].Item2, Enums.TREE_TYPES.OBJECT); 
+                            notepad.AddLine(objects[k].Item1, objects[k].Item2, Enums.TREE_TYPES.Localization); 
                         }
                     }
 
@@ -688,26 +689,26 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                                                 "  From TempTest" +
                                                 "  Where ElectricalTestTemp.OldTestId =  OldId);");
 
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.RISO).ToString(), "RISO");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.IDELTA).ToString(), "IDELTA");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.RPE).ToString(), "RPE");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.IEC).ToString(), "IEC");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ISUB).ToString(), "ISUB");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.IT).ToString(), "IT");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.POWER).ToString(), "POWER");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.IPE).ToString(), "IPE");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.VISUALINSPECTION).ToString(), "VISUALINSPECTION");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ICLAMP).ToString(), "ICLAMP");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.IEC_COMPLETE).ToString(), "IEC_COMPLETE");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.RISO_LNPE).ToString(), "RISO_LNPE");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.RISO_LNS).ToString(), "RISO_LNS");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.RISO_PES).ToString(), "RISO_PES");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.UP).ToString(), "UP");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.RCD).ToString(), "RCD");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.UR).ToString(), "UR");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.IL).ToString(), "IL");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.HV).ToString(), "HV");
-                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.U0).ToString(), "U0");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueRISO).ToString(), "RISO");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueIdelta).ToString(), "IDELTA");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueRPE).ToString(), "RPE");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueIEC).ToString(), "IEC");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueISUB).ToString(), "ISUB");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueIt).ToString(), "IT");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValuePower).ToString(), "POWER");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueIPE).ToString(), "IPE");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueVisualInspection).ToString(), "VISUALINSPECTION");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueIClamp).ToString(), "ICLAMP");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueIEC_Complete).ToString(), "IEC_COMPLETE");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueRISO_LNPE).ToString(), "RISO_LNPE");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueRISO_LNS).ToString(), "RISO_LNS");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueRISO_PES).ToString(), "RISO_PES");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueUP).ToString(), "UP");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueRCD).ToString(), "RCD");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueUR).ToString(), "UR");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueIL).ToString(), "IL");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueHV).ToString(), "HV");
+                        UpdateValue(cmd, ((int)Enums.VALUE_TYPES.ValueU0).ToString(), "U0");
 
 
                         ExecuteNonQuery(cmd, "INSERT OR REPLACE INTO Value" +
@@ -798,7 +799,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                                  + "  From ElectricalTestTemp" +
                                  "  Where ElectricalResult.ElectricalTestId = NewId" +
                                  "  And Type =  " +
-                                 " '" + ((int)Enums.VALUE_TYPES.VISUALINSPECTION).ToString() + "')");
+                                 " '" + ((int)Enums.VALUE_TYPES.ValueVisualInspection).ToString() + "')");
 
 
             ExecuteNonQuery(cmd, "Update ElectricalResult Set Value = replace( Value, 'PASS', '1' ) " +
@@ -807,7 +808,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                                  + "  From ElectricalTestTemp" +
                                  "  Where ElectricalResult.ElectricalTestId = NewId" +
                                  "  And Type =  " +
-                                 " '" + ((int)Enums.VALUE_TYPES.VISUALINSPECTION).ToString() + "')");
+                                 " '" + ((int)Enums.VALUE_TYPES.ValueVisualInspection).ToString() + "')");
 
 
             ExecuteNonQuery(cmd, "INSERT OR REPLACE INTO ValueDetails" + " ( " +
@@ -818,7 +819,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                                  "'VIS_Values' , " +
                                  "Key || '\u0001' || Value || '\u0002'" +
                                  "FROM ElectricalResult b Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                                ((int)Enums.VALUE_TYPES.VISUALINSPECTION).ToString() + "'");
+                                ((int)Enums.VALUE_TYPES.ValueVisualInspection).ToString() + "'");
         }
 
         void ImportHV(SQLiteCommand cmd)
@@ -840,7 +841,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_IPE_IPE_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.IPE).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueIPE).ToString() + "' And b.Key = 'LIMIT'");
         }
 
         void ImportUP(SQLiteCommand cmd)
@@ -854,7 +855,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_UP_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.UP).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueUP).ToString() + "' And b.Key = 'LIMIT'");
         }
 
         void ImportIL(SQLiteCommand cmd)
@@ -868,7 +869,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_IL_IL_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.IL).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueIL).ToString() + "' And b.Key = 'LIMIT'");
         }
 
 
@@ -883,7 +884,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_UR_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.UR).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueUR).ToString() + "' And b.Key = 'LIMIT'");
         }
 
 
@@ -898,7 +899,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_RISO_LNS_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.RISO_LNS).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueRISO_LNS).ToString() + "' And b.Key = 'LIMIT'");
         }
 
         void ImportRisoPES(SQLiteCommand cmd)
@@ -912,7 +913,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_RISO_PES_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.RISO_PES).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueRISO_PES).ToString() + "' And b.Key = 'LIMIT'");
         }
 
         void ImportRisoLNPE(SQLiteCommand cmd)
@@ -926,7 +927,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_RPE_RPE_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.RISO_LNPE).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueRISO_LNPE).ToString() + "' And b.Key = 'LIMIT'");
         }
 
         void ImportTime(SQLiteCommand cmd)
@@ -946,7 +947,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_RPE_RPE_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.RPE).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueRPE).ToString() + "' And b.Key = 'LIMIT'");
         }
 
         void ImportRISOSmallMeter(SQLiteCommand cmd)
@@ -960,7 +961,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_RISO_RISO_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.RISO).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueRISO).ToString() + "' And b.Key = 'LIMIT'");
 
             InsertIntoValueDetails(cmd, "VAL_RISO_UISO", "UISO");
             InsertIntoValueDetails(cmd, "VAL_RISO_IISO", "IISO");
@@ -977,7 +978,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_ISUB_ISUB_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.ISUB).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueISUB).ToString() + "' And b.Key = 'LIMIT'");
         }
 
         void ImportIDeltaSmallMeter(SQLiteCommand cmd)
@@ -991,7 +992,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_Idelta_Idelta_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.IDELTA).ToString() + "' And b.Key = 'LIMIT'");
+                           ((int)Enums.VALUE_TYPES.ValueIdelta).ToString() + "' And b.Key = 'LIMIT'");
 
         }
 
@@ -1006,7 +1007,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "'VAL_It_It_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
-                           ((int)Enums.VALUE_TYPES.IT).ToString() + "' And b.Key = 'LIM'");
+                           ((int)Enums.VALUE_TYPES.ValueIt).ToString() + "' And b.Key = 'LIM'");
 
         }
 
@@ -1176,7 +1177,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                 "Key , " +
                 "Value " + " ) " + " SELECT " +
                 "ElectricalTestId , " +
-                "'" + Enums.VALUE_DETAILS_TYPES.IEC.ToString() +
+                "'" + Enums.VALUE_DETAILS_TYPES.VAL_Status.ToString() +
                 "' , " +
                 "Value " +
                 " FROM ElectricalResult " +
@@ -1187,29 +1188,29 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                 "Key , " +
                 "Value " + " ) " + " SELECT " +
                 "ElectricalTestId , " +
-                "'" + Enums.VALUE_DETAILS_TYPES.IEC.ToString() +
+                "'" + Enums.VALUE_DETAILS_TYPES.VAL_Status.ToString() +
                 "' , " +
                 "Value " +
                 " FROM ElectricalResult " +
                 "Where Key = 'IEC'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_MEASURMENTS.IEC_MEASURMENT_OK).ToString() + "' Where Value = 'L_N_OK'");
+                + ((int)Enums.IEC_STATUS_TYPES.L_N_OK).ToString() + "' Where Value = 'L_N_OK'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_MEASURMENTS.IEC_MEASURMENT_OK).ToString() + "' Where Value = 'OK'");
+                + ((int)Enums.IEC_STATUS_TYPES.L_N_OK).ToString() + "' Where Value = 'OK'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_MEASURMENTS.IEC_MEASURMENT_SHORT).ToString() + "' Where Value = 'L_N_SHORT'");
+                + ((int)Enums.IEC_STATUS_TYPES.L_N_SHORT).ToString() + "' Where Value = 'L_N_SHORT'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_MEASURMENTS.IEC_MEASURMENT_N_AND_L_SWAP).ToString() + "' Where Value = 'L_N_SWAP'");
+                + ((int)Enums.IEC_STATUS_TYPES.L_N_SWAP).ToString() + "' Where Value = 'L_N_SWAP'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_MEASURMENTS.IEC_MEASURMENT_N_OPEN).ToString() + "' Where Value = 'L_OPEN'");
+                + ((int)Enums.IEC_STATUS_TYPES.N_OPEN).ToString() + "' Where Value = 'L_OPEN'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_MEASURMENTS.IEC_MEASURMENT_L_OPEN).ToString() + "' Where Value = 'N_OPEN'");
+                + ((int)Enums.IEC_STATUS_TYPES.L_OPEN).ToString() + "' Where Value = 'N_OPEN'");
         }
 
         void ImportRisoWithUnom(SQLiteCommand cmd)

@@ -130,11 +130,11 @@ namespace MVVM.Models
         {
             switch(keepDabaseValue)
             {
-                case XLS_MERGE_TYPES.DATABASE:
-                    this._dialogResult = XLS_MERGE_TYPES.DATABASE;
+                case XLS_MERGE_TYPES.KeepDabaseValue:
+                    this._dialogResult = XLS_MERGE_TYPES.KeepDabaseValue;
                     break;
-                case XLS_MERGE_TYPES.XLS:
-                    this._dialogResult = XLS_MERGE_TYPES.XLS;
+                case XLS_MERGE_TYPES.KeepXLSValue:
+                    this._dialogResult = XLS_MERGE_TYPES.KeepXLSValue;
                     break;
 
             }

@@ -115,7 +115,7 @@ namespace MVVM.Models
                 {
                     TreeDatabaseManager treeManager = new TreeDatabaseManager();
                     var cm = dbConnection.DbClient.ClientControllerManager;
-                    var treeList = cm.TreeControllers.GetTrees().Where(x => x.Id != currentTree.Id && x.Type == (int)TEST_ELEMENT_TYPE.DEVICE).ToArray();
+                    var treeList = cm.TreeControllers.GetTrees().Where(x => x.Id != currentTree.Id && x.Type == (int)TREE_TYPES.Device).ToArray();
 
 
                     for (int i = 0; i < treeList.Length; i++)

@@ -120,7 +120,7 @@ namespace MVVM.Models
                     if (tmpPerson is not null)
                     {
                         updateFail = true;
-                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.SerialNumber + ": " + tmpPerson.SerialNo, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.SerialNumber + ": " + tmpPerson.SerialNo, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                         messagePopup.ShowDialog();
                         return;
                     }
@@ -131,7 +131,7 @@ namespace MVVM.Models
                 if (!updateFail)
                 {
                     Close();
-                    var messagePopup = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                    var messagePopup = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                     messagePopup.ShowDialog();
                 }
             }

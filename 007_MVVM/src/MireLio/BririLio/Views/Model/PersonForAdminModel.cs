@@ -118,7 +118,7 @@ namespace MVVM.Models
         {
             try
             {
-                var messagePopup = new MessagePopupWindow(Resource.Warning, Resource.DeletePersonInfo, DataTypes.Enums.MESSAGE_POPUP_TYPES.OKCANCEL);
+                var messagePopup = new MessagePopupWindow(Resource.Warning, Resource.DeletePersonInfo, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK_Cancel);
                 if (messagePopup.ShowDialog())
                 {
                     var  data = PersonsList.FirstOrDefault(x => x.Person.Id == id);
@@ -180,7 +180,7 @@ namespace MVVM.Models
                             continue;
                         }
                         updateFail = true;
-                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + tmpPerson.Login, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + tmpPerson.Login, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                         messagePopup.ShowDialog();
                         return false;
                     }

@@ -10,13 +10,13 @@ namespace MVVM.DataProviders.TelbetorReader.ImportFromXLS
         {
             XLSrows = new ObservableCollection<XLSrow>();
 
-            XLSrows.Add(new XLSrow { IsImport = true, TraitTitle = Resource.ID, IsImportEnabled = false, type = DataTypes.Enums.XLSTypes.CLIENT_ID_NUMBER });
-            XLSrows.Add(new XLSrow { IsImport = true, TraitTitle = Resource.Name, IsImportEnabled = false, type = DataTypes.Enums.XLSTypes.CLIENT_NAME });
-            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.Address, type = DataTypes.Enums.XLSTypes.CLIENT_ADDRESS });
-            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.PostalCode, type = DataTypes.Enums.XLSTypes.CLIENT_POSTAL_CODE });
-            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.City, type = DataTypes.Enums.XLSTypes.CLIENT_CITY });
-            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.Email, type = DataTypes.Enums.XLSTypes.CLIENT_EMAIL });
-            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.PhoneNumber, type = DataTypes.Enums.XLSTypes.CLIENT_PHONE_NUMBER });
+            XLSrows.Add(new XLSrow { IsImport = true, TraitTitle = Resource.ID, IsImportEnabled = false, type = DataTypes.Enums.XLSTypes.ClientId });
+            XLSrows.Add(new XLSrow { IsImport = true, TraitTitle = Resource.Name, IsImportEnabled = false, type = DataTypes.Enums.XLSTypes.ClientName });
+            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.Address, type = DataTypes.Enums.XLSTypes.ClientAddress });
+            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.PostalCode, type = DataTypes.Enums.XLSTypes.ClientZipCode });
+            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.City, type = DataTypes.Enums.XLSTypes.ClientCity });
+            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.Email, type = DataTypes.Enums.XLSTypes.ClientEmail });
+            XLSrows.Add(new XLSrow { IsImport = false, TraitTitle = Resource.PhoneNumber, type = DataTypes.Enums.XLSTypes.ClientPhoneNumber });
 
             return XLSrows;
         }

@@ -27,14 +27,14 @@ namespace MVVM.DataProviders.TelbetorReader
         //                     key,   (attribute enum,   attributeName,   priority, inputtype, minlength, maxlength, inputProps(used if inputtype is combobox))
         private static Dictionary<string, (int, string, int, int, double?, double?, string)> predefinedAttributes = new Dictionary<string, (int, string, int, int, double?, double?, string)>
         {
-            {"securityClass", ((int)TREE_DETAILS_DEVICE_TYPES.SAFETYCLASS, "Safety class", 0, 0, null, null, "I,II,III")},
-            {"nominalCurrent", ((int)TREE_DETAILS_DEVICE_TYPES.NOMINALCURRENT, "Nominal current [A]", 1, 1, 0, 999999.99, "2")},
-            {"nominalVoltage", ((int)TREE_DETAILS_DEVICE_TYPES.NOMINALVOLTAGE, "Nominal voltage [V]", 1, 0, null , null , "UnCustom,None,Un10V,Un50V,Un100V,Un250V,Un500V,Un1000V,Un1500V,Un2000V,Un2500V")},
-            {"nominalPower", ((int)TREE_DETAILS_DEVICE_TYPES.NOMINALPOWER, "Nominal Power [W]", 1, 1, 0, 999999.99, "2")},
-            {"producer", ((int)TREE_DETAILS_DEVICE_TYPES.MANUFACTURER, "Manufacturer", 1, 2, 0, 250, null)},
-            {"serialNumber", ((int)TREE_DETAILS_DEVICE_TYPES.SERIAL, "Serial number", 1, 2, 0, 250, null)},
-            {"yearOfProduction", ((int)TREE_DETAILS_DEVICE_TYPES.YEARMANUFACTURE, "Year of manufacture", 1, 1, 1111,9999, "0")},
-            {"model", ((int)TREE_DETAILS_DEVICE_TYPES.MODEL, "Model", 1, 2, 0,250, null)}
+            {"securityClass", ((int)TREE_DETAILS_DEVICE_TYPES.DeviceClass, "Safety class", 0, 0, null, null, "I,II,III")},
+            {"nominalCurrent", ((int)TREE_DETAILS_DEVICE_TYPES.NominalI, "Nominal current [A]", 1, 1, 0, 999999.99, "2")},
+            {"nominalVoltage", ((int)TREE_DETAILS_DEVICE_TYPES.NominalV, "Nominal voltage [V]", 1, 0, null , null , "UnCustom,None,Un10V,Un50V,Un100V,Un250V,Un500V,Un1000V,Un1500V,Un2000V,Un2500V")},
+            {"nominalPower", ((int)TREE_DETAILS_DEVICE_TYPES.NominalP, "Nominal Power [W]", 1, 1, 0, 999999.99, "2")},
+            {"producer", ((int)TREE_DETAILS_DEVICE_TYPES.Manufacturer, "Manufacturer", 1, 2, 0, 250, null)},
+            {"serialNumber", ((int)TREE_DETAILS_DEVICE_TYPES.SerialNumber, "Serial number", 1, 2, 0, 250, null)},
+            {"yearOfProduction", ((int)TREE_DETAILS_DEVICE_TYPES.MadeYear, "Year of manufacture", 1, 1, 1111,9999, "0")},
+            {"model", ((int)TREE_DETAILS_DEVICE_TYPES.Model, "Model", 1, 2, 0,250, null)}
         };
 
         public bool Export(string path, bool exportToExistingFile, bool overwrite)
@@ -205,7 +205,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             {
                                 if (!invalidIDResult.HasValue)
                                 {
-                                    MessagePopupWindow popup = new MessagePopupWindow(Resource.Warning, Resource.InvalidCharactersInID, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK_CANCELWITHOUTDETAILS);
+                                    MessagePopupWindow popup = new MessagePopupWindow(Resource.Warning, Resource.InvalidCharactersInID, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK_Cancel);
                                     invalidIDResult = popup.ShowDialog();
                                 }
 
@@ -320,7 +320,7 @@ namespace MVVM.DataProviders.TelbetorReader
                         
                         if (overwrite && overwriteFlag)
                         {
-                            if (!treeList[i].ParentId.HasValue && treeList[i].Type == (int)TREE_TYPES.FOLDER)
+                            if (!treeList[i].ParentId.HasValue && treeList[i].Type == (int)TREE_TYPES.Client)
                             {
                                 sqlTransaction?.Commit();
                                 sqlTransaction = _sqlConnection.BeginTransaction();
@@ -403,13 +403,13 @@ namespace MVVM.DataProviders.TelbetorReader
                             cmd.Parameters.Add(new SQLiteParameter("@parentPath", parentPaths[treeList[i].Id].Item1));
                             cmd.Parameters.Add(new SQLiteParameter("@rootId", parentPaths[treeList[i].Id].Item2));
 
-                            if (treeList[i].Type == (int)TREE_TYPES.FOLDER)
+                            if (treeList[i].Type == (int)TREE_TYPES.Client)
                             {
                                 cmd.Parameters.Add(new SQLiteParameter("@autoprocedure", null));
                             }
                             else
                             {
-                                string valueTestList = GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.TESTLIST, treeDetails, (TREE_TYPES)treeList[i].Type);
+                                string valueTestList = GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.AutoTestMethod, treeDetails, (TREE_TYPES)treeList[i].Type);
 
                                 if (!string.IsNullOrEmpty(valueTestList) && valueTestList.StartsWith("["))
                                 {
@@ -432,9 +432,9 @@ namespace MVVM.DataProviders.TelbetorReader
 
                             int legalForm = (int)LEGAL_FORMS.UNDEFINED;
 
-                            if (treeList[i].Type != (int)TREE_TYPES.FOLDER)
+                            if (treeList[i].Type != (int)TREE_TYPES.Client)
                             {
-                                string valueLegalForm = GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.LEGALFORM, treeDetails, (TREE_TYPES)treeList[i].Type);
+                                string valueLegalForm = GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.LegalForm, treeDetails, (TREE_TYPES)treeList[i].Type);
 
                                 if (Resource.LegaLForm_CompanyOrOrganization.IndexOf(valueLegalForm, StringComparison.OrdinalIgnoreCase) >= 0)
                                 {
@@ -451,16 +451,16 @@ namespace MVVM.DataProviders.TelbetorReader
                             }
 
                             cmd.Parameters.Add(new SQLiteParameter("@legalForm", legalForm));
-                            cmd.Parameters.Add(new SQLiteParameter("@description", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.DESCRIPTION, treeDetails, (TREE_TYPES)treeList[i].Type)));
+                            cmd.Parameters.Add(new SQLiteParameter("@description", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.Description, treeDetails, (TREE_TYPES)treeList[i].Type)));
 
-                            if (treeList[i].Type == (int)TREE_TYPES.FOLDER)
+                            if (treeList[i].Type == (int)TREE_TYPES.Client)
                             {
                                 cmd.Parameters.Add(new SQLiteParameter("@measurement_cycle", null));
                             }
                             else
                             {
                                 int measurementCycle;
-                                if (int.TryParse(GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.RECURRENTINTERVAL, treeDetails, (TREE_TYPES)treeList[i].Type), out measurementCycle))
+                                if (int.TryParse(GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.TestInterval, treeDetails, (TREE_TYPES)treeList[i].Type), out measurementCycle))
                                 {
                                     cmd.Parameters.Add(new SQLiteParameter("@measurement_cycle", measurementCycle));
                                 }
@@ -471,7 +471,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             }
 
 
-                            bool nextTestFlag = DateTime.TryParseExact(GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.NEXTTESTDATE, treeDetails, (TREE_TYPES)treeList[i].Type), new string[] { Constants.DateFormat, CultureInfo.InvariantCulture.DateTimeFormat.SortableDateTimePattern }, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime nextTest);
+                            bool nextTestFlag = DateTime.TryParseExact(GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.DateOfNextTest, treeDetails, (TREE_TYPES)treeList[i].Type), new string[] { Constants.DateFormat, CultureInfo.InvariantCulture.DateTimeFormat.SortableDateTimePattern }, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime nextTest);
                             cmd.Parameters.Add(new SQLiteParameter("@nextTest", (nextTestFlag ? nextTest.ToString("o") : null)));
                             cmd.ExecuteNonQuery();
 
@@ -479,16 +479,16 @@ namespace MVVM.DataProviders.TelbetorReader
                             cmd.CommandText = "INSERT INTO `folder_details` (tree_object_id, country, address, city, post_code, vat_id, full_name, email, telephone) VALUES(@treeObjectId, @country, @addr, @city, @pCode, @vatId, @fullName, @email, @tele);";
 
                             cmd.Parameters.Add(new SQLiteParameter("@treeObjectId", idsTranslated[treeList[i].Id]));
-                            cmd.Parameters.Add(new SQLiteParameter("@country", GetIsoTwoLetterCountryName(GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.COUNTRY, treeDetails, (TREE_TYPES)treeList[i].Type))));
-                            cmd.Parameters.Add(new SQLiteParameter("@addr", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.ADDRESS, treeDetails, (TREE_TYPES)treeList[i].Type)));
-                            cmd.Parameters.Add(new SQLiteParameter("@city", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.CITY, treeDetails, (TREE_TYPES)treeList[i].Type)));
-                            cmd.Parameters.Add(new SQLiteParameter("@pCode", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.POSTALCODE, treeDetails, (TREE_TYPES)treeList[i].Type)));
-                            cmd.Parameters.Add(new SQLiteParameter("@vatId", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.INDIVIDUALTAXIDENTIFICATIONNUMBER, treeDetails, (TREE_TYPES)treeList[i].Type)));
+                            cmd.Parameters.Add(new SQLiteParameter("@country", GetIsoTwoLetterCountryName(GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.Country, treeDetails, (TREE_TYPES)treeList[i].Type))));
+                            cmd.Parameters.Add(new SQLiteParameter("@addr", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.Address, treeDetails, (TREE_TYPES)treeList[i].Type)));
+                            cmd.Parameters.Add(new SQLiteParameter("@city", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.City, treeDetails, (TREE_TYPES)treeList[i].Type)));
+                            cmd.Parameters.Add(new SQLiteParameter("@pCode", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.ZipCode, treeDetails, (TREE_TYPES)treeList[i].Type)));
+                            cmd.Parameters.Add(new SQLiteParameter("@vatId", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.IdVAT, treeDetails, (TREE_TYPES)treeList[i].Type)));
 
                             int testerIdentification;
                             if (int.TryParse(GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.TESTERIDENTIFICATION, treeDetails, (TREE_TYPES)treeList[i].Type), out testerIdentification))
                             {
-                                Person person = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(testerIdentification, PERSON_TYPES.USER);
+                                Person person = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(testerIdentification, PERSON_TYPES.User);
                                 cmd.Parameters.Add(new SQLiteParameter("@fullName", person.Name));
                             }
                             else
@@ -496,10 +496,10 @@ namespace MVVM.DataProviders.TelbetorReader
                                 cmd.Parameters.Add(new SQLiteParameter("@fullName", string.Empty));
                             }
 
-                            cmd.Parameters.Add(new SQLiteParameter("@email", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.EMAIL, treeDetails, (TREE_TYPES)treeList[i].Type)));
-                            cmd.Parameters.Add(new SQLiteParameter("@tele", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.TELEPHONE, treeDetails, (TREE_TYPES)treeList[i].Type)));
+                            cmd.Parameters.Add(new SQLiteParameter("@email", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.Email, treeDetails, (TREE_TYPES)treeList[i].Type)));
+                            cmd.Parameters.Add(new SQLiteParameter("@tele", GetValueTreeDetails((int)TREE_DETAILS_CLIENT_TYPES.PhoneNumber, treeDetails, (TREE_TYPES)treeList[i].Type)));
                             cmd.ExecuteNonQuery();
-                            if (treeList[i].Type != (int)TREE_TYPES.FOLDER)
+                            if (treeList[i].Type != (int)TREE_TYPES.Client)
                             {
                                 foreach (var attribute in predefinedAttributes)
                                 {
@@ -509,7 +509,7 @@ namespace MVVM.DataProviders.TelbetorReader
                                         cmd.Parameters.Clear();
 
                                         cmd.CommandText = "INSERT INTO `folder_attributes` (id, tree_object_id, attribute_key, attribute_name, details, priority, input_type, min_length, max_length, input_properties) VALUES(@id, @treeObjectId, @key, @attribName, @details, @pri, @inputType, @min, @max, @inputProps);";
-                                        if (attribute.Value.Item1 == (int)TREE_DETAILS_DEVICE_TYPES.SAFETYCLASS)
+                                        if (attribute.Value.Item1 == (int)TREE_DETAILS_DEVICE_TYPES.DeviceClass)
                                         {
                                             switch (value)
                                             {
@@ -525,7 +525,7 @@ namespace MVVM.DataProviders.TelbetorReader
                                                     break;
                                             }
                                         }
-                                        else if (attribute.Value.Item1 == (int)TREE_DETAILS_DEVICE_TYPES.NOMINALVOLTAGE)
+                                        else if (attribute.Value.Item1 == (int)TREE_DETAILS_DEVICE_TYPES.NominalV)
                                         {
                                             if (string.IsNullOrEmpty(value))
                                             {
@@ -707,12 +707,12 @@ namespace MVVM.DataProviders.TelbetorReader
         {
             TreeDetails treeDetail = null;
 
-            if (type == TREE_TYPES.DEVICE)
+            if (type == TREE_TYPES.Device)
             {
                 var enumName = (TREE_DETAILS_DEVICE_TYPES)enumValue;
                 treeDetail = treeDetails.AsParallel().Where(x => x.Key == enumName.ToString()).FirstOrDefault();
             }
-            else if (type == TREE_TYPES.FOLDER)
+            else if (type == TREE_TYPES.Client)
             {
                 var enumName = (TREE_DETAILS_CLIENT_TYPES)enumValue;
                 treeDetail = treeDetails.AsParallel().Where(x => x.Key == enumName.ToString()).FirstOrDefault();

@@ -29,15 +29,15 @@ namespace MVVM.ViewModels
         {
             switch (e.Type)
             {
-                case TREE_TYPES.OBJECT:
+                case TREE_TYPES.Client:
                     TreeNameDetails = Resource.ClientDetails;
                     break;
 
-                case TREE_TYPES.DEVICES:
+                case TREE_TYPES.Device:
                     TreeNameDetails = Resource.DeviceDetails;
                     break;
 
-                case TREE_TYPES.EVENTS:
+                case TREE_TYPES.Localization:
                     TreeNameDetails = Resource.ObjectDetails;
                     break;
 

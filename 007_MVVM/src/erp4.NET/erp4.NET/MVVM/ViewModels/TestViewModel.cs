@@ -131,7 +131,7 @@ namespace MVVM.ViewModels
 
         private void ButtonVisible(Tree treeSelected)
         {
-            MergineButton.CanActive = treeSelected.Type == (int)TREE_TYPES.DEVICES ? true : false;
+            MergineButton.CanActive = treeSelected.Type == (int)TREE_TYPES.Device ? true : false;
             CollectionViewSource.GetDefaultView(TestButtonPanel.ButtonList).Refresh();
         }
 
@@ -181,10 +181,10 @@ namespace MVVM.ViewModels
         {
             switch (flag)
             {
-                case OBSERVER.TREE_SELECTED:
+                case OBSERVER.TreeSelected:
                     _treeSelected = _currentTreeSelected.GetTreeSelected;
                     break;
-                case OBSERVER.EVENT_SELECTED:
+                case OBSERVER.TestSelected:
                     _testSelected = _currentTestSelected.GetTestSelected;
                     OnPropertyChanged("SelectedTest");
                     break;

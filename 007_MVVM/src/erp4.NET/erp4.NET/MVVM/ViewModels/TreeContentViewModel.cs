@@ -55,7 +55,7 @@ namespace MVVM.ViewModels
         {
             switch (flag)
             {
-                case OBSERVER.TREE_SELECTED:
+                case OBSERVER.TreeSelected:
                     _treeSelected = _currentTreeSelected.GetTreeSelected;
                     break;
 

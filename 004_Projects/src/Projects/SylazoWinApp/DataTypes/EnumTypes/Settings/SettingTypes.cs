@@ -52,6 +52,8 @@ namespace DataTypes.Enums
         MarginTop = 45,
         MarginBottom = 46,
         MarginLeft = 47,
-        MarginRight = 48
+        MarginRight = 48,
+        SignPhoto = 49,
+        IMPORT_PATPLUS_DATA = 50
     }
 }

@@ -12,7 +12,12 @@ namespace DataTypes.Enums
         Description = 19,
         Country = 25,
         LegalForm = 27,
-        IdVAT = 36
+        IdVAT = 36,
+        TestInterval = 14,
+        DateOfNextTest = 100,
+        Fax = 37,
+        PlaceOfTest = 38,
+        TESTERIDENTIFICATION = 39
     }
 
     public enum TREE_DETAILS_LOCALIZATION_TYPES
@@ -35,7 +40,15 @@ namespace DataTypes.Enums
         MadeYear = 29,
         Model = 30,
         DeviceClass = 26,
-        IdVAT = 36        
+        IdVAT = 36,
+        DateOfNextTest = 100,
+        Responsibility = 37,
+        Function = 38,
+        Order = 39,
+        OperationOwner = 40,
+        LOCATION_BUILDING = 41,
+        LOCATION_LEVEL = 42,
+        LOCATION_ROOM = 43        
     }
 
     public enum TREE_DETAILS_DEVICE_TYPES
@@ -64,5 +77,36 @@ namespace DataTypes.Enums
         //Raports
         DateOfNextTest = 100,
         ExportDate = 101,
+        Address = 7,
+        City = 9,
+        PhoneNumber = 10,
+        Email = 11,
+        Country = 102,
+        ServiceNumberInDevice = 103,
+        Structure = 104,
+        Session = 105,
+        WithoutSuperordinatePart = 106,
+        WithoutMaintanance = 107,
+        NoTest_ideal_device = 108,
+        Title = 109,
+        ECC = 110,
+        Internet = 111,
+        Factory = 112,
+        InventoryCode = 113,
+        RegulationView = 114,
+        JustRegulationView = 115,
+        Instruction = 116,
+        Warranty = 117,
+        SupplyDate = 118,
+        ProductionPlace = 119,
+        LastTestDate = 120,
+        LastTestWho = 121,
+        CurrentMain = 122,
+        CurrentLoad = 123,
+        DeviceFabricationNumber = 124,
+        DeviceCycleStartDate = 125,
+        DeviceApartmentNumber = 126,
+        DeviceUser = 127,
+        DeviceRoom = 128
     }
 }

@@ -34,6 +34,19 @@ namespace DataTypes.Enums
         VAL_PELV_Upper_Limit = 27,
         RISO_LNW = 28,
         RISO_PEW = 29,
-        P_RCD = 30
+        P_RCD = 30,
+        CONTINUITY = 31,
+        INSULATION_CLASS_I = 32,
+        TIMER = 33,
+        PRaSo = 34,
+        PRG10S_IL = 35,
+        PRINT = 36,
+        TOLERANCE = 37,
+        RISO_SPE = 38,
+        RISO_EPE = 39,
+        INFO = 40,
+        FUNCTIONAL = 41,
+        FLOAT = 42,
+        INT = 43
     }
 }

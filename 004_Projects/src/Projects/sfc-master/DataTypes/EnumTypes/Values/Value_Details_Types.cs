@@ -103,7 +103,21 @@ namespace DataTypes.Enums
         VAL_UWELD_VOLTAGE_TYPE = 1044,
         VAL_UWELD_UPeak_Limit = 1045,
         VAL_UWELD_URms_Limit = 1046,
-        VAL_UWELD_UPEAK_Limit_15 = 1047
+        VAL_UWELD_UPEAK_Limit_15 = 1047,
+        S = 1048,
+        U = 1049,
+        VAL_F = 1050,
+        VAL_TEST_METOD = 1051,
+        VAL_IP_METHOD = 1052,
+        VAL_IP_ZONE_METHOD = 1053,
+        VAL_U0_Limit_Min = 1054,
+        VAL_U0_Limit_Max = 1055,
+        VAL_RCD_TA = 1056,
+        L1_L2 = 1057,
+        L2_L3 = 1058,
+        Value = 1059,
+        VAL_UWELD_U0_Voltage_0 = 1060,
+        VAL_UWELD_U0_Voltage_1 = 1061
     }
 
     public enum VERDICT

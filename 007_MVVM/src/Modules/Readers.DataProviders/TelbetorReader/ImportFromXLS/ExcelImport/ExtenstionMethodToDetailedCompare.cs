@@ -18,7 +18,7 @@ namespace MVVM.DataProviders.TelbetorReader.ImportFromXLS.ExcelImport
                     List<PropertyInfo> properties = new List<PropertyInfo>();
                     properties = valueOne.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).ToList();
 
-                    _traitWithSelectedXLSColumn = _traitWithSelectedXLSColumn.Where(k => k.Key != XLSTypes.CLIENT_ID_NUMBER && k.Key != XLSTypes.CLIENT_OBJECT_SERIAL_NUMBER).ToDictionary(x => x.Key, x => x.Value);
+                    _traitWithSelectedXLSColumn = _traitWithSelectedXLSColumn.Where(k => k.Key != XLSTypes.ClientId && k.Key != XLSTypes.DeviceId).ToDictionary(x => x.Key, x => x.Value);
 
                     foreach (PropertyInfo info in properties)
                     {

@@ -69,7 +69,7 @@ namespace MVVM.Print
                 }
 
                 #endregion Load Logo
-                PrintRaportName(ref graphics, SETTING_TYPES.General_data, ref startRow, left, SETTING_TYPES.General_data, width);
+                PrintRaportName(ref graphics, SETTING_TYPES.GeneralRaportName, ref startRow, left, SETTING_TYPES.GeneralRaportName, width);
                 startRow += 7;
 
                 PrintMainArray(ref graphics, ref startRow, width, left, right, ss);
@@ -121,7 +121,7 @@ namespace MVVM.Print
 
                 pdoc.DefaultPageSettings.PaperSource = ps.DefaultPageSettings.PaperSource;
                 pdoc.Print();
-                SaveRaportNumber(SETTING_TYPES.Current_raport_number);
+                SaveRaportNumber(SETTING_TYPES.NumberGeneralRaport);
             }
             correctNumber = 0;
             currentRaportNumber = 1;
@@ -197,7 +197,7 @@ namespace MVVM.Print
             else
             {
                 MessagePopupWindow windowMessagePopup;
-                windowMessagePopup = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Notok);
+                windowMessagePopup = new MessagePopupWindow(Resource.Warning, Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Ok);
                 windowMessagePopup.ShowDialog();
                 return true;
             }

@@ -147,7 +147,7 @@ namespace MVVM.Print
             GC.Collect();
             GC.WaitForPendingFinalizers();
             ImageProcessing imageProcessing = new Image256x256(256, 256);
-            var logoBitmap = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Logo_image);
+            var logoBitmap = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Image);
 
             var logo = new BitmapImage();
             if (logoBitmap != null)
@@ -156,7 +156,7 @@ namespace MVVM.Print
             }
             else
             {
-                logoBitmap = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.Application_logo);
+                logoBitmap = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.DefaultImage);
                 logo = imageProcessing.ConvertImageToBitMapImage((System.Convert.FromBase64String(logoBitmap.Value)));
             }
 

@@ -12,7 +12,7 @@ using LangDictionary.Properties;
 using static MVVM.Print.PreviewPrint;
 using static MVVM.Print.PreviewPrint.ComperaisonResultsInRanges;
 using static MVVM.CustomControls.PrintSettingExtension;
-using static DataTypes.Enums;
+using DataTypes.Enums;
 using MVVM.CustomControls;
 
 namespace MVVM.Print
@@ -23,58 +23,58 @@ namespace MVVM.Print
         {
             switch (type)
             {
-                case VALUE_TYPES.NONE:
+                case VALUE_TYPES.ValueNaN:
                     return "";
-                case VALUE_TYPES.HV:
+                case VALUE_TYPES.ValueHV:
                     return Resource.ValueHV;
-                case VALUE_TYPES.I_CLAMP:
+                case VALUE_TYPES.ValueIClamp:
                     return Resource.ValueIClamp;
-                case VALUE_TYPES.I_DELTA:
+                case VALUE_TYPES.ValueIdelta:
                     return Resource.ValueIdelta;
-                case VALUE_TYPES.I_EC:
+                case VALUE_TYPES.ValueIEC:
                     return Resource.ValueIEC;
-                case VALUE_TYPES.I_EL:
+                case VALUE_TYPES.ValueIEC_Complete:
                     return "IEC";
-                case VALUE_TYPES.I_PE:
+                case VALUE_TYPES.ValueIPE:
                     return Resource.ValueIPE;
-                case VALUE_TYPES.I_SUB:
+                case VALUE_TYPES.ValueISUB:
                     return Resource.ValueISUB;
-                case VALUE_TYPES.I_T:
+                case VALUE_TYPES.ValueIt:
                     return Resource.ValueIt;
-                case VALUE_TYPES.MAIN_VOLTAGE:
+                case VALUE_TYPES.ValuePower:
                     return Resource.ValuePower;
-                case VALUE_TYPES.RCD:
+                case VALUE_TYPES.ValueRCD:
                     return Resource.ValueRCD;
-                case VALUE_TYPES.RCD_Null:
+                case VALUE_TYPES.ValueRCDIEC:
                     return Resource.ValueRCDIEC;
-                case VALUE_TYPES.R_ISO:
+                case VALUE_TYPES.ValueRISO:
                     return Resource.ValueRISO;
-                case VALUE_TYPES.R_PE:
+                case VALUE_TYPES.ValueRPE:
                     return Resource.ValueRPE;
-                case VALUE_TYPES.U_BOLT_INSPECTION:
+                case VALUE_TYPES.ValueVisualInspection:
                     return Resource.ValueVisualInspection;
-                case VALUE_TYPES.U_NULL_PEAK:
-                case VALUE_TYPES.U_NULL_PEAK_CHANGEOVER:
+                case VALUE_TYPES.ValueUP:
+                case VALUE_TYPES.ValueU0:
                     return Resource.ValueU0_peak;
-                case VALUE_TYPES.U_NULL_RMS:
+                case VALUE_TYPES.ValueUR:
                     return Resource.ValueU0_rms;
-                case VALUE_TYPES.R_ISO_LN_PE:
+                case VALUE_TYPES.ValueRISO_LNPE:
                     return Resource.ValueRISO_LNPE;
-                case VALUE_TYPES.R_ISO_LN_SELV_PELV:
+                case VALUE_TYPES.ValueRISO_LNS:
                     return Resource.ValueRISO_LNS;
-                case VALUE_TYPES.R_ISO_PE_SELV_PELV:
+                case VALUE_TYPES.ValueRISO_PES:
                     return Resource.ValueRISO_PES;
-                case VALUE_TYPES.R_ISO_LN_SELV_PELV_CHANGEOVER:
+                case VALUE_TYPES.ValueRISOLNS:
                     return Resource.ValueRISO_LNS;
-                case VALUE_TYPES.R_ISO_PE_SELV_PELV_CHANGEOVER:
+                case VALUE_TYPES.ValueRISOPES:
                     return Resource.ValueRISO_PES;
-                case VALUE_TYPES.I_LEAK:
+                case VALUE_TYPES.ValueIL:
                     return Resource.ValueIL;
-                case VALUE_TYPES.I_PREVIEW:
+                case VALUE_TYPES.ValueIP:
                     return Resource.ValueIP;
-                case VALUE_TYPES.SELV_PELV:
+                case VALUE_TYPES.ValuePelVSelV:
                     return "SELV/PELV";
-                case VALUE_TYPES.U_WELD_NULL:
+                case VALUE_TYPES.ValueUWeld:
                     return Resource.UWELD_U0Full;
                 default:
                     return "";
@@ -85,58 +85,58 @@ namespace MVVM.Print
         {
             switch (type)
             {
-                case VALUE_TYPES.NONE:
+                case VALUE_TYPES.ValueNaN:
                     return "";
-                case VALUE_TYPES.HV:
+                case VALUE_TYPES.ValueHV:
                     return Resource.ShortCutValueHV;
-                case VALUE_TYPES.I_CLAMP:
+                case VALUE_TYPES.ValueIClamp:
                     return Resource.ShortCutValueIClamp;
-                case VALUE_TYPES.I_DELTA:
+                case VALUE_TYPES.ValueIdelta:
                     return Resource.ShortCutValueIdelta;
-                case VALUE_TYPES.I_EC:
+                case VALUE_TYPES.ValueIEC:
                     return Resource.ShortCutValueIEC;
-                case VALUE_TYPES.I_EL:
+                case VALUE_TYPES.ValueIEC_Complete:
                     return "IEC";
-                case VALUE_TYPES.I_PE:
+                case VALUE_TYPES.ValueIPE:
                     return Resource.ShortCutValueIPE;
-                case VALUE_TYPES.I_SUB:
+                case VALUE_TYPES.ValueISUB:
                     return Resource.ShortCutValueISUB;
-                case VALUE_TYPES.I_T:
+                case VALUE_TYPES.ValueIt:
                     return Resource.ShortCutValueIt;
-                case VALUE_TYPES.MAIN_VOLTAGE:
+                case VALUE_TYPES.ValuePower:
                     return Resource.ShortCutValuePower;
-                case VALUE_TYPES.RCD:
+                case VALUE_TYPES.ValueRCD:
                     return Resource.ShortCutValueRCD;
-                case VALUE_TYPES.RCD_Null:
+                case VALUE_TYPES.ValueRCDIEC:
                     return Resource.ShortCutValueRCDIEC;
-                case VALUE_TYPES.R_ISO:
+                case VALUE_TYPES.ValueRISO:
                     return Resource.ShortCutValueRISO;
-                case VALUE_TYPES.R_PE:
+                case VALUE_TYPES.ValueRPE:
                     return Resource.ShortCutValueRPE;
-                case VALUE_TYPES.U_BOLT_INSPECTION:
+                case VALUE_TYPES.ValueVisualInspection:
                     return Resource.ShortCutValueVisualInspection;
-                case VALUE_TYPES.U_NULL_PEAK:
-                case VALUE_TYPES.U_NULL_PEAK_CHANGEOVER:
+                case VALUE_TYPES.ValueUP:
+                case VALUE_TYPES.ValueU0:
                     return Resource.ShortCutValueU0_peak;
-                case VALUE_TYPES.U_NULL_RMS:
+                case VALUE_TYPES.ValueUR:
                     return Resource.ShortCutValueU0_rms;
-                case VALUE_TYPES.R_ISO_LN_PE:
+                case VALUE_TYPES.ValueRISO_LNPE:
                     return Resource.ShortCutValueRISO;
-                case VALUE_TYPES.R_ISO_LN_SELV_PELV:
+                case VALUE_TYPES.ValueRISO_LNS:
                     return Resource.ShortCutValueRISO_LNS;
-                case VALUE_TYPES.R_ISO_PE_SELV_PELV:
+                case VALUE_TYPES.ValueRISO_PES:
                     return Resource.ShortCutValueRISO_PES;
-                case VALUE_TYPES.R_ISO_LN_SELV_PELV_CHANGEOVER:
+                case VALUE_TYPES.ValueRISOLNS:
                     return Resource.ShortCutValueRISO_LNS;
-                case VALUE_TYPES.R_ISO_PE_SELV_PELV_CHANGEOVER:
+                case VALUE_TYPES.ValueRISOPES:
                     return Resource.ShortCutValueRISO_PES;
-                case VALUE_TYPES.I_LEAK:
+                case VALUE_TYPES.ValueIL:
                     return Resource.ShortCutValueIL;
-                case VALUE_TYPES.I_PREVIEW:
+                case VALUE_TYPES.ValueIP:
                     return Resource.ShortCutValueIP;
-                case VALUE_TYPES.SELV_PELV:
+                case VALUE_TYPES.ValuePelVSelV:
                     return "SELV/PELV";
-                case VALUE_TYPES.U_WELD_NULL:
+                case VALUE_TYPES.ValueUWeld:
                     return Resource.UWELD_U0;
                 default:
                     return "";
@@ -268,7 +268,7 @@ namespace MVVM.Print
 
             float localLeftTop = top;
 
-            DrawCheckBox(ref graphics, localLeft, localLeftTop, printSettingExtension.DangerInfo.Contains(DANGER_INFO_EVALUATE.FLAME));
+            DrawCheckBox(ref graphics, localLeft, localLeftTop, printSettingExtension.DangerInfo.Contains(DANGER_INFO_EVALUATE.FireDanger));
             float columnWidth = (pageWidthMinusMargines - 120) / 3;
             localLeft += 20;
             DrawStringInRectangle(ref graphics, Resource.PATRaport2FlameDanger, localLeft, ref top, (int)columnWidth, enter);
@@ -279,7 +279,7 @@ namespace MVVM.Print
             }
             top = localLeftTop;
 
-            DrawCheckBox(ref graphics, localLeft, localLeftTop, printSettingExtension.DangerInfo.Contains(DANGER_INFO_EVALUATE.ELECTRICY));
+            DrawCheckBox(ref graphics, localLeft, localLeftTop, printSettingExtension.DangerInfo.Contains(DANGER_INFO_EVALUATE.Electrocution));
             localLeft += 20;
             DrawStringInRectangle(ref graphics, Resource.PATRaport2ElectricalDanger, localLeft, ref top, (int)columnWidth, enter);
             localLeft += columnWidth;
@@ -289,7 +289,7 @@ namespace MVVM.Print
             }
             top = localLeftTop;
 
-            DrawCheckBox(ref graphics, localLeft, localLeftTop, printSettingExtension.DangerInfo.Contains(DANGER_INFO_EVALUATE.MECHANICAL));
+            DrawCheckBox(ref graphics, localLeft, localLeftTop, printSettingExtension.DangerInfo.Contains(DANGER_INFO_EVALUATE.MechanicDanger));
             localLeft += 20;
             DrawStringInRectangle(ref graphics, Resource.PATRaport2MechanicDanger, localLeft, ref top, pageWidthMinusMargines - (int)localLeft, enter);
             if (localTop < top)
@@ -426,7 +426,7 @@ namespace MVVM.Print
 
             float beforeSigns = top;
             DrawStringInRectangle(ref graphics, Resource.PATRaport2MeasurementTechnician, margineLeft, ref top, pageWidthMinusMargines, enter);
-            var inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(test.InspectorId, PERSON_TYPES.inspector);
+            var inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonById(test.InspectorId, PERSON_TYPES.Inspector);
             if (inspector != null)
             {
                 graphics.DrawString(inspector.Name, FontSizeBold, TextColor, new RectangleF(margineLeft, top, ((pageWidthMinusMargines - margineRight) / 2), 50),
@@ -548,7 +548,7 @@ namespace MVVM.Print
             var fontTitle = new Font("Tahoma", 18, FontStyle.Bold);
             string measurementType = printSettingExtension.MeasurementType;
             string demandNumber = Resource.PATRaport2DemandNumber + " " + printSettingExtension.DemandNumber;
-            var setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.REPORT_TITLE);
+            var setting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.PatRaport2Name);
             string reportTitle = setting == null ? "Raport PAT II" : setting.Value;
 
             float textWidth = graphics.MeasureString(measurementType, fontType).Width;

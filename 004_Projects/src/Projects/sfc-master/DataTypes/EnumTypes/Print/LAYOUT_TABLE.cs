@@ -1,0 +1,7 @@
+namespace DataTypes.Enums
+{
+    public enum LAYOUT_TABLE
+    {
+        softFrame = 0
+    }
+}

@@ -1,0 +1,7 @@
+namespace DataTypes.Enums
+{
+    public enum PATTERN_IDS
+    {
+        COMPANY = 0
+    }
+}
