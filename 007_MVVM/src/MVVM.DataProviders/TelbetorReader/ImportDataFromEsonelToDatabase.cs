@@ -8,7 +8,7 @@ using Domain.Settings;
 using Helpers;
 using Helpers.ExtensionMethod;
 using LangDictionary.Properties;
-using MVVM.ExcelConfigurations.LabelTags;
+using MVVM;
 using MVVM.ExcelImport;
 using MVVM.ExcelModel;
 using MVVM.Models;
@@ -28,16 +28,16 @@ using System.Windows;
 using System.Windows.Input;
 using QRCoder;
 using static Reader5.PrzegladanieDanych.EsonelValuesParser;
-using Domain.Summaries;
-using MVVM.ViewModels.Validations;
-using MVVM.HelperWindows.EidtWindows.RefreshingData.ViewModels;
-using Domain.DeviceType;
-using DataTypes.ConstantTypes;
-using MVVM.ExcelModel.LocalFile;
+using Domain;
+using MVVM.Validations;
+using MVVM;
+using Domain.Client;
+using DataTypes;
+using MVVM.ExcelModel;
 using MVVM.Managers;
-using MVVM.HelperWindows.NotePad;
+using MVVM;
 using System.Data.Common;
-using MVVM.SetupQrCodeConfig;
+using MVVM;
 
 namespace MVVM.DataProviders.TelbetorReader
 {

@@ -1,4 +1,4 @@
-using Database.DatabaseConnection.DbSettings;
+using Database;
 using Database.Measurement;
 using DataTypes;
 using DataTypes.Enums;

@@ -2,7 +2,7 @@ using DataTypes.Enums;
 using MVVM.CustomControls;
 using System.Linq;
 using System.Collections.Generic;
-using Database.DatabaseModel;
+using Domain.Client;
 
 namespace MVVM.Dictionary
 {

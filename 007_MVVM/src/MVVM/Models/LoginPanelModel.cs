@@ -1,6 +1,6 @@
-using DataTypes.Exceptions.Central;
+using DataTypes;
 using Helpers;
-using MVVM.Windows;
+using MVVM.WindowService;
 using System;
 using System.Windows;
 

@@ -6,10 +6,10 @@ using System.Windows.Forms;
 using System.Windows.Media.Imaging;
 using LangDictionary.Properties;
 using MVVM.WindowService;
-using Database.DatabaseConnection.DbSettings.SettingsControllerManager;
+using Database;
 using Domain.Settings;
 using System.Collections.Generic;
-using DataTypes.Enums.Client.Settings;
+using DataTypes.Enums;
 using DataTypes.Enums;
 using Helpers;
 

@@ -1,6 +1,6 @@
 using Helpers;
 using Database;
-using Database.Enums;
+using DataTypes.Enums;
 using MVVM.ViewModels;
 using System.Windows;
 using System;

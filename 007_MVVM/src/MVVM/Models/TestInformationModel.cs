@@ -1,11 +1,11 @@
 using DataTypes;
 using DataTypes.EventsArgs;
-using DataTypes.Observer;
+using MVVM.Observer;
 using Domain.Client;
 using Helpers;
 using MVVM.CustomControls;
 using MVVM.Dictionary;
-using MVVM.Extensions;
+using Helpers;
 using MVVM.ViewModels;
 using MVVM.WindowService;
 using System;

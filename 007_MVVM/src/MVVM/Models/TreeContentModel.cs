@@ -1,5 +1,5 @@
 using DataTypes;
-using DataTypes.Observer;
+using MVVM.Observer;
 using Domain.Client;
 using MVVM.ViewModels;
 using System;

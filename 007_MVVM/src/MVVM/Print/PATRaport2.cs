@@ -1,14 +1,14 @@
 using Database;
 using DataTypes.Enums;
 using Domain.Client;
-using Domain.LabelPrint;
-using Domain.Protocol;
+using Domain;
+using Domain;
 using Helpers;
 using Domain.Settings;
 using LangDictionary.Properties;
 using MVVM.CustomControls;
 using MVVM.Interfaces;
-using MVVM.ViewModel;
+using MVVM.ViewModels;
 using MVVM.WindowService;
 using QRCoder;
 using System;

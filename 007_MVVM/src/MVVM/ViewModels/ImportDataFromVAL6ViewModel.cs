@@ -2,7 +2,7 @@ using DataTypes;
 using Helpers;
 using MVVM.CustomControl;
 using MVVM.CustomControls;
-using MVVM.ExportData;
+using MVVM;
 using MVVM.WindowService;
 using MVVM.Models;
 using System;

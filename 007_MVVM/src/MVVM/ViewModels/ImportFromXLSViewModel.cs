@@ -3,7 +3,7 @@ using Domain.Settings;
 using Helpers;
 using MVVM.CustomControl;
 using MVVM.CustomControls;
-using MVVM.ExportData;
+using MVVM;
 using MVVM.WindowService;
 using Newtonsoft.Json;
 using System;

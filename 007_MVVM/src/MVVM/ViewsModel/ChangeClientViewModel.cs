@@ -2,7 +2,7 @@ using System.Windows.Input;
 using MVVM.Models;
 using MVVM.CustomControl;
 using MVVM.CustomControls;
-using MVVM.CustomControls.MessageBox;
+using MVVM.WindowService;
 using System.Windows;
 using Database;
 using System.Collections.ObjectModel;

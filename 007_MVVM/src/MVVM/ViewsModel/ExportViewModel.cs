@@ -1,4 +1,4 @@
-using MVVM.CustomControl.About;
+using MVVM.CustomControl;
 using MVVM.Models;
 using MVVM.Views;
 using MVVM.CustomControl;

@@ -1,6 +1,6 @@
 using DataTypes.Enums;
 using Domain.Client;
-using Domain.Client.Misc;
+using Domain.Client;
 using MVVM.Dictionary;
 using MVVM.Interfaces;
 using System;

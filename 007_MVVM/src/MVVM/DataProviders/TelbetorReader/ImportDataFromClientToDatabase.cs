@@ -1,6 +1,6 @@
 using Database;
 using DataTypes;
-using DataTypes.Client;
+using Domain.Client;
 using DataTypes.Enums;
 using Domain.Client;
 using Domain.Settings;
@@ -1005,7 +1005,7 @@ namespace MVVM.DataProviders.TelbetorReader
 
                 for (int testsIndex = 0; testsIndex < testsTable.Rows.Count; testsIndex++)
                 {
-                    if (DateTime.TryParse(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_DateTime.ToString()].ToString(), out date))
+                    if (DateTime.TryParse(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_DateTime.ToString()].ToString(), out date))
                     {
                         CalculateCycle calculateCycle = new CalculateCycle();
                         patAnalyzeCommand.CommandType = CommandType.Text;
@@ -1035,7 +1035,7 @@ namespace MVVM.DataProviders.TelbetorReader
                         {
                             int meterId = 0, patInspectorId = 0;
 
-                            var meter = MeterTools.Assembly(Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Meter]));
+                            var meter = MeterTools.Assembly(Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Meter]));
                             Meter existedMeter = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetMeterBySerialNo(meter.SerialNo);
                             if (existedMeter == null)
                             {
@@ -1045,7 +1045,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             {
                                 meterId = existedMeter.Id;
                             }
-                            string inspectorValue = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Inspector]);
+                            string inspectorValue = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Inspector]);
                             Person inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(inspectorValue, PERSON_TYPES.Inspector);
 
                             if (inspector == null)
@@ -1064,15 +1064,15 @@ namespace MVVM.DataProviders.TelbetorReader
                             patAnalyzeCommand.Parameters.AddWithValue("@param2", meterId);
                             patAnalyzeCommand.Parameters.AddWithValue("@param3", patInspectorId);
                             patAnalyzeCommand.Parameters.AddWithValue("@param4",
-                                    Convert.ToInt32(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Evaluate]));
+                                    Convert.ToInt32(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Evaluate]));
                             patAnalyzeCommand.Parameters.AddWithValue("@param5", string.Empty);
                             patAnalyzeCommand.Parameters.AddWithValue("@param6",
-                                    Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Description]));
+                                    Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Description]));
                             patAnalyzeCommand.Parameters.AddWithValue("@param7", date);
                             Id = int.Parse(patAnalyzeCommand.ExecuteScalar().ToString());
 
                             calculateCycle.BeginCalculateCycle(patAnalyzeCommand, Id, latestBeginDate);
-                            string valueList = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_TestList]);
+                            string valueList = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_TestList]);
                             if (valueList?.Length != 0)
                             {
                                 var values = valueList.Split(';').ToList();
@@ -1094,7 +1094,7 @@ namespace MVVM.DataProviders.TelbetorReader
                                                 patAnalyzeCommand.Parameters.AddWithValue("@param2", valueType);
                                                 valueId = int.Parse(patAnalyzeCommand.ExecuteScalar().ToString());
                                                 ImportValues(meterCommand, patAnalyzeCommand, valueId,
-                                                    Convert.ToInt32(testsTable.Rows[testsIndex][$"{MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TESk_1_ID}"]), valueType);
+                                                    Convert.ToInt32(testsTable.Rows[testsIndex][$"{MeterDatabaseSchemaTypes.METER_TEST_TYPES.TESk_1_ID}"]), valueType);
                                             }
                                         }
                                     }

@@ -1,5 +1,5 @@
-using Database.DatabaseConnection;
-using Database.DatabaseConnection.DbSettings;
+using Database;
+using Database;
 using DataTypes;
 using DataTypes.Enums;
 using Domain.Client;
@@ -8,8 +8,8 @@ using Helpers;
 using LangDictionary.Properties;
 using MVVM.CustomControls;
 using MVVM.Interfaces;
-using MVVM.ViewModel;
-using MVVM.ViewModel.Main.Client;
+using MVVM.ViewModels;
+using MVVM.ViewModels;
 using MVVM.WindowService;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System.Windows;
 using Reader5;
 using Database;
-using Database.DatabaseConnection.DbSettings;
+using Database;
 using System.Data.SQLite;
 using LangDictionary.Properties;
 using System.Windows.Interop;

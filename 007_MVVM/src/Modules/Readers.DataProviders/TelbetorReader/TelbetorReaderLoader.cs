@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using Reader5;
 using Database;
-using Database.DatabaseConnection.DbSettings;
+using Database;
 using System.Data.SQLite;
 using LangDictionary.Properties;
 using System.Collections.Generic;

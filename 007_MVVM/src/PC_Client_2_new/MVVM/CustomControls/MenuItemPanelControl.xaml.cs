@@ -1,4 +1,4 @@
-using MVVM.ViewModel;
+using MVVM.ViewModels;
 using System.Windows.Controls;
 
 namespace MVVM.CustomControls

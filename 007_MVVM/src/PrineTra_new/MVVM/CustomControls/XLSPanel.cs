@@ -1,9 +1,9 @@
 using Helpers;
 using System.Windows.Media;
-using MVVM.ViewModel;
-using MVVM.Language;
-using MVVM.Dialog;
-using MVVM.Converters;
+using MVVM.ViewModels;
+using MVVM.Dictionary;
+using MVVM;
+using MVVM;
 using Domain.Client;
 using System.Windows.Controls;
 

@@ -1,5 +1,5 @@
 using Helpers;
-using MVVM.ViewModel;
+using MVVM.ViewModels;
 using System.Collections.ObjectModel;
 
 namespace MVVM.CustomControls

@@ -1,6 +1,6 @@
 using DataTypes.Enums;
 using Helpers;
-using MVVM.ViewModel;
+using MVVM.ViewModels;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

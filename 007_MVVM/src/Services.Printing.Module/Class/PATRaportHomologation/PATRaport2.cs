@@ -1,13 +1,13 @@
 using Domain.Client;
-using Domain.PAT;
-using Domain.PAT.Measure;
+using Domain;
+using Domain;
 using Helpers;
 using Helpers.FeaturesNamespace;
 using LangDictionary.Properties;
 using MVVM.CustomControls;
 using MVVM.Interfaces;
-using MVVM.Repositories.RepositoryService;
-using MVVM.Repositories.RepositoryService.Interface;
+using MVVM;
+using MVVM;
 using QRCoder;
 using System;
 using System.Drawing;

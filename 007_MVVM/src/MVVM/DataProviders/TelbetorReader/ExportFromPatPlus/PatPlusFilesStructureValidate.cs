@@ -2,7 +2,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
 {
     using System.Data.SQLite;
     using Database;
-    using MVVM.Services;
+    using MVVM;
 
     /// <summary>
     /// Validate structures of client and configuration files.

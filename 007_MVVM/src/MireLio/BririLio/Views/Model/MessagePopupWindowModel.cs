@@ -1,10 +1,10 @@
 using DataTypes.Enums;
-using DataTypes.Messages;
+using DataTypes;
 using Database;
 using Helpers;
 using LangDictionary.Properties;
 using MVVM.SMTP;
-using MVVM.UserControls;
+using MVVM.CustomControls;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Controls;

@@ -1,12 +1,12 @@
 using DataTypes.EventsArgs;
 using Database;
 using Database.Controllers;
-using Database.DbModels;
-using Domain.Model;
+using Domain.Client;
+using Domain.Client;
 using Domain.Settings;
 using Helpers;
 using LangDictionary.Properties;
-using MVVM.Services;
+using MVVM;
 using MVVM.WindowService;
 using System;
 using System.Collections.Generic;

@@ -2,8 +2,8 @@ using DataTypes.EventsArgs;
 using DataTypes.Enums;
 using Database;
 using Database.Controllers;
-using Database.DbModels;
-using Domain.Model;
+using Domain.Client;
+using Domain.Client;
 using Domain.Settings;
 using Helpers;
 using MVVM.CustomControls;
@@ -19,7 +19,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Security.Cryptography;
 using LangDictionary.Properties;
 using DataTypes;
-using MVVM.UserControls;
+using MVVM.CustomControls;
 
 namespace MVVM.Models
 {

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Data.SQLite;
 using Database;
 using SATOEngine;
-using Domain.Entities;
+using Domain;
 using Domain;
 using ClosedXML.Excel;
 using DataTypes.Enums;

@@ -15,7 +15,7 @@ using MessageBox = MVVM.Singleton.MessageBoxSingleton.MessageBoxSingleton;
 using SATOEngine;
 using System.Printing.Interop;
 
-using DataTypes.FilterDataBase;
+using DataTypes;
 using Domain;
 using System.Windows.Markup;
 using System.Windows.Xps.Packaging;

@@ -1,6 +1,6 @@
 using Domain.Client;
 using Helpers;
-using MVVM.Configuration;
+using MVVM;
 using MVVM.CustomControls;
 using MVVM.Models;
 using System;

@@ -12,7 +12,7 @@ using DataTypes.EventsArgs;
 using MVVM.Observer;
 using LangDictionary.Properties;
 using Database;
-using MVVM.Configuration;
+using MVVM;
 using System.Windows;
 using MVVM.WindowService;
 

@@ -113,7 +113,7 @@ namespace MVVM.DataProviders.TelbetorReader.ImportFromXLS.ExcelImport
                 { "Custom1", importXLSDevice.DeviceDescription1 },
                 { "Custom2", importXLSDevice.DeviceDescription2 },
                 { "Custom3", importXLSDevice.DeviceDescription3 },
-                { DataTypes.Enums.Traits.DeviceName.ToString(), importXLSDevice.DeviceName },
+                { DataTypes.Enums.XLSTypes.DeviceName.ToString(), importXLSDevice.DeviceName },
             };
         }
 
@@ -131,7 +131,7 @@ namespace MVVM.DataProviders.TelbetorReader.ImportFromXLS.ExcelImport
                 { "City", importXLClient.ClientCity },
                 { "Address", importXLClient.ClientAddress },
                 { "PhoneNumber", importXLClient.ClientPhoneNumber },
-                { DataTypes.Enums.Traits.ClientName.ToString(), importXLClient.ClientName },
+                { DataTypes.Enums.XLSTypes.ClientName.ToString(), importXLClient.ClientName },
             };
         }
 
@@ -179,7 +179,7 @@ namespace MVVM.DataProviders.TelbetorReader.ImportFromXLS.ExcelImport
 
                 foreach (KeyValuePair<string, string> item in insertValueDictionary)
                 {
-                    if (item.Key != DataTypes.Enums.Traits.DeviceName.ToString())
+                    if (item.Key != DataTypes.Enums.XLSTypes.DeviceName.ToString())
                     {
                         cmd.Parameters.Clear();
                         cmd.Parameters.AddWithValue("@deviceId", importXLSDeviceAfterValidation.DeviceId ?? string.Empty);

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using DataTypes.Enums;
 using Domain.Client;
 using LangDictionary.Properties;
-using MVVM.Converters;
+using MVVM;
 using MVVM.CustomControls;
 using MVVM.Interfaces;
 using MVVM.ViewModels;

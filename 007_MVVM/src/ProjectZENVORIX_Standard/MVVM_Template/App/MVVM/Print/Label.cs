@@ -1,7 +1,7 @@
 using DataTypes;
 using DataTypes.Enums;
 using Domain.Client;
-using MVVM.Converters;
+using MVVM;
 using MVVM.CustomControls;
 using MVVM.Interfaces;
 using MVVM.Models;
