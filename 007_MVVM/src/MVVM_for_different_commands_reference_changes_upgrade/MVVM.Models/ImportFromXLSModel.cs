@@ -625,7 +625,7 @@ namespace MVVM.Models
                 cmd.Parameters.Clear();
                 cmd.Parameters.AddWithValue("@value", item.Value ?? string.Empty);
                 cmd.Parameters.AddWithValue("@key", item.Key);
-                if (item.Key == TreeElementType.Client.ToString())
+                if (item.Key == TREE_TYPES.Client.ToString())
                 {
                     sql = "Update Tree Set Name = @value Where Type = @key";
                     importXLSManager.ExecuteNonQuery(cmd, sql);
@@ -650,7 +650,7 @@ namespace MVVM.Models
                 cmd.Parameters.AddWithValue("@value", item.Value ?? string.Empty);
                 cmd.Parameters.AddWithValue("@key", item.Key);
                 cmd.Parameters.AddWithValue("@deviceId", importXLSDevice.DeviceId ?? string.Empty);
-                if (item.Key == TreeElementType.Device.ToString())
+                if (item.Key == TREE_TYPES.Device.ToString())
                 {
                     sql = "Update Tree Set Name = @value Where Type = @key" + " AND ShortName = @deviceId";
                     importXLSManager.ExecuteNonQuery(cmd, sql);

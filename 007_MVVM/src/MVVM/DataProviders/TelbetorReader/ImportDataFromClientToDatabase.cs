@@ -22,6 +22,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
+using MeterDatabaseSchemaTypes = DataTypes.MeterDatabaseSchemaTypes;
 
 namespace MVVM.DataProviders.TelbetorReader
 {
@@ -74,18 +75,18 @@ namespace MVVM.DataProviders.TelbetorReader
                     if (newTreeStructure)
                     {
                         cmd.CommandText = string.Format("SELECT {0}, {1} FROM Tree WHERE {2} = '{3}' ORDER BY {4} ",
-                                  MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName,
-                                  MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Name,
+                                  MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName,
+                                  MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Name,
                                   MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ElementType,
                                   (int)TREE_TYPES.Client,
-                                  MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName);
+                                  MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName);
 
                     }
                     else
                     {
                         cmd.CommandText = string.Format("SELECT shortName as {0}, name as {1} FROM Tree WHERE typeNode = '{2}' ORDER BY shortName ",
-                                    MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName,
-                                    MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Name,
+                                    MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName,
+                                    MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Name,
                                    (int)TREE_TYPES.Client);
 
                     }
@@ -103,8 +104,8 @@ namespace MVVM.DataProviders.TelbetorReader
                     {
                         importClient = new ImportClient
                         {
-                            ClientId = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_ShortName]),
-                            ClientName = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Name])
+                            ClientId = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_ShortName]),
+                            ClientName = Convert.ToString(rdr[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Name])
                         };
                     }
                 }
@@ -451,11 +452,11 @@ namespace MVVM.DataProviders.TelbetorReader
                 case TREE_TYPES.Localization:
                     {
                         bool validationProgressFailed = false;
-                        var localizationAdress = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value1]),
+                        var localizationAdress = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value1]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Address, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (localizationAdress == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationAdress == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value1]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value1]),
                                                                     TREE_DETAILS_LOCALIZATION_TYPES.Address, patTreeId);
                         }
                         else
@@ -463,11 +464,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var localizationZipCode = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                        var localizationZipCode = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (localizationZipCode == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationZipCode == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
                                                                     TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, patTreeId);
                         }
                         else
@@ -475,22 +476,22 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var localizationCity = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                        var localizationCity = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.City, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (localizationCity == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationCity == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
                                                                     TREE_DETAILS_LOCALIZATION_TYPES.City, patTreeId);
                         }
                         else
                         {
                             validationProgressFailed = true;
                         }
-                        var localizationPhoneNumber = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                        var localizationPhoneNumber = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (localizationPhoneNumber == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationPhoneNumber == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
                                                                     TREE_DETAILS_LOCALIZATION_TYPES.PhoneNumber, patTreeId);
                         }
                         else
@@ -498,11 +499,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var localizationEmail = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                        var localizationEmail = ExamineTreeValidations(TREE_TYPES.Localization, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Email, TREE_DETAILS_DEVICE_TYPES.Default, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (localizationEmail == TREE_VALIDATION_TYPES.PositiveLocalizationValidation || localizationEmail == TREE_VALIDATION_TYPES.PositiveClientValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
                                                                     TREE_DETAILS_LOCALIZATION_TYPES.Email, patTreeId);
                         }
                         else
@@ -525,7 +526,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             }
                         }
                         int contactPersonId = 0;
-                        string contactPersonName = Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]);
+                        string contactPersonName = Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]);
                         if (!string.IsNullOrEmpty(contactPersonName))
                         {
                             Person person = Database.DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.Person).FirstOrDefault(x => x.Status == 0 && x.Type == 4 && x.Name == contactPersonName);
@@ -548,11 +549,11 @@ namespace MVVM.DataProviders.TelbetorReader
                     {
                         bool validationProgressFailed = false;
 
-                        var deviceSerialNumber = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                        var deviceSerialNumber = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.SerialNumber, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceSerialNumber == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value2]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value2]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.SerialNumber, patTreeId);
                         }
                         else
@@ -560,11 +561,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceManufacturer = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                        var deviceManufacturer = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.Manufacturer, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceManufacturer == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value3]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value3]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.Manufacturer, patTreeId);
                         }
                         else
@@ -572,11 +573,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceModel = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                        var deviceModel = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.Model, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceModel == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value4]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value4]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.Model, patTreeId);
                         }
                         else
@@ -584,13 +585,13 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]).Equals("-1"))
+                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]).Equals("-1"))
                         {
-                            var deviceMadeYear = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                            var deviceMadeYear = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
                                                                     TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.MadeYear, TREE_DETAILS_CLIENT_TYPES.Default);
                             if (deviceMadeYear == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                             {
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value5]),
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value5]),
                                                                                     TREE_DETAILS_DEVICE_TYPES.MadeYear, patTreeId);
                             }
                             else
@@ -599,13 +600,13 @@ namespace MVVM.DataProviders.TelbetorReader
                             }
                         }
 
-                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]).Equals("0"))
+                        if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]).Equals("0"))
                         {
-                            var deviceClass = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]),
+                            var deviceClass = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]),
                                                                     TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.DeviceClass, TREE_DETAILS_CLIENT_TYPES.Default);
                             if (deviceClass == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                             {
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value6]),
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value6]),
                                                                                     TREE_DETAILS_DEVICE_TYPES.DeviceClass, patTreeId);
                             }
                             else
@@ -614,11 +615,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             }
                         }
 
-                        var deviceFabricationNumber = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value7]),
+                        var deviceFabricationNumber = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value7]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.DeviceFabricationNumber, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceFabricationNumber == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value7]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value7]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.DeviceFabricationNumber, patTreeId);
                         }
                         else
@@ -626,11 +627,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceAutoTestCycle = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value8]),
+                        var deviceAutoTestCycle = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value8]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.TestInterval, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceAutoTestCycle == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value8]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value8]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.TestInterval, patTreeId);
                         }
                         else
@@ -638,11 +639,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceNominalI = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value9]),
+                        var deviceNominalI = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value9]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.NominalI, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceNominalI == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value9]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value9]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.NominalI, patTreeId);
                         }
                         else
@@ -650,11 +651,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceNominalV = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value10]),
+                        var deviceNominalV = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value10]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.NominalV, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceNominalV == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value10]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value10]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.NominalV, patTreeId);
                         }
                         else
@@ -662,11 +663,11 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceNominalP = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value11]),
+                        var deviceNominalP = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value11]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.NominalP, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceNominalP == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value11]),
+                            AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value11]),
                                                                                 TREE_DETAILS_DEVICE_TYPES.NominalP, patTreeId);
                         }
                         else
@@ -674,15 +675,15 @@ namespace MVVM.DataProviders.TelbetorReader
                             validationProgressFailed = true;
                         }
 
-                        var deviceLastTestDate = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]),
+                        var deviceLastTestDate = ExamineTreeValidations(TREE_TYPES.Device, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]),
                                                                 TREE_DETAILS_LOCALIZATION_TYPES.Default, TREE_DETAILS_DEVICE_TYPES.LastTestDate, TREE_DETAILS_CLIENT_TYPES.Default);
                         if (deviceLastTestDate == TREE_VALIDATION_TYPES.PositiveDeviceValidation)
                         {
-                            if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]).StartsWith("01.01.1970"))
+                            if (!Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]).StartsWith("01.01.1970"))
                             {
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]),
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]),
                                                                                     TREE_DETAILS_DEVICE_TYPES.LastTestDate, patTreeId);
-                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_TYPES.TRE_Value12]),
+                                AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(meterDataRow[MeterDatabaseSchemaTypes.METER_TREE_FIELDS.TRE_Value12]),
                                                                                     TREE_DETAILS_DEVICE_TYPES.DeviceCycleStartDate, patTreeId);
                             }
                             else
@@ -1005,7 +1006,7 @@ namespace MVVM.DataProviders.TelbetorReader
 
                 for (int testsIndex = 0; testsIndex < testsTable.Rows.Count; testsIndex++)
                 {
-                    if (DateTime.TryParse(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_DateTime.ToString()].ToString(), out date))
+                    if (DateTime.TryParse(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_DateTime.ToString()].ToString(), out date))
                     {
                         CalculateCycle calculateCycle = new CalculateCycle();
                         patAnalyzeCommand.CommandType = CommandType.Text;
@@ -1035,7 +1036,7 @@ namespace MVVM.DataProviders.TelbetorReader
                         {
                             int meterId = 0, patInspectorId = 0;
 
-                            var meter = MeterTools.Assembly(Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Meter]));
+                            var meter = MeterTools.Assembly(Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Meter]));
                             Meter existedMeter = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetMeterBySerialNo(meter.SerialNo);
                             if (existedMeter == null)
                             {
@@ -1045,7 +1046,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             {
                                 meterId = existedMeter.Id;
                             }
-                            string inspectorValue = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Inspector]);
+                            string inspectorValue = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Inspector]);
                             Person inspector = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(inspectorValue, PERSON_TYPES.Inspector);
 
                             if (inspector == null)
@@ -1064,15 +1065,15 @@ namespace MVVM.DataProviders.TelbetorReader
                             patAnalyzeCommand.Parameters.AddWithValue("@param2", meterId);
                             patAnalyzeCommand.Parameters.AddWithValue("@param3", patInspectorId);
                             patAnalyzeCommand.Parameters.AddWithValue("@param4",
-                                    Convert.ToInt32(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Evaluate]));
+                                    Convert.ToInt32(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Evaluate]));
                             patAnalyzeCommand.Parameters.AddWithValue("@param5", string.Empty);
                             patAnalyzeCommand.Parameters.AddWithValue("@param6",
-                                    Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_Description]));
+                                    Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_Description]));
                             patAnalyzeCommand.Parameters.AddWithValue("@param7", date);
                             Id = int.Parse(patAnalyzeCommand.ExecuteScalar().ToString());
 
                             calculateCycle.BeginCalculateCycle(patAnalyzeCommand, Id, latestBeginDate);
-                            string valueList = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_TYPES.TES_TestList]);
+                            string valueList = Convert.ToString(testsTable.Rows[testsIndex][MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TES_TestList]);
                             if (valueList?.Length != 0)
                             {
                                 var values = valueList.Split(';').ToList();
@@ -1094,7 +1095,7 @@ namespace MVVM.DataProviders.TelbetorReader
                                                 patAnalyzeCommand.Parameters.AddWithValue("@param2", valueType);
                                                 valueId = int.Parse(patAnalyzeCommand.ExecuteScalar().ToString());
                                                 ImportValues(meterCommand, patAnalyzeCommand, valueId,
-                                                    Convert.ToInt32(testsTable.Rows[testsIndex][$"{MeterDatabaseSchemaTypes.METER_TEST_TYPES.TESk_1_ID}"]), valueType);
+                                                    Convert.ToInt32(testsTable.Rows[testsIndex][$"{MeterDatabaseSchemaTypes.METER_TEST_FIELDS.TESk_1_ID}"]), valueType);
                                             }
                                         }
                                     }

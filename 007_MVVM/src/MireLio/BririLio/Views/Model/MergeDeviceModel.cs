@@ -2,7 +2,7 @@ using DataTypes;
 using Database;
 using DataTypes.EventsArgs;
 using Database.Controllers;
-using Domain.Client;
+using DataTypes.Enums;
 using Domain.Client;
 using Helpers;
 using LangDictionary.Properties;
