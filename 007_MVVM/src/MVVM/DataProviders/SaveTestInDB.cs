@@ -167,7 +167,7 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.IdeltaTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
                         case VALUE_TYPES.ValueIEC:
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_Status", ((Database.Measurement.IECTestResult)test).getVAL_Status().ToString());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_Status", ((int)((Database.Measurement.IECTestResult)test).getVAL_Status()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.IECTestResult)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.IECTestResult)test).getDateTime().ToString(TIME_FORMAT));
                             break;
