@@ -27,7 +27,12 @@ namespace Database.Contexts
                     {
                         new { Key = SETTING_TYPES.LastSelectedClientFile.ToString(), Value = string.Empty },
                         new { Key = SETTING_TYPES.InitialStartup.ToString(), Value = bool.FalseString },
-                        new { Key = SETTING_TYPES.Language.ToString(), Value = LANGUAGE_TYPES.polish.ToString() }
+                        new { Key = SETTING_TYPES.Language.ToString(), Value = LANGUAGE_TYPES.polish.ToString() },
+                        new { Key = SETTING_TYPES.LastSelectedTreeView.ToString(), Value = "Name" },
+                        new { Key = SETTING_TYPES.SortTreeElementsType.ToString(), Value = SORT_TREE_ELEMENTS_TYPE.SortTreeElementsByType.ToString() },
+                        new { Key = SETTING_TYPES.PDFFileNameType.ToString(), Value = "Name" },
+                        new { Key = SETTING_TYPES.IsCatalogContainingPDFOpen.ToString(), Value = bool.FalseString },
+                        new { Key = SETTING_TYPES.IMPORT_PATPLUS_DATA.ToString(), Value = bool.FalseString }
                     });
                 }
             }
