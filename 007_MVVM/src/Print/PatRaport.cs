@@ -56,9 +56,9 @@ namespace MVVM.Print
                     widthPosition = margineLeft;
                     graphics.DrawLine(pen, new PointF(margineLeft, height), new PointF(pageWidth, height));
 
-                    numberOfSkipImage += 1;
                     if (CheckIfEndOfPage(height, pageHeight))
                     {
+                        numberOfSkipImage += 1;
                         DrawVerticalLine(ref graphics, previousPositionHeight, margineLeft, height, false);
                         DrawVerticalLine(ref graphics, previousPositionHeight, pageWidth, height, false);
                         return true;

@@ -277,10 +277,10 @@ namespace MVVM.Print {
 							string fileName = "";
 							switch (savePathSetting.Value) {
 								case "ID":
-									fileName = fbd.SelectedPath + "\\\\ " + IllegalCharactersTool.ReplaceIllegalCharacter(previewTrees[i].ShortName, "_") + ".pdf";
+									fileName = System.IO.Path.Combine(fbd.SelectedPath, IllegalCharactersTool.ReplaceIllegalCharacter(previewTrees[i].ShortName, "_") + ".pdf");
 									break;
 								case "Name":
-									fileName = fbd.SelectedPath + "\\\\ " + IllegalCharactersTool.ReplaceIllegalCharacter(previewTrees[i].Name, "_") + "_" + i.ToString() + ".pdf";
+									fileName = System.IO.Path.Combine(fbd.SelectedPath, IllegalCharactersTool.ReplaceIllegalCharacter(previewTrees[i].Name, "_") + "_" + i.ToString() + ".pdf");
 									break;
 							}
 

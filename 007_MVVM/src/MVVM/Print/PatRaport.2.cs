@@ -219,7 +219,7 @@ namespace MVVM.Print
 				}
 
 				numberOfSkipMeas += valueDetails.Count(a => a.Type == valueDetails[i].Type);
-				i = numberOfSkipMeas;
+				i = numberOfSkipMeas - 1;
 			}
 
 			// linia pionowa dolna od lewej:

@@ -12,7 +12,7 @@ using System.Dynamic;
 
 namespace MVVM.Print
 {
-    public class PatRaport : PrintMain, IPrintRaport
+    public partial class PatRaport : PrintMain, IPrintRaport
     {
 
          private bool DrawVisualTask(ref Graphics graphics, ref float height, int pageWidth, int margineLeft, float enter, float pageHeight, dynamic valueDetails)

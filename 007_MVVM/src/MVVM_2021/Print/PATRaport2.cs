@@ -221,7 +221,7 @@ namespace MVVM.Print
                     DrawTestRow(ref graphics, ref height, margineLeft, enter, pageWidth, name, shortName, unit, getValue(result), limits, verdict);
                 }
                 numberOfSkipMeas = numberOfSkipMeas + valueDetails.Count(x => x.Type == valueDetails[i].Type);
-                i = numberOfSkipMeas;
+                i = numberOfSkipMeas - 1;
             }
 
             numberOfSkipMeas = 0;

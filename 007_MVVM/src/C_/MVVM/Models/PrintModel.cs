@@ -468,7 +468,7 @@ namespace MVVM.Models
                     var testsList = db.DbClient.ClientControllerManager.TestControllers.GetTests();
                     var inspectorList = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.INSPECTOR);
 
-                    InspectorList = inspectorList.Join(testsList, p => p.Id, t => t.InspectorId, (p, t) => p).Distinct().ToList();
+                    InspectorList = inspectorList.Join(testsList, p => (int?)p.Id, t => t.InspectorId, (p, t) => p).Distinct().ToList();
 
                 }
 
@@ -504,7 +504,7 @@ namespace MVVM.Models
                 }
 
 
-                this.changePage += printRaport.PreviewNextPage;
+                this.changePage = printRaport.PreviewNextPage;
                 if (IsPatRaport || IsRaportPAT2)
                 {
                     printRaport.printSettingExtension.Settings = DeviceCheckBoxs.ToList();
@@ -563,7 +563,7 @@ namespace MVVM.Models
                 }
 
 
-                this.changePage += printRaport.PreviewNextPage;
+                this.changePage = printRaport.PreviewNextPage;
                 if (IsPatRaport || IsRaportPAT2)
                 {
                     printRaport.printSettingExtension.Settings = DeviceCheckBoxs.ToList();
@@ -621,7 +621,7 @@ namespace MVVM.Models
                     printRaport.printSettingExtension.Inspector = SelectedInspector;
                 }
 
-                this.changePage += printRaport.PreviewNextPage;
+                this.changePage = printRaport.PreviewNextPage;
                 if (IsPatRaport || IsRaportPAT2)
                 {
                     printRaport.printSettingExtension.Settings = DeviceCheckBoxs.ToList();

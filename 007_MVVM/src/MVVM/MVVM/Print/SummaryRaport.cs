@@ -29,13 +29,28 @@ namespace MVVM.Print
         private int margineRight = 0;
         private bool printAction = false;
         private Image logo = null;
+        private PrintPreviewDialog previewDialog;
 
         public void PrintToPDF()
         {
+            printSettingExtensionReference = printSettingExtension;
+            string path = ChoosePDFFile(out string printer);
+            if (path == null)
+                return;
+            printAction = true;
+            pdoc = new PrintDocument();
+            pdoc.PrintPage += Pdoc_PrintPage;
+            pdoc.EndPrint += Pdoc_EndPrint;
+            PrintToPDFFile(pdoc, printer, path);
+            SaveRaportNumber(SETTING_TYPES.SumarryRaportNumber);
+            correctNumber = 0;
+            currentRaportNumber = 1;
         }
 
         public void PreviewNextPage(object sender, EventArgs e)
         {
+            if (previewDialog != null)
+                previewDialog.PrintPreviewControl.StartPage++;
         }
 
         public bool Print()
@@ -95,7 +110,7 @@ namespace MVVM.Print
                     pdoc.DefaultPageSettings = PageSettings;
                 }
 
-                var dlg = new PrintPreviewDialog();
+                var dlg = previewDialog = new PrintPreviewDialog();
                 pdoc.PrintController = new StandardPrintController();
                 dlg.Document = pdoc;
                 var screenSize = Screen.PrimaryScreen.WorkingArea.Size;
@@ -137,7 +152,7 @@ namespace MVVM.Print
                 e.Graphics.TranslateTransform(printableArea.X, printableArea.Y);
             }
 
-            var width = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Height : (e.PageSettings.Landscape) ? printableArea.Height : printableArea.Width);
+            var width = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Width : (e.PageSettings.Landscape) ? printableArea.Height : printableArea.Width);
             var height = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Height : (e.PageSettings.Landscape) ? printableArea.Width : printableArea.Height);
 
             var margineLeft = e.PageSettings.Margins.Left;
@@ -564,7 +579,7 @@ namespace MVVM.Print
             {
                 var values = dbClient.DbClient.ClientControllerManager.ValueControllers.GetValues();
                 var testesList = from test in tests
-                                 join val in values on test.Id equals val.TestId
+                                 join val in values on (int?)test.Id equals val.TestId
                                  select new { Test = test, Value = val };
 
                 var groupedTestes = testesList.GroupBy(i => i.Value.Type, j => j.Test).Select(grp => ((VALUE_TYPES)grp.Key, grp.Count(x => x.Evaluation == 1), grp.Count()));
@@ -653,7 +668,7 @@ namespace MVVM.Print
                 offsetX += cellWidth;
                 DrawVerticalLine(ref graphics, posR, pageWidth, height);
 
-                skipAutoProecedure = true;
+                skipManual = true;
                 numberOfManual = 0;
                 sumPositive = 0;
                 sumAll = 0;

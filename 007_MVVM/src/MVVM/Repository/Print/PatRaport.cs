@@ -76,7 +76,7 @@ namespace MVVM.Print
 			}
 
 			// Calculo el tamaño de la linea
-			int sizeLine = (int)Math.Floor(pdoc.OriginAtMargins ? margenesDibujo.Height : e.PageSettings.Landscape ? areaImprimible.Height : areaImprimible.Width);
+			int sizeLine = (int)Math.Floor(pdoc.OriginAtMargins ? margenesDibujo.Width : e.PageSettings.Landscape ? areaImprimible.Height : areaImprimible.Width);
 			float pageHeight = (int)Math.Floor(pdoc.OriginAtMargins ? margenesDibujo.Height : e.PageSettings.Landscape ? areaImprimible.Width : areaImprimible.Height);
 			// Margenes
 			int margineLeft = e.PageSettings.Margins.Left;
@@ -174,10 +174,10 @@ namespace MVVM.Print
 							switch (setting.Value)
 							{
 								case "ID":
-									path = dialog.SelectedPath + "\\\\ " + IllegalCharactersTool.ReplaceIllegalCharacter(tree[i].ShortName, "_") + ".pdf";
+									path = System.IO.Path.Combine(dialog.SelectedPath, IllegalCharactersTool.ReplaceIllegalCharacter(tree[i].ShortName, "_") + ".pdf");
 									break;
 								case "Name":
-									path = dialog.SelectedPath + "\\\\ " + IllegalCharactersTool.ReplaceIllegalCharacter(tree[i].Name, "_") + "_" + i + ".pdf";
+									path = System.IO.Path.Combine(dialog.SelectedPath, IllegalCharactersTool.ReplaceIllegalCharacter(tree[i].Name, "_") + "_" + i + ".pdf");
 									break;
 							}
 
@@ -317,7 +317,7 @@ namespace MVVM.Print
 						return false;
 					}
 					numberOfSkipDevice++;
-					CheckIfNextDeviceHaveTest(device, index + 1, dbCon);
+					return CheckIfNextDeviceHaveTest(device, index + 1, dbCon);
 				}
 				else
 				{

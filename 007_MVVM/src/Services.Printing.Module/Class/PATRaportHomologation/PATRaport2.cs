@@ -58,7 +58,7 @@ namespace MVVM.Print
                 e.Graphics.TranslateTransform(printableArea.X, printableArea.Y);
             }
 
-            int pageWidth = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Height :
+            int pageWidth = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Width :
                 (e.PageSettings.Landscape ? printableArea.Height : printableArea.Width));
 
             int pageHeight = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Height :

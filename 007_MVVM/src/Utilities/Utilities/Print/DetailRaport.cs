@@ -101,6 +101,17 @@ namespace MVVM.Print
 
         public void PrintToPDF()
         {
+            printSettingExtensionReference = printSettingExtension;
+            string path = ChoosePDFFile(out string printer);
+            if (path == null)
+                return;
+            printAction = true;
+            pdoc = new PrintDocument();
+            pdoc.PrintPage += Pdoc_PrintPage;
+            PrintToPDFFile(pdoc, printer, path);
+            SaveRaportNumber(SETTING_TYPES.SET_Print_RaportId);
+            correctNumber = 0;
+            currentRaportNumber = 1;
         }
 
 
@@ -733,7 +744,7 @@ namespace MVVM.Print
                 e.Graphics.TranslateTransform(printableArea.X, printableArea.Y);
             }
             int pageHeight = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Height : (e.PageSettings.Landscape ? printableArea.Width : printableArea.Height));
-            int pageWidth = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Height : (e.PageSettings.Landscape ? printableArea.Height : printableArea.Width));
+            int pageWidth = (int)Math.Floor(pdoc.OriginAtMargins ? marginBounds.Width : (e.PageSettings.Landscape ? printableArea.Height : printableArea.Width));
             int margineLeft = e.PageSettings.Margins.Left;
             int margineRight = e.PageSettings.Margins.Right;
             int margineTop = e.PageSettings.Margins.Top;

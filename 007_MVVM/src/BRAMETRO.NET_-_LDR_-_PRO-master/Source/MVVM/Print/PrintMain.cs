@@ -53,7 +53,7 @@ namespace MVVM.Print
             }
             set
             {
-                var leftMarginModel = new Setting { Key = "MarginLeft", Value = _leftMargin.ToString() };
+                var leftMarginModel = new Setting { Key = "MarginLeft", Value = value.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
                         .GetSettingByType(SETTING_TYPES.MARGINLEFT) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.AddSetting(leftMarginModel);
@@ -76,7 +76,7 @@ namespace MVVM.Print
             }
             set
             {
-                var rightMarginModel = new Setting { Key = "MarginRight", Value = _rightMargin.ToString() };
+                var rightMarginModel = new Setting { Key = "MarginRight", Value = value.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
                         .GetSettingByType(SETTING_TYPES.MARGINRIGHT) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
@@ -100,7 +100,7 @@ namespace MVVM.Print
             }
             set
             {
-                var topMarginModel = new Setting { Key = "MarginTop", Value = _topMargin.ToString() };
+                var topMarginModel = new Setting { Key = "MarginTop", Value = value.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
                         .GetSettingByType(SETTING_TYPES.MARGINTOP) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.AddSetting(topMarginModel);
@@ -123,7 +123,7 @@ namespace MVVM.Print
             }
             set
             {
-                var bottomMarginModel = new Setting { Key = "MarginBottom", Value = _bottomMargin.ToString() };
+                var bottomMarginModel = new Setting { Key = "MarginBottom", Value = value.ToString() };
                 if (DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
                         .GetSettingByType(SETTING_TYPES.MARGINBOTTOM) == null)
                     DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers
@@ -1198,6 +1198,44 @@ namespace MVVM.Print
                 Logger.LogError(e);
                 return new Test[0];
             }
+        }
+
+        // Saving a report as a PDF file: the "Microsoft Print to PDF" printer and a file named after the selected element
+        // (ID or name, as chosen in the print window) in the folder the user picks; null when there is no printer or no folder.
+        protected string ChoosePDFFile(out string printer)
+        {
+            printer = GetAllAvailablePrinters().FirstOrDefault(x => x.Contains("Microsoft Print To PDF") || x.Contains("Microsoft Print to PDF"));
+            if (printer == null)
+            {
+                new WindowService.MessagePopupWindow(LangDictionary.Properties.Resource.Warning, LangDictionary.Properties.Resource.MicrosoftPrintToPDFWasNotDetected, MESSAGE_POPUP_TYPES.Ok).ShowDialog();
+                return null;
+            }
+            using (var dialog = new FolderBrowserDialog())
+            {
+                dialog.Description = LangDictionary.Properties.Resource.SelectTheFolderToExportThePDFFile;
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return null;
+                var settingControllers = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers;
+                Setting openFolder = settingControllers.GetSettingByType(SETTING_TYPES.IsCatalogContainingPDFOpen);
+                if (openFolder != null && Convert.ToBoolean(openFolder.Value))
+                    System.Diagnostics.Process.Start(dialog.SelectedPath);
+                Tree tree = printSettingExtensionReference.TreeSelected;
+                string name = settingControllers.GetSettingByType(SETTING_TYPES.PDFFileNameType)?.Value == "Name" ? tree.Name : tree.ShortName;
+                return System.IO.Path.Combine(dialog.SelectedPath, IllegalCharactersTool.ReplaceIllegalCharacter(name, "_") + ".pdf");
+            }
+        }
+
+        protected void PrintToPDFFile(PrintDocument document, string printer, string path)
+        {
+            PrinterSettings printerSettings = new PrinterSettings { PrinterName = printer, PrintToFile = true, PrintFileName = path };
+            document.PrintController = new StandardPrintController();
+            document.PrinterSettings = printerSettings;
+            if (PageSettings != null)
+                document.DefaultPageSettings = PageSettings;
+            PaperSize sizeA4 = printerSettings.PaperSizes.Cast<PaperSize>().FirstOrDefault(size => size.Kind == PaperKind.A4);
+            if (sizeA4 != null)
+                document.DefaultPageSettings.PaperSize = sizeA4;
+            document.Print();
         }
     }
 

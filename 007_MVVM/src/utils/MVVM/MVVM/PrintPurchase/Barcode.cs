@@ -105,51 +105,15 @@ namespace MVVM.Print
 					page.MaxWidth = page.Width;
 					page.MaxHeight = page.Height;
 					PaperType = printerCoreSetting.PaperType;
-					printTicket.PageMediaSize = new PageMediaSize(printerCoreSetting.PaperType, fixedDocument.DocumentPaginator.PageSize.Height,
-						fixedDocument.DocumentPaginator.PageSize.Width);
+					printTicket.PageMediaSize = new PageMediaSize(printerCoreSetting.PaperType, fixedDocument.DocumentPaginator.PageSize.Width,
+						fixedDocument.DocumentPaginator.PageSize.Height);
 					if (list2.Count <= 0)
 					{
 						continue;
 					}
 
-					TreeDetails treeDetails = list2.FirstOrDefault((TreeDetails x) => x.Key == "AutoTestMethod");
-					TreeDetails treeDetails2 = list2.FirstOrDefault((TreeDetails x) => x.Key == "TestInterval");
-					TreeDetails treeDetails3 = list2.FirstOrDefault((TreeDetails x) => x.Key == "DeviceClass");
-					string locationOfDevice = GetLocationOfDevice(treeElementID, databaseConnection2.DbClient.ClientControllerManager);
-					if (treeDetails != null)
-					{
-						serialNumber = treeDetails.Value;
-					}
-
-					if (treeDetails2 != null)
-					{
-						deviceClass = treeDetails2.Value;
-					}
-
-					if (treeDetails3 != null)
-					{
-						if (treeDetails3.Value.Contains("I"))
-						{
-							subClass = RomanNumerals.RomanToInteger(treeDetails3.Value).ToString();
-						}
-						else
-						{
-							subClass = treeDetails3.Value;
-						}
-					}
-
-					string text = locationOfDevice.Replace('/', '\\');
-					string text2 = string.Empty;
-					string[] array2 = text.Split('\\');
-					for (int j = 0; j < array2.Length - 1; j++)
-					{
-						string text3 = array2[j];
-						text2 = text2 + text3 + "\\";
-					}
-
 					Tree treeById = databaseConnection2.DbClient.ClientControllerManager.TreeControllers.GetTreeById(treeElementID);
-					string barCodeText = "1#" + serialNumber + "#" + treeById.ShortName + "#" + text2 + "#" + treeById.Name + "#"
-					                     + deviceClass + subClass + "# #";
+					string barCodeText = BarcodeCode.QRText(treeById, list2, databaseConnection2.DbClient.ClientControllerManager);
 					Image bitmap = null;
 					if (barcode)
 					{
@@ -157,16 +121,7 @@ namespace MVVM.Print
 					}
 					else
 					{
-						using (QRCodeGenerator qRCodeGenerator = new QRCodeGenerator())
-						{
-							using (QRCodeData data = qRCodeGenerator.CreateQrCode(barCodeText, QRCodeGenerator.ECCLevel.L))
-							{
-								using (QRCode qRCode = new QRCode(data))
-								{
-									bitmap = qRCode.GetGraphic(20);
-								}
-							}
-						}
+						bitmap = BarcodeCode.QRImage(barCodeText);
 					}
 
 					BitmapImage bitmapImage = null;
@@ -227,30 +182,6 @@ namespace MVVM.Print
 
 		#region Private Function
 
-		private string GetLocationOfDevice(int? id, ClientControllerManager dbController)
-		{
-			string result = null;
-			Tree treeById = dbController.TreeControllers.GetTreeById(id);
-			if (!treeById.ParentId.HasValue)
-			{
-				result = treeById.ShortName + "/";
-			}
-			else
-			{
-				result = GetLocationOfDevice(treeById.ParentId, dbController);
-				if (treeById.Type == 2)
-				{
-					result += treeById.ShortName;
-				}
-				else
-				{
-					result = result + treeById.ShortName + "/";
-				}
-			}
-
-			return result;
-		}
-
 		private object PrepareData(Tree itemNode, BitmapImage code)
 		{
 			using (DatabaseConnection databaseConnection = new DatabaseConnection())
@@ -258,7 +189,7 @@ namespace MVVM.Print
 				ClientControllerManager dbController = databaseConnection.DbClient.ClientControllerManager;
 				var temp = new
 				{
-					LocationString = GetLocationOfDevice(itemNode.Id, dbController),
+					LocationString = BarcodeCode.GetLocationOfDevice(itemNode.Id, dbController),
 					Code = code,
 					Name = itemNode.Name
 				};
@@ -298,20 +229,7 @@ namespace MVVM.Print
 
 		public Bitmap BarCodeGenerator(string barCodeText, float size)
 		{
-			settings = new BarcodeSettings();
-			settings.Type = BarCodeType.Code128;
-			settings.Data = barCodeText;
-			settings.X = size;
-			settings.Y = size;
-			settings.ShowTextOnBottom = false;
-			settings.ShowText = false;
-			Image image = new BarCodeGenerator(settings).GenerateImage();
-			Bitmap image2 = new Bitmap(image);
-			Rectangle rectangle = new Rectangle(0, 12, image.Width, image.Height);
-			Bitmap bitmap = new Bitmap(rectangle.Width, rectangle.Height);
-			Graphics.FromImage(bitmap)
-				.DrawImage(image2, -rectangle.X, -rectangle.Y);
-			return bitmap;
+			return BarcodeCode.Code128(barCodeText, size);
 		}
 
 		#endregion

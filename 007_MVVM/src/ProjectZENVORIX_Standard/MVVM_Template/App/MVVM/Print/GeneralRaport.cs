@@ -32,7 +32,7 @@ namespace MVVM.Print
             {
                 e.Graphics.TranslateTransform(printableArea.X, printableArea.Y);
             }
-            int pWidth = (int)Math.Floor(pdoc.OriginAtMargins ? pageBounds.Height : (e.PageSettings.Landscape ? printableArea.Height : printableArea.Width)),
+            int pWidth = (int)Math.Floor(pdoc.OriginAtMargins ? pageBounds.Width : (e.PageSettings.Landscape ? printableArea.Height : printableArea.Width)),
                 pHeight = (int)Math.Floor(pdoc.OriginAtMargins ? pageBounds.Height : (e.PageSettings.Landscape ? printableArea.Width : printableArea.Height)),
                 left = e.PageSettings.Margins.Left,
                 right = e.PageSettings.Margins.Right,
@@ -92,6 +92,17 @@ namespace MVVM.Print
 
         public void PrintToPDF()
         {
+            printSettingExtensionReference = printSettingExtension;
+            string path = ChoosePDFFile(out string printer);
+            if (path == null)
+                return;
+            printAction = true;
+            pdoc = new PrintDocument();
+            pdoc.PrintPage += Pdoc_PrintPage;
+            PrintToPDFFile(pdoc, printer, path);
+            SaveRaportNumber(SETTING_TYPES.Current_raport_number);
+            correctNumber = 0;
+            currentRaportNumber = 1;
         }
 
         public bool Print()
@@ -153,6 +164,56 @@ namespace MVVM.Print
 
             height = heightFirstEnter;
 
+            return false;
+        }
+
+        // The body of the general report: one row per test of the selected elements (ID, location, test date, next test date,
+        // verdict), under a header row, continued on the next page when the page is full.
+        protected override bool PrintInspection(ref Graphics graphics, ref float height, int pageWidth, int margineLeft, float enter, float pageHeight)
+        {
+            int sizeOfColumn = (pageWidth - margineLeft) / 5;
+            float top = height;
+            graphics.DrawLine(pen, new PointF(margineLeft, height), new PointF(pageWidth, height));
+            DrawRow(ref graphics, ref height, margineLeft, enter, new GeneralRaportExtension
+            {
+                Id = Resource.ID,
+                Localization = Resource.Localization,
+                TestDate = Resource.TestDate,
+                NextTestDate = Resource.TestNextDate,
+                Evaluation = Resource.Verdict
+            }, sizeOfColumn);
+            graphics.DrawLine(pen, new PointF(margineLeft, height), new PointF(pageWidth, height));
+            bool morePages = false;
+            using (var db = new Database.DatabaseConnection())
+            {
+                var dbController = db.DbClient.ClientControllerManager;
+                Test[] tests = GetTreeElementTest(GetTreeDevice(), db).OrderBy(x => x.TreeId).ThenBy(x => x.TestDate).ToArray();
+                for (; numberOfSkipTest < tests.Length && !morePages; numberOfSkipTest++)
+                {
+                    Test test = tests[numberOfSkipTest];
+                    Tree device = dbController.TreeControllers.GetTreeById(test.TreeId);
+                    string nextTestDate = dbController.TreeDetailsControllers.GetTreeDetails()
+                        .Where(x => x.TreeId == device.Id && x.Key == "DateOfNextTest").Select(x => x.Value).FirstOrDefault();
+                    DrawRow(ref graphics, ref height, margineLeft, enter, new GeneralRaportExtension
+                    {
+                        Id = device.ShortName,
+                        Localization = GetLocationOfDevice(device.Id, ref dbController),
+                        TestDate = test.TestDate.ToString(DataTypes.Constants.DateFormat),
+                        NextTestDate = DateTime.TryParse(nextTestDate, out DateTime next) ? next.ToString(DataTypes.Constants.DateFormat) : nextTestDate,
+                        Evaluation = Dictionary.VerdictDictionary.GetValueName((EVALUATION)test.Evaluation)
+                    }, sizeOfColumn);
+                    graphics.DrawLine(pen, new PointF(margineLeft, height), new PointF(pageWidth, height));
+                    morePages = CheckIfEndOfPage(height, pageHeight) && numberOfSkipTest < tests.Length - 1;
+                }
+            }
+            for (int column = 0; column < 5; column++)
+                DrawVerticalLine(ref graphics, top, margineLeft + column * sizeOfColumn, height);
+            DrawVerticalLine(ref graphics, top, pageWidth, height);
+            if (morePages)
+                return true;
+            numberOfSkipTest = 0;
+            height += enter;
+            PrintApproved(ref graphics, ref height, pageWidth, margineLeft, enter, pageHeight);
             return false;
         }
 

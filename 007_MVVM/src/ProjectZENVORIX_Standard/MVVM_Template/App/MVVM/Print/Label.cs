@@ -93,8 +93,8 @@ namespace MVVM.Print
 
                 printTicket.PageMediaSize = new System.Printing.PageMediaSize(
                     printerCoreSetting.PaperType,
-                    fd.DocumentPaginator.PageSize.Height,
-                    fd.DocumentPaginator.PageSize.Width);
+                    fd.DocumentPaginator.PageSize.Width,
+                    fd.DocumentPaginator.PageSize.Height);
 
                 #endregion PAPER
 
