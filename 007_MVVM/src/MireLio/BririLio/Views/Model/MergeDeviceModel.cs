@@ -2,7 +2,7 @@ using DataTypes;
 using Database;
 using DataTypes.EventsArgs;
 using Database.Controllers;
-using Database.DbModels;
+using Domain.Client;
 using Domain.Client;
 using Helpers;
 using LangDictionary.Properties;
@@ -115,7 +115,7 @@ namespace MVVM.Models
                 {
                     TreeDatabaseManager treeManager = new TreeDatabaseManager();
                     var cm = dbConnection.DbClient.ClientControllerManager;
-                    var treeList = cm.TreeControllers.GetTrees().Where(x => x.Id != currentTree.Id && x.Type == (int)TEST_ELEMENT_TYPE.DEVICE).ToArray();
+                    var treeList = cm.TreeControllers.GetTrees().Where(x => x.Id != currentTree.Id && x.Type == (int)TREE_TYPES.Device).ToArray();
 
 
                     for (int i = 0; i < treeList.Length; i++)

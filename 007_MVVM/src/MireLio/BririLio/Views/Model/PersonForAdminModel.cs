@@ -2,8 +2,8 @@ using DataTypes.EventsArgs;
 using DataTypes.Enums;
 using Database;
 using Database.Controllers;
-using Database.DbModels;
-using Domain.Model;
+using Domain.Client;
+using Domain.Client;
 using Domain.Settings;
 using Helpers;
 using MVVM.CustomControls;
@@ -19,7 +19,7 @@ using System.Runtime.Remoting.Messaging;
 using System.Security.Cryptography;
 using LangDictionary.Properties;
 using DataTypes;
-using MVVM.UserControls;
+using MVVM.CustomControls;
 
 namespace MVVM.Models
 {
@@ -118,7 +118,7 @@ namespace MVVM.Models
         {
             try
             {
-                var messagePopup = new MessagePopupWindow(Resource.Warning, Resource.DeletePersonInfo, DataTypes.Enums.MESSAGE_POPUP_TYPES.OKCANCEL);
+                var messagePopup = new MessagePopupWindow(Resource.Warning, Resource.DeletePersonInfo, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK_Cancel);
                 if (messagePopup.ShowDialog())
                 {
                     var  data = PersonsList.FirstOrDefault(x => x.Person.Id == id);
@@ -180,7 +180,7 @@ namespace MVVM.Models
                             continue;
                         }
                         updateFail = true;
-                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + tmpPerson.Login, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + tmpPerson.Login, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                         messagePopup.ShowDialog();
                         return false;
                     }
