@@ -1,9 +1,13 @@
 using System.Drawing;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 using Database;
 using Domain.Client;
 using LangDictionary.Properties;
+
+// The print tests drive this report through its print-page handler.
+[assembly: InternalsVisibleTo("MVVM.Tests")]
 
 namespace MVVM.Print
 {

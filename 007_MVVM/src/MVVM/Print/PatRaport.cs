@@ -1,6 +1,6 @@
 using ClosedXML.Excel;
 using DataTypes;
-using Helpers.CertificateValidator;
+using Helpers;
 using LangDictionary.Properties;
 using MVVM;
 using MVVM;

@@ -42,7 +42,7 @@ namespace MVVM.Print
             pdoc.PrintPage += Pdoc_PrintPage;
             pdoc.EndPrint += Pdoc_EndPrint;
             PrintToPDFFile(pdoc, printer, path);
-            SaveRaportNumber(SETTING_TYPES.SumarryRaportNumber);
+            SaveRaportNumber(SETTING_TYPES.NumberSummaryRaport);
             correctNumber = 0;
             currentRaportNumber = 1;
         }

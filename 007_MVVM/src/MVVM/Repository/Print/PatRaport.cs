@@ -151,7 +151,7 @@ namespace MVVM.Print
 					if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 					{
 						printSettingExtensionReference = printSettingExtension;
-						if (Convert.ToBoolean(DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.IsCatalogContainingPDFOpen).Value))
+						if (Convert.ToBoolean(DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.IsCatalogContainingPDFOpen).Value))
 						{
 							System.Diagnostics.Process.Start(dialog.SelectedPath);
 						}

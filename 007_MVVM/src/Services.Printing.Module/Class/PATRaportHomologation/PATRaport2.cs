@@ -2,7 +2,7 @@ using Domain.Client;
 using Domain;
 using Domain;
 using Helpers;
-using Helpers.FeaturesNamespace;
+using Helpers;
 using LangDictionary.Properties;
 using MVVM.CustomControls;
 using MVVM.Interfaces;

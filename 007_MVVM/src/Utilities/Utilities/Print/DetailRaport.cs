@@ -109,7 +109,7 @@ namespace MVVM.Print
             pdoc = new PrintDocument();
             pdoc.PrintPage += Pdoc_PrintPage;
             PrintToPDFFile(pdoc, printer, path);
-            SaveRaportNumber(SETTING_TYPES.SET_Print_RaportId);
+            SaveRaportNumber(SETTING_TYPES.NumberDetailRaport);
             correctNumber = 0;
             currentRaportNumber = 1;
         }

@@ -884,6 +884,8 @@ namespace MVVM.Print
         }
         protected Tree[] GetTreeChildElement(Tree[] treesElement, DatabaseConnection dbCon)
         {
+            printSettingExtensionReference.StartDate = printSettingExtensionReference.StartDate.Date;
+            printSettingExtensionReference.EndDate = printSettingExtensionReference.EndDate.Date + new TimeSpan(23, 59, 59);
             try
             {
                 IQueryable<Test> testValue = dbCon.DbClient.ClientControllerManager.TestControllers.GetTests();
@@ -1043,6 +1045,8 @@ namespace MVVM.Print
 
         protected Test[] GetTreeElementTest(Tree[] treesElement, DatabaseConnection dbCon)
         {
+            printSettingExtensionReference.StartDate = printSettingExtensionReference.StartDate.Date;
+            printSettingExtensionReference.EndDate = printSettingExtensionReference.EndDate.Date + new TimeSpan(23, 59, 59);
             try
             {
                 IQueryable<Test> testValue = dbCon.DbClient.ClientControllerManager.TestControllers.GetTests();

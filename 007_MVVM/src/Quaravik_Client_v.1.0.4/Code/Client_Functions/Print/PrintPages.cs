@@ -11,7 +11,7 @@ using Spire.Barcode;
 using System.Windows.Interop;
 using System.Windows.Forms;
 using WF = System.Windows.Forms;
-using MessageBox = MVVM.Singleton.MessageBoxSingleton.MessageBoxSingleton;
+using MessageBox = MVVM.WindowService.MessagePopupWindow;
 using SATOEngine;
 using System.Printing.Interop;
 

@@ -100,7 +100,7 @@ namespace MVVM.Print
             pdoc = new PrintDocument();
             pdoc.PrintPage += Pdoc_PrintPage;
             PrintToPDFFile(pdoc, printer, path);
-            SaveRaportNumber(SETTING_TYPES.Current_raport_number);
+            SaveRaportNumber(SETTING_TYPES.NumberGeneralRaport);
             correctNumber = 0;
             currentRaportNumber = 1;
         }

@@ -39,7 +39,7 @@ namespace MVVM.Print
         {
             Tree[] findSelected = null;
 
-            if (node.Type != (int)TreeType.TStatement)
+            if (node.Type != (int)TREE_TYPES.Device)
             {
                 using (var db = new Database.DatabaseConnection())
                 {
