@@ -313,7 +313,7 @@ namespace MVVM.Print
                 var results = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(SETTING_TYPES.RaportNumbering);
                 if (results != null)
                 {
-                    if (Convert.ToBoolean(results.Value))
+                    if (Convert.ToBoolean(results.Value) && correctNumber != 0)
                     {
                         SettingController settingController = new SettingController();
                         var settingToUpdate = new Setting()
