@@ -83,7 +83,7 @@ namespace MVVM.Models
 
                 int port;
                 int.TryParse(portString, out port);
-                SMTP smtp = new SMTP(host, username, port, password);
+                Helpers.SMTP smtp = new Helpers.SMTP(host, username, port, password);
                 await smtp.SendMail(email, "Test", "Test", DisplaySMTPExceptionMessage);
             }
             catch (Exception ex)
