@@ -146,7 +146,7 @@ namespace MVVM.Tests
             while (type.GetMethod("Pdoc_PrintPage", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly) == null)
                 type = type.BaseType;
             MethodInfo printPage = type.GetMethod("Pdoc_PrintPage", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-            type.GetField("pdoc", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(report, new PrintDocument());
+            type.GetField("pdoc", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(report, new PrintDocument());
             int pages = 0;
             bool morePages;
             do
@@ -294,6 +294,29 @@ namespace MVVM.Tests
             Assert.Equal(1, PagePrinter.Print(report, report.Texts));
             int sum = report.Texts.IndexOf(LangDictionary.Properties.Resource.SumTestedDevices);
             Assert.Equal("2", report.Texts[sum + 1]);
+        }
+
+        private class ScheduleRecorder : PrintSchedule
+        {
+            public readonly List<string> Texts = new List<string>();
+            public ScheduleRecorder(ScheduleElement[] elements) : base(elements) { }
+            protected override bool DrawStringInRectangle(ref Graphics graphics, string text, float x, ref float y, int size, float enter, bool inCenter = false, bool isBoldFont = false)
+            {
+                Texts.Add(text);
+                return base.DrawStringInRectangle(ref graphics, text, x, ref y, size, enter, inCenter, isBoldFont);
+            }
+        }
+
+        [Fact]
+        public void ScheduleGoesOnOverPagesWithEachDeviceOnce()
+        {
+            ScheduleElement[] elements = Enumerable.Range(1, 60).Select(i => new ScheduleElement
+            {
+                IdClient = "K0001", IdDevice = "Urz" + i.ToString("00000"), Localization = "K0001/Obi00001", Date = "2026-01-01", Evaluation = "OK", NextTestDate = "2027-01-01"
+            }).ToArray();
+            var schedule = new ScheduleRecorder(elements);
+            Assert.True(PagePrinter.Print(schedule) > 1);
+            Assert.All(elements, x => Assert.Single(schedule.Texts, x.IdDevice));
         }
 
         [Fact]
