@@ -39,7 +39,7 @@ namespace MVVM.Print
         {
             Tree[] findSelected = null;
 
-            if (node.Type != (int)TreeType.TStatement)
+            if (node.Type != (int)TREE_TYPES.Device)
             {
                 using (var db = new Database.DatabaseConnection())
                 {
@@ -93,8 +93,8 @@ namespace MVVM.Print
 
                 printTicket.PageMediaSize = new System.Printing.PageMediaSize(
                     printerCoreSetting.PaperType,
-                    fd.DocumentPaginator.PageSize.Height,
-                    fd.DocumentPaginator.PageSize.Width);
+                    fd.DocumentPaginator.PageSize.Width,
+                    fd.DocumentPaginator.PageSize.Height);
 
                 #endregion PAPER
 
