@@ -1,0 +1,65 @@
+// Stand-in for DaslFetcher.Meters (the maker's meter-communication library): a remote meter.
+// The stand-in's meter is a results JSON file the user supplies (see DataProviders.Fetcher); no data is made up here.
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using DaslFetcher.CommunicationHandlers.FetcherEventArgs;
+
+namespace DaslFetcher.Meters
+{
+    public class MeterBasicInformation
+    {
+        public string MeterName { get; set; }
+        public string SerialNumber { get; set; }
+    }
+
+    public class Meter
+    {
+        private volatile bool _cancelled;
+
+        public Meter(string resultsFile)
+        {
+            ResultsFile = resultsFile;
+            var parts = Path.GetFileNameWithoutExtension(resultsFile).Split('_');
+            BasicInformation = new MeterBasicInformation
+            {
+                MeterName = parts[0],
+                SerialNumber = parts.Length > 1 ? parts[1] : string.Empty
+            };
+        }
+
+        public string ResultsFile { get; }
+        public MeterBasicInformation BasicInformation { get; }
+        public string LastSettings { get; private set; }
+
+        public event EventHandler<RemoteCotrollEventArgs> RemoteControllReceived;
+        public event EventHandler<OperationErrorEventArgs> OperationError;
+
+        /// <summary>Starts the remote procedure; the meter answers with the content of its results file.</summary>
+        public void RemoteControll(string settings)
+        {
+            LastSettings = settings;
+            _cancelled = false;
+            Task.Run(() =>
+            {
+                string response;
+                try
+                {
+                    response = File.ReadAllText(ResultsFile);
+                }
+                catch (Exception e)
+                {
+                    OperationError?.Invoke(this, new OperationErrorEventArgs(e.Message));
+                    return;
+                }
+                if (!_cancelled)
+                    RemoteControllReceived?.Invoke(this, new RemoteCotrollEventArgs(response));
+            });
+        }
+
+        public void CancelRemoteControll()
+        {
+            _cancelled = true;
+        }
+    }
+}
