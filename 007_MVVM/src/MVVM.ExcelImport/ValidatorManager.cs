@@ -50,7 +50,7 @@ namespace MVVM.ExcelImport
             return null;
         }
 
-        public bool AreRequiredFieldInExcel(OleDbDataReader reader, XLSTypes[] param, Dictionary<XLSTypes, string> _traitWithSelectedXLSColumn)
+        public bool AreRequiredFieldInExcel(System.Data.Common.DbDataReader reader, XLSTypes[] param, Dictionary<XLSTypes, string> _traitWithSelectedXLSColumn)
         {
             foreach (var xlsType in param)
             {

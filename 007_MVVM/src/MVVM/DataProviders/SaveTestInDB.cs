@@ -210,14 +210,14 @@ namespace MVVM.DataProviders
                         case VALUE_TYPES.R_RCD:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_IaSinNegative", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_IaSinNegative());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_IaSinPositive", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_IaSinPositive());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive05x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative05x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative05x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive05x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive1x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative1x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative1x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive1x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive2x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative2x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative2x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive2x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive5x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative5x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative5x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive5x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive05x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive05x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative05x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative05x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive1x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive1x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative1x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative1x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive2x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive2x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative2x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative2x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive5x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinPositive5x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative5x", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_taSinNegative5x());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_Metod", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_Metod());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_Idn", ((Database.Measurement.RCDTestResult)test).getVAL_RCD_Idn());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.RCDTestResult)test).getVAL_Verdict()).ToString());
@@ -226,14 +226,14 @@ namespace MVVM.DataProviders
                         case VALUE_TYPES.P_RCD:
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_IaSinNegative", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_IaSinNegative());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_IaSinPositive", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_IaSinPositive());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive05x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative05x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative05x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive05x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive1x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative1x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative1x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive1x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive2x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative2x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative2x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive2x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive5x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative5x());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative5x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive5x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive05x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive05x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative05x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative05x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive1x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive1x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative1x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative1x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive2x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive2x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative2x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative2x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinPositive5x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinPositive5x());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_taSinNegative5x", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_taSinNegative5x());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_Metod", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_Metod());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_RCD_Idn", ((Database.Measurement.PRCDTestResult)test).getVAL_RCD_Idn());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.PRCDTestResult)test).getVAL_Verdict()).ToString());
@@ -290,10 +290,9 @@ namespace MVVM.DataProviders
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.RisoLNW)test).getDateTime().ToString(TIME_FORMAT));
                             break;
                         case VALUE_TYPES.RISO_PEW:
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RPE_RPE_Value", ((Database.Measurement.RisoPEW)test).getVAL_RISO_RISO());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RPE_RPE_Limit", ((Database.Measurement.RisoPEW)test).getVAL_RISO_RISO_Limit());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RPE_TestMetod", ((Database.Measurement.RisoPEW)test).getVAL_RISO_Un());
-                            AddValue(patAnalyzeCommand, valueId, @"VAL_RPE_In", ((Database.Measurement.RisoPEW)test).getVAL_RISO_Un());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RISO_RISO_Value", ((Database.Measurement.RisoPEW)test).getVAL_RISO_RISO());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RISO_RISO_Limit", ((Database.Measurement.RisoPEW)test).getVAL_RISO_RISO_Limit());
+                            AddValue(patAnalyzeCommand, valueId, @"VAL_RISO_Un", ((Database.Measurement.RisoPEW)test).getVAL_RISO_Un());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_Verdict", ((int)((Database.Measurement.RisoPEW)test).getVAL_Verdict()).ToString());
                             AddValue(patAnalyzeCommand, valueId, @"VAL_DateTime", ((Database.Measurement.RisoPEW)test).getDateTime().ToString(TIME_FORMAT));
 

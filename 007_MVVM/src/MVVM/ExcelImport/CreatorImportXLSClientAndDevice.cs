@@ -27,7 +27,7 @@ namespace MVVM.ExcelImport
             DataTypes.Enums.XLSTypes.DeviceId
         };
 
-        public ImportClient CheckImportXLSElement(ref OleDbDataReader reader, ImportClient importXLSClient, Dictionary<DataTypes.Enums.XLSTypes, string> validateRequiedSelectedValue, 
+        public ImportClient CheckImportXLSElement(ref System.Data.Common.DbDataReader reader, ImportClient importXLSClient, Dictionary<DataTypes.Enums.XLSTypes, string> validateRequiedSelectedValue, 
             Dictionary<DataTypes.Enums.XLSTypes, string> validateNonRequiedSelectedValue, Dictionary<DataTypes.Enums.XLSTypes, string> _traitWithSelectedXLSColumn,
             ref Notepad raportChanges, int rowNumer)
         {
@@ -69,7 +69,7 @@ namespace MVVM.ExcelImport
             }
         }
 
-        public ImportXLSDevice CheckImportXLSElement(ref OleDbDataReader reader, ImportXLSDevice ImportXLSDevice, Dictionary<DataTypes.Enums.XLSTypes, string> validateRequiedSelectedValue, Dictionary<DataTypes.Enums.XLSTypes, string> validateNonRequiedSelectedValue, Dictionary<DataTypes.Enums.XLSTypes, string> _traitWithSelectedXLSColumn,
+        public ImportXLSDevice CheckImportXLSElement(ref System.Data.Common.DbDataReader reader, ImportXLSDevice ImportXLSDevice, Dictionary<DataTypes.Enums.XLSTypes, string> validateRequiedSelectedValue, Dictionary<DataTypes.Enums.XLSTypes, string> validateNonRequiedSelectedValue, Dictionary<DataTypes.Enums.XLSTypes, string> _traitWithSelectedXLSColumn,
             ref Notepad raportChanges, int rowNumer)
         {
             try

@@ -57,6 +57,8 @@ namespace MVVM.SMTP
         {
             try
             {
+                if (smtp == null)
+                    return false;
                 await GetClient();
                 return true;
             }
@@ -76,6 +78,7 @@ namespace MVVM.SMTP
             try
             {
                 var clientFiles = Directory.GetFiles(Constants.PathToPatAnalyzeClients, Constants.PatAnalyzeFileExtension, SearchOption.TopDirectoryOnly).ToList();
+                var clientIdName = Constants.ClientIdName;
 
                 for (int i = 0; i < clientFiles.Count; i++)
                 {
@@ -88,6 +91,7 @@ namespace MVVM.SMTP
                         await GetTestByMeter(dbController);
                     }
                 }
+                Constants.ClientIdName = clientIdName;
                 return true;
             }
             catch (Exception ex)

@@ -308,7 +308,7 @@ namespace MVVM.Models
                     OleDbCommand countQuery = new OleDbCommand("SELECT * FROM [" + sheetNameXLS + "] WHERE [" + traitWithSelectedClientIdNameNonNull + "] IS NOT NULL", conn);
                     DbDataReader dataReader = await countQuery.ExecuteReaderAsync();
 
-                    OleDbDataReader reader = (OleDbDataReader)dataReader;
+                    DbDataReader reader = dataReader;
                     List<string> listOfDevices = new List<string>();
                     int iterationCounter = 0;
                     if (reader.HasRows)
@@ -404,7 +404,7 @@ namespace MVVM.Models
 
             if (clientIdPathList.Count < 2)
             {
-                if (rowNumber == rowCount - 1)
+                if (rowNumber == rowCount + 1)
                 {
                     if (transaction != null) { transaction.Commit(); }
                 }
@@ -417,14 +417,14 @@ namespace MVVM.Models
                 return;
             }
 
-            if (rowNumber == rowCount - 1)
+            if (rowNumber == rowCount + 1)
             {
                 transaction.Commit();
             }
         }
 
 
-        private ImportClient CreateImportXLSClient(ref OleDbDataReader reader)
+        private ImportClient CreateImportXLSClient(ref DbDataReader reader)
         {
             return new ImportClient
             {
@@ -438,7 +438,7 @@ namespace MVVM.Models
             };
         }
 
-        private ImportXLSDevice CreateImportXLSDevice(ref OleDbDataReader reader)
+        private ImportXLSDevice CreateImportXLSDevice(ref DbDataReader reader)
         {
             return new ImportXLSDevice
             {
@@ -517,10 +517,7 @@ namespace MVVM.Models
                             continue;
                         }
 
-                        if (conflictDecision.FirstOrDefault(x => x.NameOfTrait == item.NameOfTrait && x.IsUsedInAllNextConflict == true) != null)
-                        {
-                            message = false;
-                        }
+                        message = conflictDecision.FirstOrDefault(x => x.NameOfTrait == item.NameOfTrait && x.IsUsedInAllNextConflict == true) == null;
                         GetDecisionOfConflict(message, typeParameterType, vari, nameOfColumn, vari.NameOfTrait, item, clientSaveInDatabase, deviceSaveInDatabase, updateDbValueFromXLS);
                     }
                     if (typeParameterType.Name == "ImportClient")
@@ -571,7 +568,7 @@ namespace MVVM.Models
                         break;
                 }
             }
-            else
+            else if (conflictDecision.First(x => x.NameOfTrait == nameOfTrait && x.IsUsedInAllNextConflict).Decision == XLS_MERGE_TYPES.UPDATE)
             {
                 updateDbValueFromXLS.Add(nameOfTrait, variance.ValueFromXLS.ToString());
             }
@@ -625,9 +622,9 @@ namespace MVVM.Models
                 cmd.Parameters.Clear();
                 cmd.Parameters.AddWithValue("@value", item.Value ?? string.Empty);
                 cmd.Parameters.AddWithValue("@key", item.Key);
-                if (item.Key == TreeElementType.Client.ToString())
+                if (item.Key == DataTypes.Enums.Traits.ClientName.ToString())
                 {
-                    sql = "Update Tree Set Name = @value Where Type = @key";
+                    sql = "Update Tree Set Name = @value Where Id = '1'";
                     importXLSManager.ExecuteNonQuery(cmd, sql);
                 }
                 else
@@ -650,9 +647,9 @@ namespace MVVM.Models
                 cmd.Parameters.AddWithValue("@value", item.Value ?? string.Empty);
                 cmd.Parameters.AddWithValue("@key", item.Key);
                 cmd.Parameters.AddWithValue("@deviceId", importXLSDevice.DeviceId ?? string.Empty);
-                if (item.Key == TreeElementType.Device.ToString())
+                if (item.Key == DataTypes.Enums.Traits.DeviceName.ToString())
                 {
-                    sql = "Update Tree Set Name = @value Where Type = @key" + " AND ShortName = @deviceId";
+                    sql = "Update Tree Set Name = @value Where ShortName = @deviceId";
                     importXLSManager.ExecuteNonQuery(cmd, sql);
                 }
                 else

@@ -227,6 +227,7 @@ namespace MVVM.DataProviders.TelbetorReader
                         Person person = new Person
                         {
                             Name = insp.Value,
+                            Type = (int)PERSON_TYPES.Inspector,
                         };
                         int x = personList.AddPerson(person);
                         newInspector.Add(insp.Key, x);
@@ -253,10 +254,13 @@ namespace MVVM.DataProviders.TelbetorReader
                 {
                     foreach (KeyValuePair<int, int> item in updateList)
                     {
-                        cmd.CommandText = commandUpdate + item.Value.ToString() + commandWhere + item.Key.ToString();
+                        cmd.CommandText = commandUpdate + (-item.Value).ToString() + commandWhere + item.Key.ToString();
                         cmd.ExecuteNonQuery();
 
                     }
+                    var column = commandUpdate.Split(' ')[3];
+                    cmd.CommandText = commandUpdate + "-" + column + " where " + column + " < 0";
+                    cmd.ExecuteNonQuery();
                     return true;
                 }
             }

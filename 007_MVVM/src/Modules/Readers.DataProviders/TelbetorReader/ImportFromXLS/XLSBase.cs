@@ -14,7 +14,10 @@ namespace MVVM.DataProviders.TelbetorReader.ImportFromXLS
         public void AlocateMemoryToColumnHeaders(Action<string, string> pathToFile)
         {
             for (int i = 0; i < XLSrows.Count; i++)
+            {
                 XLSrows[i].XLSColumnHeaders = new ObservableCollection<string>();
+                XLSrows[i].AddXLSColumnToHiddenColumns = pathToFile;
+            }
         }
 
         public void FillColumnHeadersWithData(ObservableCollection<string> input)
