@@ -167,7 +167,7 @@ namespace MVVM.DataProviders.TelbetorReader
 
                     string pathToFileToRead = (filesFromMeter[0] as DaslFetcher.Structures.FilesStructure).FileInformation.Path;
 
-                    if (conv.Export(pathToFileToRead, overwriteMode: overwriteDecision == MessageBoxResult.Yes))
+                    if (conv.Export(pathToFileToRead, true, overwriteDecision == MessageBoxResult.Yes))
                         fList.Add(pathToFileToRead, Path.GetFileNameWithoutExtension(pathToFileToRead));
                     else
                     {

@@ -63,10 +63,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                         ExecuteNonQuery(CMD, "DETACH DATABASE '" + clientAlias + "';");
                     }
               
-                    ExecuteNonQuery(CMD, "CREATE TABLE IF NOT EXISTS TEMP_Person (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, PhoneNumber TEXT, Status INTEGER, Email TEXT, Type INTEGER, Login TEXT, Password TEXT)");
-                    ExecuteNonQuery(CMD, "INSERT OR REPLACE INTO TEMP_Person (Name ,PhoneNumber ,Status ,Email ,Type ,Login , Password) SELECT Name ,PhoneNumber ,Status ,Email ,Type ,Login , Password FROM Person");
-                    ExecuteNonQuery(CMD, "DROP TABLE Person");
-                    ExecuteNonQuery(CMD, "ALTER TABLE TEMP_Person RENAME TO Person");
+                    ExecuteNonQuery(CMD, "ALTER TABLE Person DROP COLUMN TEMP_ID");
 
                     ExecuteNonQuery(CMD, "DETACH DATABASE '" + alias + "';");
 
@@ -110,10 +107,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                         ExecuteNonQuery(CMD, "DETACH DATABASE '" + clientAlias + "';");
                     }
 
-                    ExecuteNonQuery(CMD, "CREATE TABLE IF NOT EXISTS TEMP_Person (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, PhoneNumber TEXT, Status INTEGER, Email TEXT, Type INTEGER, Login TEXT, Password TEXT)");
-                    ExecuteNonQuery(CMD, "INSERT OR REPLACE INTO TEMP_Person (Name ,PhoneNumber ,Status ,Email ,Type ,Login , Password) SELECT Name ,PhoneNumber ,Status ,Email ,Type ,Login , Password FROM Person");
-                    ExecuteNonQuery(CMD, "DROP TABLE Person");
-                    ExecuteNonQuery(CMD, "ALTER TABLE TEMP_Person RENAME TO Person");
+                    ExecuteNonQuery(CMD, "ALTER TABLE Person DROP COLUMN TEMP_ID");
 
                 }
                 catch (Exception ex)
@@ -208,11 +202,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                         ExecuteNonQuery(CMD, "DETACH DATABASE '" + clientAlias + "';");
                     }
 
-                    ExecuteNonQuery(CMD, "CREATE TABLE IF NOT EXISTS TEMP_Meter (Id INTEGER PRIMARY KEY AUTOINCREMENT, SerialNo TEXT, Type INTEGER, Status INTEGER, Name TEXT, Cycle INTEGER, TestDate DATETIME)");
-                    ExecuteNonQuery(CMD, "INSERT OR REPLACE INTO TEMP_Meter (SerialNo,Type ,Status , Name, Cycle, TestDate) SELECT SerialNo ,Type ,Status , Name, Cycle, TestDate FROM Meter");
-
-                    ExecuteNonQuery(CMD, "DROP TABLE Meter");
-                    ExecuteNonQuery(CMD, "ALTER TABLE TEMP_Meter RENAME TO Meter ");
+                    ExecuteNonQuery(CMD, "ALTER TABLE Meter DROP COLUMN TEMP_ID");
                 }
                 catch (Exception ex)
                 {

@@ -18,16 +18,21 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                 return false;
 
             _clientFilePaths = directoryManagement.ClientFilePaths.Where(x=>x.EndsWith(".tdbf"));
-            CreateConfigurationDb();
 
             PatPlusFilesStructureValidate validation = new ConfigurationStructureValidate(Constants.PathToTelbetorPATplus + "\\Settings.spps");
 
             if(System.IO.File.Exists(Constants.PathToTelbetorPATplus + "\\Settings.spps")&&validation.IsStructureValid())
+            {
+              directoryManagement.DeleteExistingDatabases();
+              CreateConfigurationDb();
               BeginExport();
+            }
             else 
             {
                 var pop = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, "Import się nie powiódł. Plik konfiguracyjny jest uszkodzony lub nie istnieje.");
                 pop.ShowDialog();
+                directoryManagement.DeleteFiles();
+                return false;
             }
 
             directoryManagement.DeleteFiles();

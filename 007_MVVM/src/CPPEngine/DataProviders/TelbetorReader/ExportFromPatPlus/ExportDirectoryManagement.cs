@@ -29,7 +29,6 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
 
               
 
-                DeleteExistingDatabases();
                 return true;
             }
             return false;
@@ -110,7 +109,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
             }
         }
 
-        private void DeleteExistingDatabases()
+        public void DeleteExistingDatabases()
         {
             //Delete Configuration if exists
             DeleteConfiguration();

@@ -110,6 +110,7 @@ namespace MVVM.DataProviders.TelbetorReader
                     ", legal_form INTEGER NULL" +
                     ", description TEXT NULL" +
                     ", measurement_cycle INTEGER" +
+                    ", installation_parent_path TEXT NULL" +
                     ", next_test_date TEXT NULL" +
                     ", PRIMARY KEY (tree_object_id))", _sqlConnection))
                 {
