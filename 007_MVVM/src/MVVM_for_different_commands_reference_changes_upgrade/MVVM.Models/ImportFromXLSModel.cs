@@ -622,7 +622,7 @@ namespace MVVM.Models
                 cmd.Parameters.Clear();
                 cmd.Parameters.AddWithValue("@value", item.Value ?? string.Empty);
                 cmd.Parameters.AddWithValue("@key", item.Key);
-                if (item.Key == DataTypes.Enums.Traits.ClientName.ToString())
+                if (item.Key == XLSTypes.ClientName.ToString())
                 {
                     sql = "Update Tree Set Name = @value Where Id = '1'";
                     importXLSManager.ExecuteNonQuery(cmd, sql);
@@ -647,7 +647,7 @@ namespace MVVM.Models
                 cmd.Parameters.AddWithValue("@value", item.Value ?? string.Empty);
                 cmd.Parameters.AddWithValue("@key", item.Key);
                 cmd.Parameters.AddWithValue("@deviceId", importXLSDevice.DeviceId ?? string.Empty);
-                if (item.Key == DataTypes.Enums.Traits.DeviceName.ToString())
+                if (item.Key == XLSTypes.DeviceName.ToString())
                 {
                     sql = "Update Tree Set Name = @value Where ShortName = @deviceId";
                     importXLSManager.ExecuteNonQuery(cmd, sql);
