@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Linq;
-using System.Windows.Interactivity;
 
 namespace MVVM.ExcelImport
 {

@@ -36,10 +36,10 @@ namespace MVVM.DataProviders
                         //Przyrząd
                         Meter meter = MeterTools.Assembly(testPoint.getMeter());
 
-                        Meter existingMeter = SettingsControllerManager.MeterControllers.GetMeterBySerialNo(meter.SerialNo);
+                        Meter existingMeter = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetMeterBySerialNo(meter.SerialNo);
                         if (existingMeter == null)
                         {
-                            meterId = SettingsControllerManager.MeterControllers.AddMeter(meter);
+                            meterId = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.AddMeter(meter);
                         }
                         else
                         {
@@ -51,12 +51,12 @@ namespace MVVM.DataProviders
                         //Osoba
                         string _inspector = testPoint.getInspector();
 
-                        Domain.Settings.Person existingPerson = SettingsControllerManager.PersonControllers.GetPersonByNameAndType(_inspector, PERSON_TYPES.Inspector);
+                        Domain.Settings.Person existingPerson = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetPersonByNameAndType(_inspector, PERSON_TYPES.Inspector);
 
                         if (existingPerson == null)
                         {
 
-                            personId=SettingsControllerManager.PersonControllers.AddPerson(new Domain.Settings.Person()
+                            personId=DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.AddPerson(new Domain.Settings.Person()
                                                                                         {
                                                                                             Name = _inspector,
                                                                                             Status = 0,

@@ -21,7 +21,6 @@ using MVVM.Managers;
 using System.Media;
 using System.Threading.Tasks;
 using MVVM.ExcelModel;
-using TreeJsonpPath;
 using System.Data.Common;
 using MVVM.ExcelImport;
 using MVVM.Dictionary;
@@ -568,7 +567,7 @@ namespace MVVM.Models
                         break;
                 }
             }
-            else if (conflictDecision.First(x => x.NameOfTrait == nameOfTrait && x.IsUsedInAllNextConflict).Decision == XLS_MERGE_TYPES.UPDATE)
+            else if (conflictDecision.First(x => x.NameOfTrait == nameOfTrait && x.IsUsedInAllNextConflict).Decision == XLS_MERGE_TYPES.KeepXLSValue)
             {
                 updateDbValueFromXLS.Add(nameOfTrait, variance.ValueFromXLS.ToString());
             }

@@ -28,7 +28,7 @@ namespace MVVM.DataProviders.TelbetorReader
 
         protected void DisplayImportCountings()
         {
-            new MessagePopupWindow(Resource.Import, ImportCountings(), MESSAGE_POPUP_TYPES.OK).ShowDialog();
+            new MessagePopupWindow(Resource.Import, ImportCountings(), MESSAGE_POPUP_TYPES.Ok).ShowDialog();
         }
     }
 }

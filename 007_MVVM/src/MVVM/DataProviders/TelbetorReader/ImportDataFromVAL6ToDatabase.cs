@@ -8,7 +8,6 @@ namespace MVVM.DataProviders.TelbetorReader
     using System.Globalization;
     using System.IO;
     using System.Linq;
-    using System.Threading.Tasks;
     using Database;
     using DataTypes;
     using DataTypes.Enums;
@@ -17,13 +16,12 @@ namespace MVVM.DataProviders.TelbetorReader
     using Helpers;
     using LangDictionary.Properties;
     using MVVM.CustomControls;
-    using MVVM.Models;
 
     /// <summary>
     ///     Imports the tests of a VAL6 file (the memory of a small PAT meter: SQLite, table <c>Meters</c> naming the
     ///     memory tables, each test one row of <see cref="LITTLE_PAT_VALUES"/> columns) into the chosen client files.
     /// </summary>
-    public class ImportDataFromVAL6ToDatabase : DatabaseController
+    public partial class ImportDataFromVAL6ToDatabase : DatabaseController
     {
         private readonly string _workingCopy;
         private SQLiteConnection _val6Connection;
@@ -62,6 +60,7 @@ namespace MVVM.DataProviders.TelbetorReader
         public List<int> bankNumbers { get; }
 
         public bool DataImportedCorrectly { get; private set; }
+
 
         private void ReadTests()
         {
@@ -122,12 +121,8 @@ namespace MVVM.DataProviders.TelbetorReader
 
         private static bool Passed(long verdict, LITTLE_PAT_VERDICT pass) => (verdict & (1L << (int)pass)) != 0;
 
-        public async Task ImportSelectedTestsToPatPlusDatabaseEngine(List<VAL6DataExtended> selected, int inspectorId, ImportDataFromVAL6Model model)
-        {
-            DataImportedCorrectly = await Task.Run(() => ImportSelectedTests(selected, inspectorId, model));
-        }
-
-        private bool ImportSelectedTests(List<VAL6DataExtended> selected, int inspectorId, ImportDataFromVAL6Model model)
+        /// <summary>Writes the selected tests into their clients' files; progress (0-100) goes to <paramref name="progress"/>.</summary>
+        public bool ImportSelectedTests(List<VAL6DataExtended> selected, int inspectorId, Action<double> progress)
         {
             var done = 0;
             try
@@ -146,8 +141,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             {
                                 ImportTest(command, item, inspectorId, newDevices);
                                 done++;
-                                if (model != null)
-                                    model.ProgressBarValue = 100.0 * done / selected.Count;
+                                progress?.Invoke(100.0 * done / selected.Count);
                             }
                             transaction.Commit();
                         }
