@@ -809,17 +809,19 @@ namespace MVVM.Models
                 if (fbd.ShowDialog() == DialogResult.OK)
                 {
                     Dictionary<string, string> dict = new Dictionary<string, string>();
-                    dict.Add($"{Constants.PathToPatAnalyzeClients}\\{Constants.ClientIdName}", Constants.ClientIdName);
+                    dict.Add($"{Constants.PathToPatAnalyzeClients}\\{Constants.ClientIdName}", "PatAnalyzeClients/" + Constants.ClientIdName);
                     dict.Add($"{Constants.PathToPatAnalyze}\\Configuration.db", "Configuration.db");
                     var newPathFileName = $"{fbd.SelectedPath}\\{_treeSelected.ShortName}_{DateTime.Now.ToString("s").Replace(':', '_').Replace('.', '_')}.zip";
                     if (ZipFileController.CreateFileFromFiles(dict, newPathFileName))
                     {
                         File.Move(newPathFileName, newPathFileName.Substring(0, newPathFileName.Length - 3) + "cpadb");
                         MessagePopupWindow success = new MessagePopupWindow(Settings.Export, Settings.ExportSuccess, MESSAGE_POPUP_TYPES.Ok);
+                        success.ShowDialog();
                     }
                     else
                     {
                         MessagePopupWindow fail = new MessagePopupWindow(Settings.Export, Settings.ExportFail, MESSAGE_POPUP_TYPES.Ok);
+                        fail.ShowDialog();
                     }
                 }
             }

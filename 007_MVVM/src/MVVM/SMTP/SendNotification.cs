@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DataTypes;
@@ -110,37 +111,8 @@ namespace MVVM.SMTP
         {
             try
             {
-                var dayBeforeSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetAllSettings().FirstOrDefault(x => x.Key == "DayBeforeReminder");
-
-                if (dayBeforeSetting != null)
-                {
-                    if (dayBeforeSetting.Value?.Length != 0)
-                    {
-                        var reminderDay = DateTime.Now.AddDays(Convert.ToInt16(dayBeforeSetting.Value));
-
-                        var meters = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetAllMeters().Where(x =>
-                            x.TestDate == reminderDay.Date).ToArray();
-
-                        var inspectors = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.Inspector);
-                        var tests = dbController.TestControllers.GetTests().ToArray();
-
-                        for (int j = 0; j < meters.Length; j++)
-                        {
-                            for (int i = 0; i < tests.Length; i++)
-                            {
-                                Person inspector = inspectors.FirstOrDefault(x => x.Id == tests[i].InspectorId);
-
-                                if (tests[i].MeterId == meters[j].Id && inspector != null)
-                                {
-                                    string description = string.Empty;
-                                    description = dbController.TreeControllers.GetTreeById(tests[i].TreeId).Name + " " + tests[i].TestDate.ToString();
-
-                                    await smtp.SendMail(inspector.Email, description, Resource.SendNotifications, (x) => DisplaySMTPExceptionMessage(x));
-                                }
-                            }
-                        }
-                    }
-                }
+                foreach (var mail in GetNotifications(dbController))
+                    await smtp.SendMail(mail.Item1, mail.Item2, Resource.SendNotifications, (x) => DisplaySMTPExceptionMessage(x));
 
                 return true;
             }
@@ -149,6 +121,48 @@ namespace MVVM.SMTP
                 Logger.LogError(ex);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The mails due for one client file: (inspector's e-mail, device name and test date) for each test made with a meter
+        /// whose test date is "DayBeforeReminder" days from today.
+        /// </summary>
+        public List<Tuple<string, string>> GetNotifications(ClientControllerManager dbController)
+        {
+            var mails = new List<Tuple<string, string>>();
+            var dayBeforeSetting = DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetAllSettings().FirstOrDefault(x => x.Key == "DayBeforeReminder");
+
+            if (dayBeforeSetting != null)
+            {
+                if (dayBeforeSetting.Value?.Length != 0)
+                {
+                    var reminderDay = DateTime.Now.AddDays(Convert.ToInt16(dayBeforeSetting.Value));
+
+                    var meters = DatabaseConnection.DbSettings.SettingsControllerManager.MeterControllers.GetAllMeters().Where(x =>
+                        x.TestDate == reminderDay.Date).ToArray();
+
+                    var inspectors = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.Inspector);
+                    var tests = dbController.TestControllers.GetTests().ToArray();
+
+                    for (int j = 0; j < meters.Length; j++)
+                    {
+                        for (int i = 0; i < tests.Length; i++)
+                        {
+                            Person inspector = inspectors.FirstOrDefault(x => x.Id == tests[i].InspectorId);
+
+                            if (tests[i].MeterId == meters[j].Id && inspector != null)
+                            {
+                                string description = string.Empty;
+                                description = dbController.TreeControllers.GetTreeById(tests[i].TreeId).Name + " " + tests[i].TestDate.ToString();
+
+                                mails.Add(Tuple.Create(inspector.Email, description));
+                            }
+                        }
+                    }
+                }
+            }
+
+            return mails;
         }
 
         /// <summary>

@@ -97,7 +97,7 @@ namespace MVVM.ViewModels
         public ImportDataFromVAL6ViewModel(string fileName, MainWindowModel mainWindowModel, ImportDataFromVAL6Model importDataFromVal6Model, TreeViewModel selectedTreeViewModel)
         {
             _mainWindowModel = mainWindowModel;
-            _model = new ImportDataFromVAL6Model(fileName);
+            _model = importDataFromVal6Model;
             GenerateDataButtons();
             GenerateWindowButtons();
             _model = importDataFromVal6Model;

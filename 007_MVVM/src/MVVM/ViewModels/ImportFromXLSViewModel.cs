@@ -46,7 +46,7 @@ namespace MVVM.ViewModels
         }
         public ImportFromXLSViewModel(string path, ImportFromXLSModel importFromXLSModel)
         {
-            _model = new ImportFromXLSModel(path);
+            _model = importFromXLSModel;
             
             InitButtonPanel();
             _model = importFromXLSModel;

@@ -24,7 +24,7 @@ namespace MVVM.ViewModels
         public ExportViewModel(MainWindowModel mainWindowModel, ExportModel exportModel)
         {
             _mainWindowModel = mainWindowModel;
-            _exportModel = new ExportModel();
+            _exportModel = exportModel;
             InitButtons();
 
             _exportModel = exportModel;

@@ -155,7 +155,7 @@ namespace MVVM.DataProviders.TelbetorReader
                                 query.Parameters.Add(new SQLiteParameter("@value4", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.SerialNumber,
                                     sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
                                 query.Parameters.Add(new SQLiteParameter("@value5", GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.InventoryCode, sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type)));
-                                var regulationView = GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.RegulationView, sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type);
+                                var regulationView = GetValueTreeDetails((int)TREE_DETAILS_DEVICE_TYPES.DeviceClass, sourceTreeDetails, (TREE_TYPES)sourceTree[i].Type);
                                 if ("I" == regulationView || "1" == regulationView)
                                     regulationView = "1";
                                 else if ("II" == regulationView || "2" == regulationView)
@@ -431,7 +431,7 @@ namespace MVVM.DataProviders.TelbetorReader
             }
             else
             {
-                TREE_DETAILS_LOCALIZATION_TYPES enumName = (TREE_DETAILS_LOCALIZATION_TYPES)enumValue;
+                TREE_DETAILS_CLIENT_TYPES enumName = (TREE_DETAILS_CLIENT_TYPES)enumValue;
                 tree = treeDetails.AsParallel().Where(x => x.Key == enumName.ToString()).FirstOrDefault();
             }
 

@@ -367,7 +367,7 @@ namespace MVVM.Models
 
         private void AddParameters(IXLWorksheet worksheet, ClientControllerManager dbController, int rowIndex)
         {
-            worksheet.Column(GetColumn(Resource.No)).Cell(rowIndex).Value = rowIndex;
+            worksheet.Column(GetColumn(Resource.No)).Cell(rowIndex).Value = rowIndex - 1;
 
             var client = dbController.TreeControllers.GetTrees().Where(x => x.Type == (short)TREE_TYPES.Client).FirstOrDefault();
             worksheet.Column(GetColumn(Resource.ClientID)).Cell(rowIndex).Value = client.ShortName;
