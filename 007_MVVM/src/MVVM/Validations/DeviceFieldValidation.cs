@@ -15,7 +15,6 @@ namespace MVVM.Validations
     /// </summary>
     public class DeviceFieldValidation : FieldValidationExtension
     {
-        MessagePopupWindow msg;
 
         /// <summary>
         /// Funkcja sluzi do wykonania wszystkich wstepnych walidacji pol formularza przed wprowadzeniem do bazy danych
@@ -62,6 +61,7 @@ namespace MVVM.Validations
         /// <returns></returns>
         private bool IsDetalilListFieldsValidated(string detailListKey, string detailListValue)
         {
+            MessagePopupWindow msg;
             TREE_DETAILS_DEVICE_TYPES tdl = EnumTools.TryParseEnum<TREE_DETAILS_DEVICE_TYPES>((Dictionary.TreeDetailsDictionary.TreeDetailsStrToEnumDictionary(detailListKey))); ;
             detailListValue = detailListValue.Replace('.', ',');
             bool isFloat = RegexUtil.regexNumbers.IsMatch(detailListValue);

@@ -12,7 +12,7 @@ namespace MVVM.DataProviders.TelbetorReader
         /// <summary>Opens (creating it if missing) the SQLite file at the given path.</summary>
         public SQLiteConnection EstablishConnectionWithClientFile(string path)
         {
-            var connection = new SQLiteConnection("Data Source=" + path + ";Version=3;");
+            var connection = new SQLiteConnection("Data Source=" + path + ";Version=3;", true);
             connection.Open();
             return connection;
         }

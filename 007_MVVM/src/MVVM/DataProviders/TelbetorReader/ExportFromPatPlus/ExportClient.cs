@@ -45,6 +45,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
         void Init(IEnumerable<string> clientFilePaths)
         {
             _clientFilePaths = clientFilePaths;
+            _clientIdName = Constants.ClientIdName;
         }
         #endregion
 
@@ -1273,8 +1274,6 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
         void CreateNewClient()
         {
             string shortName = GetClientName(SQL);
-
-            _clientIdName = Constants.ClientIdName;
 
             notepad.AddClientLine(shortName);
 
