@@ -1,4 +1,4 @@
-using DaslFetcher.MeterDataRequests;
+using DaslFetcher;
 using Database;
 using Domain.Settings;
 using Helpers;
