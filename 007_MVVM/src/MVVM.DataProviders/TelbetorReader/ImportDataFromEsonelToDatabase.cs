@@ -932,6 +932,10 @@ namespace MVVM.DataProviders.TelbetorReader
 					dataReader2.Fill(testDoneData);
 				}
 
+				if (testDoneData.Rows.Count == 0)
+				{
+					continue;
+				}
 				Meter metereConverted = MeterTools.Assembly(Convert.ToString(testDoneData.Rows[0]["device_serial_number"]));
 				if (metereConverted.Name != "PAT-96" && metereConverted.Name != "PAT-95")
 				{

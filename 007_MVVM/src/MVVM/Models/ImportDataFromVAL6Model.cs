@@ -350,7 +350,7 @@ namespace MVVM.Models
         public void GetInspectors()
         {
 	        try {
-                List<Person> list = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(default(DataTypes.Enums.PERSON_TYPES));
+                List<Person> list = DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(DataTypes.Enums.PERSON_TYPES.ALL);
                 if (list.Count > 0) {
 	                List<Person> filteredList = list.Where(x => x.Type == (int)DataTypes.Enums.PERSON_TYPES.Inspector).ToList();
 	                if (filteredList.Count > 0) 

@@ -293,7 +293,7 @@ namespace MVVM.DataProviders.TelbetorReader
                             {
                                 string formerShortName = shortName;
                                 shortName = CreateTreeShortName(patTreeId, Resource.Client.Substring(0, 3));
-                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.Localization);
+                                notepad.AddLine(formerShortName, shortName, TREE_TYPES.Client);
                                 validationResult = TREE_VALIDATION_TYPES.WithChangesClientValidation;
                             }
                             if (clientFieldValidation.ExamineName(name.Length))
@@ -1029,10 +1029,11 @@ namespace MVVM.DataProviders.TelbetorReader
                                 {
                                     latestBeginDate = testDateTimeInData;
                                 }
-                                compareDateTimeResult = DateTime.Compare(testDateTimeInData, date);
+                                if (compareDateTimeResult != 0)
+                                    compareDateTimeResult = DateTime.Compare(testDateTimeInData, date);
                             }
                         }
-                        if (compareDateTimeResult == -1)
+                        if (compareDateTimeResult != 0)
                         {
                             int meterId = 0, patInspectorId = 0;
 
