@@ -208,7 +208,9 @@ namespace MVVM.Tests
             string clientCopy = TempPath(".tdbf");
             File.Copy(patPlusClient, clientCopy);
             new ExportConfiguration(new[] { clientCopy });
+            string[] reportsBefore = Directory.GetFiles(Path.GetTempPath(), "PatAnalyzeImport_*.txt");
             new ExportClient(new[] { clientCopy });
+            Assert.NotEmpty(Directory.GetFiles(Path.GetTempPath(), "PatAnalyzeImport_*.txt").Except(reportsBefore).Select(Made).ToList());
 
             Assert.Equal("kept.patdb", Constants.ClientIdName);
             var persons = Query(configuration, "SELECT * FROM Person").Rows.Cast<DataRow>().ToList();
