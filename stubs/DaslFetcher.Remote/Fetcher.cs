@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using DaslFetcher.Meters;
 
@@ -11,6 +12,9 @@ namespace DaslFetcher.DataProviders
 {
     public class Fetcher
     {
+        // the search runs in the background; its result is handed to the thread that made the fetcher (the window's)
+        private readonly SynchronizationContext _context = SynchronizationContext.Current;
+
         public static string RemoteMetersDirectory { get; set; } = Path.Combine(Path.GetTempPath(), "RemoteMeters");
 
         public List<Meter> AvailableMeters { get; private set; } = new List<Meter>();
@@ -22,9 +26,12 @@ namespace DaslFetcher.DataProviders
             Task.Run(() =>
             {
                 AvailableMeters = Directory.Exists(RemoteMetersDirectory)
-                    ? Directory.GetFiles(RemoteMetersDirectory, "*.json").OrderBy(f => f).Select(f => new Meter(f)).ToList()
+                    ? Directory.GetFiles(RemoteMetersDirectory, "*.json").OrderBy(f => f).Select(f => new Meter(f, _context)).ToList()
                     : new List<Meter>();
-                MeterSearchFinished?.Invoke(this, EventArgs.Empty);
+                if (_context != null)
+                    _context.Post(_ => MeterSearchFinished?.Invoke(this, EventArgs.Empty), null);
+                else
+                    MeterSearchFinished?.Invoke(this, EventArgs.Empty);
             });
         }
     }

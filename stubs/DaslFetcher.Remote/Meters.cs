@@ -2,6 +2,7 @@
 // The stand-in's meter is a results JSON file the user supplies (see DataProviders.Fetcher); no data is made up here.
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using DaslFetcher.CommunicationHandlers.FetcherEventArgs;
 
@@ -16,10 +17,12 @@ namespace DaslFetcher.Meters
     public class Meter
     {
         private volatile bool _cancelled;
+        private readonly SynchronizationContext _context;
 
-        public Meter(string resultsFile)
+        public Meter(string resultsFile, SynchronizationContext context = null)
         {
             ResultsFile = resultsFile;
+            _context = context;
             var parts = Path.GetFileNameWithoutExtension(resultsFile).Split('_');
             BasicInformation = new MeterBasicInformation
             {
@@ -49,12 +52,20 @@ namespace DaslFetcher.Meters
                 }
                 catch (Exception e)
                 {
-                    OperationError?.Invoke(this, new OperationErrorEventArgs(e.Message));
+                    Raise(() => OperationError?.Invoke(this, new OperationErrorEventArgs(e.Message)));
                     return;
                 }
                 if (!_cancelled)
-                    RemoteControllReceived?.Invoke(this, new RemoteCotrollEventArgs(response));
+                    Raise(() => RemoteControllReceived?.Invoke(this, new RemoteCotrollEventArgs(response)));
             });
+        }
+
+        private void Raise(Action raise)
+        {
+            if (_context != null)
+                _context.Post(_ => raise(), null);
+            else
+                raise();
         }
 
         public void CancelRemoteControll()

@@ -51,8 +51,10 @@ namespace Reader5.SendStructure
         public List<string> Send(string folder)
         {
             OnBeforeSendstartedDelegate?.Invoke(_files);
-            Directory.CreateDirectory(folder);
             var written = new List<string>();
+            if (IsDisposed)
+                return written;
+            Directory.CreateDirectory(folder);
             foreach (var file in _files)
             {
                 var target = Path.Combine(folder, file.Value + Path.GetExtension(file.Key));
