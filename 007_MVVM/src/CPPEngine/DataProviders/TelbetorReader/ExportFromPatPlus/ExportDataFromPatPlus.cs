@@ -38,8 +38,13 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
             directoryManagement.DeleteFiles();
             Database.DatabaseConnection.EstablishConnection();
             var importPatPlusDataSetting = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(DataTypes.Enums.SETTING_TYPES.IMPORT_PATPLUS_DATA);
+            if (importPatPlusDataSetting == null)
+                Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.AddSetting(new Domain.Settings.Setting { Key = DataTypes.Enums.SETTING_TYPES.IMPORT_PATPLUS_DATA.ToString(), Value = "True" });
+            else
+            {
             importPatPlusDataSetting.Value = "True";
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(importPatPlusDataSetting);
+            }
             return true;
         }
 
