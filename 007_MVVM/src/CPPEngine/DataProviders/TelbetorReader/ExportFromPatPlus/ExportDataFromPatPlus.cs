@@ -18,23 +18,33 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                 return false;
 
             _clientFilePaths = directoryManagement.ClientFilePaths.Where(x=>x.EndsWith(".tdbf"));
-            CreateConfigurationDb();
 
             PatPlusFilesStructureValidate validation = new ConfigurationStructureValidate(Constants.PathToTelbetorPATplus + "\\Settings.spps");
 
             if(System.IO.File.Exists(Constants.PathToTelbetorPATplus + "\\Settings.spps")&&validation.IsStructureValid())
+            {
+              directoryManagement.DeleteExistingDatabases();
+              CreateConfigurationDb();
               BeginExport();
+            }
             else 
             {
                 var pop = new MessagePopupWindow(LangDictionary.Properties.Resource.Warning, "Import się nie powiódł. Plik konfiguracyjny jest uszkodzony lub nie istnieje.");
                 pop.ShowDialog();
+                directoryManagement.DeleteFiles();
+                return false;
             }
 
             directoryManagement.DeleteFiles();
             Database.DatabaseConnection.EstablishConnection();
             var importPatPlusDataSetting = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetSettingByType(DataTypes.Enums.SETTING_TYPES.IMPORT_PATPLUS_DATA);
+            if (importPatPlusDataSetting == null)
+                Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.AddSetting(new Domain.Settings.Setting { Key = DataTypes.Enums.SETTING_TYPES.IMPORT_PATPLUS_DATA.ToString(), Value = "True" });
+            else
+            {
             importPatPlusDataSetting.Value = "True";
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.UpdateSetting(importPatPlusDataSetting);
+            }
             return true;
         }
 
