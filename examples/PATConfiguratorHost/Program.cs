@@ -11,19 +11,21 @@ namespace PATConfiguratorHost
     /// The host's part, as the meter program does it: creates pat8xxConfigurator with the files given on the command line
     /// (standalone with none), shows it, and when the window closes takes GetConfiguration() and writes the files it hands back
     /// into the "meter" folder: the folder of the first file given, or the current folder.
-    /// Usage: PATConfiguratorHost [-lang:EN|PL|NZ|NL|DE] [file ...]
+    /// Usage: PATConfiguratorHost [-lang:EN|PL|NZ|NL|DE] [-service] [file ...]   (-service: the meter program's service mode)
     /// </summary>
     public class HostForm : Form
     {
         private readonly pat8xxConfigurator configurator;
         private readonly string meterFolder;
 
-        public HostForm(string[] files, string language)
+        public HostForm(string[] files, string language, bool serviceMode)
         {
             Text = "PAT configurator";
             ClientSize = new System.Drawing.Size(900, 650);
             configurator = files.Length == 0 ? new pat8xxConfigurator(language) : new pat8xxConfigurator(files, language);
             configurator.Dock = DockStyle.Fill;
+            if (serviceMode)
+                configurator.serviceMode = true;
             Controls.Add(configurator);
             meterFolder = files.Length == 0 ? Directory.GetCurrentDirectory() : Path.GetDirectoryName(Path.GetFullPath(files[0]));
         }
@@ -66,16 +68,19 @@ namespace PATConfiguratorHost
         private static void Main(string[] args)
         {
             string language = "EN";
+            bool serviceMode = false;
             List<string> files = new List<string>();
             foreach (string arg in args)
             {
                 if (arg.StartsWith("-lang:"))
                     language = arg.Substring("-lang:".Length);
+                else if (arg == "-service")
+                    serviceMode = true;
                 else
                     files.Add(arg);
             }
             Application.EnableVisualStyles();
-            Application.Run(new HostForm(files.ToArray(), language));
+            Application.Run(new HostForm(files.ToArray(), language, serviceMode));
         }
     }
 }
