@@ -1,6 +1,6 @@
 // Stand-in for ComponentFactory.Krypton.Navigator (the Krypton WinForms navigator, not served here):
 // a panel showing one page at a time under a strip of tab buttons; pages are panels that can be hidden
-// from the strip; the navigator's button specs are buttons at the end of the same strip.
+// from the strip, and dragged to another place on it (AllowPageDrag); the navigator's button specs are buttons at the end of the same strip.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -239,6 +239,7 @@ namespace ComponentFactory.Krypton.Navigator
         private readonly ToolStrip strip = new ToolStrip();
         private readonly System.Windows.Forms.Panel client = new System.Windows.Forms.Panel();
         private KryptonPage selectedPage;
+        private KryptonPage dragPage;
 
         public KryptonNavigator()
         {
@@ -251,6 +252,26 @@ namespace ComponentFactory.Krypton.Navigator
             Controls.Add(client);
             Controls.Add(strip);
             PlaceStrip();
+            strip.MouseDown += (s, e) => dragPage = AllowPageDrag ? PageAt(e.Location) : null;
+            strip.MouseUp += (s, e) => DropPage(PageAt(e.Location));
+        }
+
+        private KryptonPage PageAt(Point location)
+        {
+            return strip.GetItemAt(location)?.Tag as KryptonPage;
+        }
+
+        /// <summary>Puts the dragged page at the place of the page it is dropped on.</summary>
+        private void DropPage(KryptonPage target)
+        {
+            KryptonPage page = dragPage;
+            dragPage = null;
+            if (page == null || target == null || target == page)
+                return;
+            int index = Pages.IndexOf(target);
+            Pages.Remove(page);
+            Pages.Insert(index, page);
+            SelectedPage = page;
         }
 
         public event EventHandler SelectedPageChanged;
@@ -374,6 +395,7 @@ namespace ComponentFactory.Krypton.Navigator
                 KryptonPage target = page;
                 ToolStripButton tab = new ToolStripButton(page.Text, page.ImageSmall ?? page.ImageLarge);
                 tab.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
+                tab.Tag = page;
                 tab.Checked = page == selectedPage;
                 tab.Available = page.Visible;
                 if (!page.StateCommon.Tab.Back.Color1.IsEmpty)

@@ -207,7 +207,7 @@ namespace PATConfigurator
         private void AddProcedureList()
         {
             frmEditProcedureName frm = new frmEditProcedureName();
-            frm.IsAutoProcedure = (_currentElement.FileInformation.Type == FileParameters.FileType.AutoTestProcedure);
+            frm.IsAutoProcedure = (_currentElement.FileInformation.Type == FileParameters.FileType.Auto_OME || _currentElement.FileInformation.Type == FileParameters.FileType.function);
             frm.silnikBazy = bazaProcedur;
             if (frm.ShowDialog(this.FindForm()) == System.Windows.Forms.DialogResult.OK)
             {   //dodawanie
@@ -271,9 +271,9 @@ namespace PATConfigurator
                 if (currentSelectProcedure != null)
                 {
                     frmEditProcedureName frm = new frmEditProcedureName();
-                    frm.IsAutoProcedure = (_currentElement.FileInformation.Type == FileParameters.FileType.AutoTestProcedure);
-                    frm.meterMerged = bazaProcedur.Procedure_GetMeterMerged(currentSelectProcedure.ID);
+                    frm.IsAutoProcedure = (_currentElement.FileInformation.Type == FileParameters.FileType.Auto_OME || _currentElement.FileInformation.Type == FileParameters.FileType.function);
                     frm.Procedure = bazaProcedur.Procedure_GetDetail(currentSelectProcedure.ID);
+                    frm.meterMerged = bazaProcedur.Procedure_GetMeterMerged(currentSelectProcedure.ID);
                     frm.silnikBazy = bazaProcedur;
                     if (frm.ShowDialog(this.FindForm()) == System.Windows.Forms.DialogResult.OK)
                     {

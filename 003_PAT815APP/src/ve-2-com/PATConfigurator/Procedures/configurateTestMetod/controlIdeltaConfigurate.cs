@@ -66,7 +66,7 @@ namespace PATConfigurator.Procedures.configurateTestMetod
                     set.time = int.Parse(textBoxIdelta_time.Text);
                 }
 
-                set.limitI = decimal.Round(decimal.Parse(textBoxIdelta_Limit.Text), 1) * 0.001m;
+                set.limitI = decimal.Round(decimal.Parse(textBoxIdelta_Limit.Text), 2) * 0.001m;
                 set.clamp = (int)comboBoxMetodTest.SelectedValue == 2;
                 set.testMetod = (int)comboBoxMetodTest.SelectedValue;
                 set.changePolarity = checkBoxPolarity.Checked;

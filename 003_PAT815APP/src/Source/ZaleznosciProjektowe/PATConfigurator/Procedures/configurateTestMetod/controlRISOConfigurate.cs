@@ -154,14 +154,15 @@ namespace PATConfigurator.Procedures.configurateTestMetod
             {
                 if (!ValidateRISOTime(timeInt, out string errortext))
                 {
-                    labelRISO_LimitError.Text = errortext;
-                    labelRISO_LimitError.Visible = true;
+                    labelRISO_TimeError.Text = errortext;
+                    labelRISO_TimeError.Visible = true;
                     return false;
                 }
+                labelRISO_TimeError.Visible = false;
                 return true;
             }
-            labelRISO_LimitError.Text = "t = ???[s]";
-            labelRISO_LimitError.Visible = true;
+            labelRISO_TimeError.Text = "t = ???[s]";
+            labelRISO_TimeError.Visible = true;
             return false;
         }
         #endregion
