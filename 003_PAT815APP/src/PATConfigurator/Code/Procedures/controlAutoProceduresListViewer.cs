@@ -334,9 +334,9 @@ namespace PATConfigurator.Procedures
             {
                 if (this.kryptonNavigator1.SelectedPage != null)
                 {
-                    if (!((controlProcedureBuilder)this.kryptonNavigator1.SelectedPage.Controls[0]).DeleteFile(filePath))
+                    if (!page.DeleteFile(filePath))
                     {
-                        ((controlProcedureBuilder)this.kryptonNavigator1.SelectedPage.Controls[0]).bazaProcedur.connectionReOpen();
+                        page.bazaProcedur.connectionReOpen();
 
                     }
                 }
