@@ -214,26 +214,62 @@ namespace ComponentFactory.Krypton.Toolkit
         }
     }
 
+    /// <summary>Krypton's message box: a KryptonForm with the text and the buttons asked for, shown modally.</summary>
     public static class KryptonMessageBox
     {
         public static DialogResult Show(string text)
         {
-            return MessageBox.Show(text);
+            return Show(null, text, "", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
         }
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons)
         {
-            return MessageBox.Show(text, caption, buttons);
+            return Show(null, text, caption, buttons, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
         }
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
-            return MessageBox.Show(text, caption, buttons, icon, defaultButton);
+            return Show(null, text, caption, buttons, icon, defaultButton);
         }
 
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton)
         {
-            return MessageBox.Show(owner, text, caption, buttons, icon, defaultButton);
+            using (VisualMessageBox box = new VisualMessageBox(text, caption, buttons, defaultButton))
+                return box.ShowDialog(owner);
+        }
+
+        private class VisualMessageBox : KryptonForm
+        {
+            public VisualMessageBox(string text, string caption, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton)
+            {
+                Text = caption;
+                FormBorderStyle = FormBorderStyle.FixedDialog;
+                StartPosition = FormStartPosition.CenterParent;
+                MinimizeBox = MaximizeBox = ShowInTaskbar = false;
+                AutoSize = true;
+                AutoSizeMode = AutoSizeMode.GrowAndShrink;
+                FlowLayoutPanel buttonPanel = new FlowLayoutPanel() { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
+                Controls.Add(new KryptonLabel() { Name = "labelText", Text = text, Dock = DockStyle.Fill, MaximumSize = new Size(500, 0), Padding = new Padding(12) });
+                Controls.Add(buttonPanel);
+                DialogResult[] results;
+                switch (buttons)
+                {
+                    case MessageBoxButtons.OKCancel: results = new[] { DialogResult.OK, DialogResult.Cancel }; break;
+                    case MessageBoxButtons.YesNo: results = new[] { DialogResult.Yes, DialogResult.No }; break;
+                    case MessageBoxButtons.YesNoCancel: results = new[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel }; break;
+                    case MessageBoxButtons.RetryCancel: results = new[] { DialogResult.Retry, DialogResult.Cancel }; break;
+                    case MessageBoxButtons.AbortRetryIgnore: results = new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore }; break;
+                    default: results = new[] { DialogResult.OK }; break;
+                }
+                for (int i = results.Length - 1; i >= 0; i--)
+                {
+                    KryptonButton button = new KryptonButton() { Text = results[i].ToString(), DialogResult = results[i] };
+                    buttonPanel.Controls.Add(button);
+                    if (i == (int)defaultButton / 0x100)
+                        AcceptButton = button;
+                }
+                CancelButton = (IButtonControl)buttonPanel.Controls[0];
+            }
         }
     }
 }

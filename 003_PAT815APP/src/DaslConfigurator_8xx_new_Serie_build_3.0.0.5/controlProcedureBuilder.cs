@@ -306,7 +306,8 @@ namespace PATConfigurator
         }
         private void BreakParserWithError(int row, string procedure, string column, string parameter)
         {
-            KryptonMessageBox.Show(pat8xxConfigurator.lang.ReadString("controlProcedureBuilder", "excelParseError", "excelParseError").Replace("%1%", row.ToString() + " (code=" + procedure + ")").Replace("%2%", column).Replace("%3%", parameter));
+            //row - pozycja na liscie; w arkuszu to wiersz row + 2 (wiersz 1 to naglowki)
+            KryptonMessageBox.Show(pat8xxConfigurator.lang.ReadString("controlProcedureBuilder", "excelParseError", "excelParseError").Replace("%1%", (row + 2).ToString() + " (code=" + procedure + ")").Replace("%2%", column).Replace("%3%", parameter));
             LoadProceduresList();
         }
 
@@ -1210,7 +1211,11 @@ namespace PATConfigurator
                                     }
 
                                     string uStr = GetValueFromList(item.Value, "V=", "").Replace("V", null);
-                                    seting.U0 = int.Parse(uStr);
+                                    if (!int.TryParse(uStr, out seting.U0))
+                                    {
+                                        BreakParserWithError(i, proc.ShortName, item.Key.ToString(), "V");
+                                        return;
+                                    }
 
                                     ob.setting = seting;
                                     break;

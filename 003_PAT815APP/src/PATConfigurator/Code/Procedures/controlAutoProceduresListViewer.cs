@@ -582,7 +582,7 @@ namespace PATConfigurator.Procedures
             s.Filter = "*.proc;*.xlsx|*.proc;*.xlsx";
             if (s.ShowDialog((IWin32Window)this.FindForm()) == DialogResult.OK)
             {
-                if (Path.GetExtension(s.FileName) == autoProcedureExcelExtension)
+                if (Path.GetExtension(s.FileName).ToLower() == autoProcedureExcelExtension)
                 {
 
                     string newFile = customProcedureFileName + autoProcedureFileExtension;

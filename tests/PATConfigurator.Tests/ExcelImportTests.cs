@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ClosedXML.Excel;
+using DaslFetcher.Structures;
+using PAT815.ApplicationData;
+using PATConfigurator.Procedures;
+using xmlConfiguration;
+using Xunit;
+
+namespace PATConfigurator.Tests
+{
+    /// <summary>Procedures imported from an .xlsx into a new user procedure file, as the list viewer's Load does with a chosen .xlsx.</summary>
+    public class ExcelImportTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "PATConfiguratorTests_" + Guid.NewGuid().ToString("N"));
+
+        public ExcelImportTests()
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "import"));
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>Runs action, closing each message box it shows (after the pattern of a user pressing OK); returns their texts.</summary>
+        internal static List<string> AnswerMessageBoxes(Action action)
+        {
+            List<string> texts = new List<string>();
+            using (Timer timer = new Timer() { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        Control label = form.Controls.Find("labelText", false).FirstOrDefault();
+                        if (label != null && form.Visible)
+                        {
+                            texts.Add(label.Text);
+                            form.DialogResult = DialogResult.OK;
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts;
+        }
+
+        [Fact]
+        public void GoodRowsAreImportedAndABadCellIsReportedWithItsRow()
+        {
+            string xlsx = Path.Combine(folder, "procedures.xlsx");
+            using (XLWorkbook workbook = new XLWorkbook())
+            {
+                IXLWorksheet sheet = workbook.AddWorksheet("Procedures");
+                string[][] rows =
+                {
+                    new[] { "CODE", "NAME", "MULTIBOX", "VISUAL", "RPE", "RISO" },
+                    new[] { "501", "Kettle", "YES", "Cable\nPlug", "In=10A;t=5s;Limit=0.3Ohm;Type=Socket", "Un=500V;t=5s;Limit=2MOhm;Type=SocketToProbe" },
+                    new[] { "502", "Drill", "NO", "Cable", "In=10A;t=5s;Limit=5Ohm;Type=Socket", "" },
+                };
+                for (int r = 0; r < rows.Length; r++)
+                    for (int c = 0; c < rows[r].Length; c++)
+                        sheet.Cell(r + 1, c + 1).Value = rows[r][c];
+                workbook.SaveAs(xlsx);
+            }
+
+            string userFile = Path.Combine(folder, "userProcedure.proc");
+            using (PAT815_TestProcedures procedures = new PAT815_TestProcedures(userFile, PAT8XX.NaN))
+                procedures.CreateNew(userFile);
+            FilesStructure fs = new FilesStructure() { Overwrite = true, FileInformation = new FileParameters() };
+            fs.FileInformation.Path = Path.Combine(folder, "import", "userProcedure.proc");
+            fs.FileInformation.Type = FileParameters.FileType.Auto_USER;
+            List<string> messages;
+            using (pat8xxConfigurator configurator = new pat8xxConfigurator(new[] { userFile }, "EN"))
+            {
+                controlAutoProceduresListViewer viewer = (controlAutoProceduresListViewer)typeof(pat8xxConfigurator).GetField("controlAutoProceduresListViewer1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(configurator);
+                List<ProceduresFromExcell> parsed = (List<ProceduresFromExcell>)typeof(controlAutoProceduresListViewer).GetMethod("ParseExcellAutoprocedures", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { xlsx });
+                messages = AnswerMessageBoxes(() => viewer.OpenAutoProcedure(fs, true, parsed));
+                Assert.Contains(fs, viewer.GetProcedures());
+            }
+
+            Assert.Equal("Error in row 3 (code=502), column RPE: Limit = 0.01[Ω]...1.99[Ω] !!!", messages.Single());
+            using (PAT815_TestProcedures procedures = new PAT815_TestProcedures(fs.FileInformation.Path, PAT8XX.NaN))
+            {
+                Assert.True(procedures.Open());
+                PAT815_TestProcedures.Procedure kettle = procedures.Procedure_GetDetail(procedures.Procedure_GetList(null).Single().ID);
+                Assert.Equal(new[] { "501", "Kettle" }, new[] { kettle.ShortName, kettle.Name });
+                Assert.True(kettle.MultiBoxMode);
+                Assert.Equal(new[] { PAT8XX.PAT8x }, procedures.Procedure_GetMeterMerged(kettle.ID));
+                Assert.Equal(new[] { "Cable", "Plug" }, ((ApplicationSettingClass.defaultSettinTestParameterVisualityTest)kettle.configuration[0].setting).items.Where(i => i.Length > 0));
+                ApplicationSettingClass.defaultSettinTestParameterRPE rpe = (ApplicationSettingClass.defaultSettinTestParameterRPE)kettle.configuration[1].setting;
+                Assert.Equal(new[] { 2f, 5f, 0.3f, 1f }, new[] { rpe.I, rpe.time, rpe.limitR, rpe.metodTest });
+                ApplicationSettingClass.defaultSettinTestParameterRISO riso = (ApplicationSettingClass.defaultSettinTestParameterRISO)kettle.configuration[2].setting;
+                Assert.Equal(new[] { 3f, 5f, 2000000f, 4f }, new[] { riso.Uiso, riso.time, riso.limit, riso.mode });
+            }
+        }
+    }
+}
