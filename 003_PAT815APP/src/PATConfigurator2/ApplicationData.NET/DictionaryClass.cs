@@ -159,8 +159,8 @@ namespace PAT815.ApplicationData
           Connection = this.connection
         };
         sqLiteCommand.Parameters.AddWithValue("@name", (object) tableName ?? string.Empty);
-        if (sqLiteCommand.ExecuteScalar() is int num)
-          return num == 1;
+        //zapytanie zwraca nazwe tabeli; sqlite_master nie jest w sobie wpisana - skoro zapytanie o nia przeszlo, plik jest baza
+        return sqLiteCommand.ExecuteScalar() != null || tableName == "sqlite_master";
       }
       catch (Exception ex)
       {
