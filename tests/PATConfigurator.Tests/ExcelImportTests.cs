@@ -28,8 +28,9 @@ namespace PATConfigurator.Tests
             Directory.Delete(folder, true);
         }
 
-        /// <summary>Runs action, closing each message box it shows (after the pattern of a user pressing OK); returns their texts.</summary>
-        internal static List<string> AnswerMessageBoxes(Action action)
+        /// <summary>Runs action, closing each message box it shows (after the pattern of a user pressing OK) and handing other windows it opens
+        /// to answer; returns the texts of the message boxes.</summary>
+        internal static List<string> AnswerMessageBoxes(Action action, Action<Form> answer = null)
         {
             List<string> texts = new List<string>();
             using (Timer timer = new Timer() { Interval = 50 })
@@ -44,6 +45,8 @@ namespace PATConfigurator.Tests
                             texts.Add(label.Text);
                             form.DialogResult = DialogResult.OK;
                         }
+                        else if (form.Visible && answer != null)
+                            answer(form);
                     }
                 };
                 timer.Start();

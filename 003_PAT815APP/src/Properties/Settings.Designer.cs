@@ -14,5 +14,17 @@ namespace PATConfigurator.Properties {
                 return defaultInstance;
             }
         }
+        
+        /// <summary>Address of the maker's server that Send hands procedure files to (a stand-in on this machine: stubs/ProcedureServer).</summary>
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8765/procedures/")]
+        public string ProcedureServerAddress {
+            get {
+                return ((string)(this["ProcedureServerAddress"]));
+            }
+            set {
+                this["ProcedureServerAddress"] = value;
+            }
+        }
     }
 }

@@ -119,6 +119,8 @@ namespace PATConfigurator.MeterSetting
                 pat8xxConfigurator.lang.WczytajAutoDlaKontenera(Controls, false, "meterSetingControl");
                 foreach (KryptonPage page in navigator.Pages)
                     page.Text = pat8xxConfigurator.lang.ReadString("meterSetingControl", page.Name, page.Name);
+                foreach (DataGridViewColumn column in new List<DataGridViewColumn>() { gridSettings.Columns[0], gridSettings.Columns[1], gridDictionary.Columns[0] })
+                    column.HeaderText = pat8xxConfigurator.lang.ReadString("meterSetingControl", column.Name, column.Name);
             }
         }
 
@@ -229,6 +231,7 @@ namespace PATConfigurator.MeterSetting
             currentDefaultTest = (ApplicationSettingClass.settingKey)comboDefaultTest.SelectedItem;
             controlTestBaseConfigurate control = defaultTests[currentDefaultTest.Value]();
             control.Dock = DockStyle.Fill;
+            control.Name = control.GetType().Name;
             panelDefaultTest.Controls.Add(control);
             control.LoadLang();
             control.SetDefault();
