@@ -22,11 +22,12 @@ namespace PATConfigurator.MeterSetting
 
         public developerMeterSettingControl()
         {
-            gridTable = new KryptonDataGridView() { Name = "gridTable", Dock = DockStyle.Fill, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells };
+            gridTable = new KryptonDataGridView() { Name = "gridTable", Dock = DockStyle.Fill};
             comboTables = new KryptonComboBox() { Name = "comboTables", Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
             comboTables.SelectedIndexChanged += (s, e) => LoadTable();
             Controls.Add(gridTable);
             Controls.Add(comboTables);
+            BindingContext = new BindingContext(); //tabela wiazana z siatka, takze gdy strona nie jest wyswietlona
         }
 
         internal void OpenFile(FilesStructure structure)

@@ -232,6 +232,7 @@ namespace PATConfigurator.MeterSetting
             controlTestBaseConfigurate control = defaultTests[currentDefaultTest.Value]();
             control.Dock = DockStyle.Fill;
             control.Name = control.GetType().Name;
+            control.BindingContext = new BindingContext(); //listy kroku wiazane z danymi, takze gdy strona nie jest wyswietlona
             panelDefaultTest.Controls.Add(control);
             control.LoadLang();
             control.SetDefault();
