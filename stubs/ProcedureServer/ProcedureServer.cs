@@ -71,8 +71,8 @@ namespace ProcedureServer
             string prefix = args.Length > 0 ? args[0] : "http://localhost:8765/procedures/";
             using (new Server(prefix, args.Length > 1 ? args[1] : "received", args.Length > 2 ? args[2] : "user", args.Length > 3 ? args[3] : "password"))
             {
-                Console.WriteLine("Listening on " + prefix + "; Enter stops.");
-                Console.ReadLine();
+                Console.WriteLine("Listening on " + prefix + "; Ctrl+C stops.");
+                Thread.Sleep(Timeout.Infinite);
             }
         }
     }
