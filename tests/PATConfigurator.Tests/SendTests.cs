@@ -55,16 +55,21 @@ namespace PATConfigurator.Tests
                 {
                     controlAutoProceduresListViewer viewer = (controlAutoProceduresListViewer)typeof(pat8xxConfigurator).GetField("controlAutoProceduresListViewer1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(configurator);
                     string[] passwords = { "wrong", "secret" };
-                    int tries = 0;
+                    int tries = 0, answered = 0;
                     var messages = ExcelImportTests.AnswerMessageBoxes(
                         () => typeof(controlAutoProceduresListViewer).GetMethod("buttonSend_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty }),
                         form =>
                         {
-                            if (!(form is frmEnterCredentials) || tries == passwords.Length)
+                            if (!(form is frmEnterCredentials) || tries > answered)
                                 return;
+                            if (tries == passwords.Length)
+                            {
+                                form.DialogResult = DialogResult.Cancel; // not sent: don't wait for ever
+                                return;
+                            }
                             form.Controls.Find("textBoxUser", false)[0].Text = "tester";
                             form.Controls.Find("textBoxPassword", false)[0].Text = passwords[tries++];
-                            form.BeginInvoke(new Action(((Button)form.Controls.Find("buttonOK", false)[0]).PerformClick));
+                            form.BeginInvoke(new Action(() => { ((Button)form.Controls.Find("buttonOK", false)[0]).PerformClick(); answered++; }));
                         });
                     Assert.Equal(2, messages.Count);
                     Assert.Contains("401", messages[0]);
