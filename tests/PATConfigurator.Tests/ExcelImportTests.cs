@@ -28,31 +28,12 @@ namespace PATConfigurator.Tests
             Directory.Delete(folder, true);
         }
 
-        /// <summary>Runs action, closing each message box it shows (after the pattern of a user pressing OK) and handing other windows it opens
-        /// to answer; returns the texts of the message boxes.</summary>
-        internal static List<string> AnswerMessageBoxes(Action action, Action<Form> answer = null)
+        /// <summary>Answers a message box as a user pressing OK; returns its text.</summary>
+        internal static string AnswerMessageBox(Form box)
         {
-            List<string> texts = new List<string>();
-            using (Timer timer = new Timer() { Interval = 50 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                    {
-                        Control label = form.Controls.Find("labelText", false).FirstOrDefault();
-                        if (label != null && form.Visible)
-                        {
-                            texts.Add(label.Text);
-                            form.DialogResult = DialogResult.OK;
-                        }
-                        else if (form.Visible && answer != null)
-                            answer(form);
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return texts;
+            string text = box.Controls.Find("labelText", false).Single().Text;
+            box.DialogResult = DialogResult.OK;
+            return text;
         }
 
         [Fact]
@@ -80,12 +61,12 @@ namespace PATConfigurator.Tests
             FilesStructure fs = new FilesStructure() { Overwrite = true, FileInformation = new FileParameters() };
             fs.FileInformation.Path = Path.Combine(folder, "import", "userProcedure.proc");
             fs.FileInformation.Type = FileParameters.FileType.Auto_USER;
-            List<string> messages;
+            List<string> messages = new List<string>();
             using (pat8xxConfigurator configurator = new pat8xxConfigurator(new[] { userFile }, "EN"))
             {
-                controlAutoProceduresListViewer viewer = (controlAutoProceduresListViewer)typeof(pat8xxConfigurator).GetField("controlAutoProceduresListViewer1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(configurator);
+                controlAutoProceduresListViewer viewer = Ui.Field<controlAutoProceduresListViewer>(configurator, "controlAutoProceduresListViewer1");
                 List<ProceduresFromExcell> parsed = (List<ProceduresFromExcell>)typeof(controlAutoProceduresListViewer).GetMethod("ParseExcellAutoprocedures", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { xlsx });
-                messages = AnswerMessageBoxes(() => viewer.OpenAutoProcedure(fs, true, parsed));
+                Ui.Modal(() => viewer.OpenAutoProcedure(fs, true, parsed), box => messages.Add(AnswerMessageBox(box)));
                 Assert.Contains(fs, viewer.GetProcedures());
             }
 

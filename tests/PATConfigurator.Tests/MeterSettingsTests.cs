@@ -2,7 +2,6 @@ using System;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DaslFetcher.Structures;
 using PAT815.ApplicationData;
@@ -39,11 +38,6 @@ namespace PATConfigurator.Tests
             }
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         [Fact]
         public void ChangedSettingAndDefaultTestParametersAreHandedBackInTheSettingsFile()
         {
@@ -58,8 +52,8 @@ namespace PATConfigurator.Tests
             FilesStructure[] handedBack;
             using (pat8xxConfigurator configurator = new pat8xxConfigurator(new[] { procedures, file }, "EN"))
             {
-                meterSetingControl page = Field<meterSetingControl>(configurator, "meterSetingControl");
-                DataGridView grid = Field<DataGridView>(page, "gridSettings");
+                meterSetingControl page = Ui.Field<meterSetingControl>(configurator, "meterSetingControl");
+                DataGridView grid = Ui.Field<DataGridView>(page, "gridSettings");
                 Assert.Equal("815-0042", grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "main_MeterSN").Cells[1].Value);
                 grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "main_KeyboardOn").Cells[1].Value = "0";
                 handedBack = configurator.GetConfiguration();

@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Windows.Forms;
 using PAT815.ApplicationData;
 using PATConfigurator.Procedures;
@@ -53,24 +53,19 @@ namespace PATConfigurator.Tests
                 using (new ProcedureServer.Server(address, Path.Combine(folder, "server"), "tester", "secret"))
                 using (pat8xxConfigurator configurator = new pat8xxConfigurator(new[] { file }, "EN"))
                 {
-                    controlAutoProceduresListViewer viewer = (controlAutoProceduresListViewer)typeof(pat8xxConfigurator).GetField("controlAutoProceduresListViewer1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(configurator);
-                    string[] passwords = { "wrong", "secret" };
-                    int tries = 0, answered = 0;
-                    var messages = ExcelImportTests.AnswerMessageBoxes(
-                        () => typeof(controlAutoProceduresListViewer).GetMethod("buttonSend_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, EventArgs.Empty }),
-                        form =>
-                        {
-                            if (!(form is frmEnterCredentials) || tries > answered)
-                                return;
-                            if (tries == passwords.Length)
-                            {
-                                form.DialogResult = DialogResult.Cancel; // not sent: don't wait for ever
-                                return;
-                            }
-                            form.Controls.Find("textBoxUser", false)[0].Text = "tester";
-                            form.Controls.Find("textBoxPassword", false)[0].Text = passwords[tries++];
-                            form.BeginInvoke(new Action(() => { ((Button)form.Controls.Find("buttonOK", false)[0]).PerformClick(); answered++; }));
-                        });
+                    controlAutoProceduresListViewer viewer = Ui.Field<controlAutoProceduresListViewer>(configurator, "controlAutoProceduresListViewer1");
+                    List<string> messages = new List<string>();
+                    Form credentials = null;
+                    Action<string> signIn = password =>
+                    {
+                        credentials.Controls.Find("textBoxUser", false)[0].Text = "tester";
+                        credentials.Controls.Find("textBoxPassword", false)[0].Text = password;
+                        ((Button)credentials.Controls.Find("buttonOK", false)[0]).PerformClick();
+                    };
+                    Ui.Modal(() => Ui.Click(viewer, "buttonSend_Click"),
+                        form => { credentials = form; signIn("wrong"); },
+                        box => { messages.Add(ExcelImportTests.AnswerMessageBox(box)); credentials.BeginInvoke(new Action(() => signIn("secret"))); },
+                        box => { messages.Add(ExcelImportTests.AnswerMessageBox(box)); credentials.BeginInvoke(new Action(() => credentials.DialogResult = DialogResult.Cancel)); });
                     Assert.Equal(2, messages.Count);
                     Assert.Contains("401", messages[0]);
                     Assert.Equal("The procedure file has been sent.", messages[1]);
