@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace MVVM.Views
+{
+    /// <summary>
+    /// The view of WelcomeWindowViewModel.
+    /// </summary>
+    public partial class WelcomeWindowView : UserControl
+    {
+        public WelcomeWindowView()
+        {
+            InitializeComponent();
+        }
+    }
+}
