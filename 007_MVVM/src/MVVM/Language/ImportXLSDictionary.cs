@@ -2,7 +2,7 @@ using DataTypes.Enums;
 using MVVM.CustomControls;
 using System.Linq;
 using System.Collections.Generic;
-using Database.DatabaseModel;
+using Domain.Client;
 
 namespace MVVM.Dictionary
 {
@@ -24,7 +24,7 @@ namespace MVVM.Dictionary
 
         public static readonly Dictionary<XLSTypes, string> importLabelWithSelectedColumn = new Dictionary<XLSTypes, string>()
        {
-           {XLSTypes.Client_Id,GetXLSRow(XLSTypes.Client_Id,_clientXLSPanel).SelectedXLSColumnHeader },
+           {XLSTypes.ClientId,GetXLSRow(XLSTypes.ClientId,_clientXLSPanel).SelectedXLSColumnHeader },
        };
     }
 }

@@ -6,10 +6,10 @@ using System.Windows.Forms;
 using System.Windows.Media.Imaging;
 using LangDictionary.Properties;
 using MVVM.WindowService;
-using Database.DatabaseConnection.DbSettings.SettingsControllerManager;
+using Database;
 using Domain.Settings;
 using System.Collections.Generic;
-using DataTypes.Enums.Client.Settings;
+using DataTypes.Enums;
 using DataTypes.Enums;
 using Helpers;
 
@@ -59,7 +59,7 @@ namespace MVVM.Models
             Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.RemoveSetting(settings.FirstOrDefault(x => x.Key == "Image"));
             settings = Database.DatabaseConnection.DbSettings.SettingsControllerManager.SettingControllers.GetAllSettings();
             LoadImageFromDB(settings);
-            MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, MESSAGE_POPUP_TYPES.POPUP);
+            MessagePopupWindow messagePopupWindow = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, MESSAGE_POPUP_TYPES.Ok);
             messagePopupWindow.ShowDialog();
             return Image;
         }

@@ -1,12 +1,12 @@
 using DataTypes.EventsArgs;
 using Database;
 using Database.Controllers;
-using Database.DbModels;
-using Domain.Model;
+using Domain.Client;
+using Domain.Client;
 using Domain.Settings;
 using Helpers;
 using LangDictionary.Properties;
-using MVVM.Services;
+using MVVM;
 using MVVM.WindowService;
 using System;
 using System.Collections.Generic;
@@ -120,7 +120,7 @@ namespace MVVM.Models
                     if (tmpPerson is not null)
                     {
                         updateFail = true;
-                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.SerialNumber + ": " + tmpPerson.SerialNo, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                        var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.SerialNumber + ": " + tmpPerson.SerialNo, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                         messagePopup.ShowDialog();
                         return;
                     }
@@ -131,7 +131,7 @@ namespace MVVM.Models
                 if (!updateFail)
                 {
                     Close();
-                    var messagePopup = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.OK);
+                    var messagePopup = new MessagePopupWindow(Resource.Update, Resource.CorrectUpdate, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                     messagePopup.ShowDialog();
                 }
             }

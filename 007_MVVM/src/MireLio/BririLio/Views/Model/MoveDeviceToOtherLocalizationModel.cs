@@ -2,7 +2,7 @@ using DataTypes;
 using DataTypes.EventsArgs;
 using Database;
 using Database.Controllers;
-using Database.DbModels;
+using DataTypes.Enums;
 using Domain.Client;
 using Helpers;
 using LangDictionary.Properties;
@@ -116,7 +116,7 @@ namespace MVVM.Models
                 {
                     TreeDatabaseManager treeManager = new TreeDatabaseManager();
                     var cm = dbConnection.DbClient.ClientControllerManager;
-                    var treeList = cm.TreeControllers.GetTrees().Where(x => x.Id != currentTree.ParentId && x.Type != (int)TEST_ELEMENT_TYPE.DEVICE).ToArray();
+                    var treeList = cm.TreeControllers.GetTrees().Where(x => x.Id != currentTree.ParentId && x.Type != (int)TREE_TYPES.Device).ToArray();
 
 
                     for (int i = 0; i < treeList.Length; i++)
