@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Linq;
-using System.Windows.Interactivity;
 
 namespace MVVM.ExcelImport
 {
@@ -50,7 +49,7 @@ namespace MVVM.ExcelImport
             return null;
         }
 
-        public bool AreRequiredFieldInExcel(OleDbDataReader reader, XLSTypes[] param, Dictionary<XLSTypes, string> _traitWithSelectedXLSColumn)
+        public bool AreRequiredFieldInExcel(System.Data.Common.DbDataReader reader, XLSTypes[] param, Dictionary<XLSTypes, string> _traitWithSelectedXLSColumn)
         {
             foreach (var xlsType in param)
             {
