@@ -30,9 +30,26 @@ namespace ComponentFactory.Krypton.Toolkit
         }
     }
 
-    public static class KryptonManager
+    public enum PaletteModeManager { Office2010Black }
+
+    /// <summary>The texts of the buttons of Krypton dialogs.</summary>
+    public class GlobalStrings
+    {
+        public string Abort { get; set; } = "Abort";
+        public string OK { get; set; } = "OK";
+        public string Cancel { get; set; } = "Cancel";
+        public string Retry { get; set; } = "Retry";
+        public string Yes { get; set; } = "Yes";
+        public string No { get; set; } = "No";
+        public string Today { get; set; } = "Today";
+    }
+
+    /// <summary>The global palette (read statically by the configurator); an instance carries the palette mode and the dialog texts a meter window is given.</summary>
+    public class KryptonManager
     {
         public static readonly KryptonPalette CurrentGlobalPalette = new KryptonPalette();
+        public PaletteModeManager GlobalPaletteMode { get; set; }
+        public GlobalStrings GlobalStrings { get; } = new GlobalStrings();
     }
 
     /// <summary>Text and image of a Krypton control, handed on to the WinForms control.</summary>
