@@ -80,6 +80,7 @@ namespace MVVM.ViewModels {
 
 
             ManagePersonsButtonPanel.ButtonList.Add(AddPersonsButton);
+            ManagePersonsButtonPanel.ButtonList.Add(SaveButton);
         }
     }
 }

@@ -96,6 +96,7 @@ namespace MVVM.ViewModels {
             };
 
             ManagePersonsButtonPanel.ButtonList.Add(AddPersonsButton);
+            ManagePersonsButtonPanel.ButtonList.Add(SaveButton);
         }
 
     }

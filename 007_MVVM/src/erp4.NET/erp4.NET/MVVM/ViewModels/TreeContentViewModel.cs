@@ -24,11 +24,11 @@ namespace MVVM.ViewModels
         {
             get
             {
-                return _treeContentModel._testViewModel;
+                return _treeContentModel.MeasurementViewModel;
             }
             set
             {
-                _treeContentModel._testViewModel = value;
+                _treeContentModel.MeasurementViewModel = value;
             }
         }
 
