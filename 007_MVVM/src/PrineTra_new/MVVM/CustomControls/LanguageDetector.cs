@@ -14,7 +14,7 @@ namespace MVVM.CustomControls
                     return "EN";
             }
 
-            return "EN:";
+            return "EN";
         }
     }
 }
