@@ -5,7 +5,8 @@ using System.Threading.Tasks;
 
 namespace Helpers
 {
-    /// <summary>Sends mail through the SMTP server of the settings (ServerEmail, ServerPort, EmailLogin, EmailPass).</summary>
+    /// <summary>Sends mail through the SMTP server of the settings (ServerEmail, ServerPort, EmailLogin, EmailPass);
+    /// a server on this machine (ServerEmail "localhost" or a loopback address, for a try) is spoken to without TLS.</summary>
     public class SMTP
     {
         private readonly string _host;
@@ -29,7 +30,7 @@ namespace Helpers
                 using (var client = new SmtpClient(_host, _port))
                 using (var message = new MailMessage(_login, to, subject, body))
                 {
-                    client.EnableSsl = true;
+                    client.EnableSsl = !(_host == "localhost" || (IPAddress.TryParse(_host, out var address) && IPAddress.IsLoopback(address)));
                     client.DeliveryMethod = SmtpDeliveryMethod.Network;
                     client.Credentials = new NetworkCredential(_login, _password);
                     await client.SendMailAsync(message);

@@ -140,11 +140,13 @@ public class ScheduleModel : ObservableObject
                     ShowAllClient = true;
                     ShowOpenClientIsEnabled = false;
                 }
+                var clientIdName = Constants.ClientIdName;
                 for (int i = 0; i < filesInDirectory.Count(); i++)
                 {
                     Constants.ClientIdName = new FileInfo(filesInDirectory[i]).Name;
                     GetDataFromDbForSchedule();
                 }
+                Constants.ClientIdName = clientIdName;
             }
             else if (ShowOpenClient && !opendByUser)
             {
@@ -221,7 +223,7 @@ public class ScheduleModel : ObservableObject
                                select a;
 
             CreateScheduleListElement(client, clientManager, scheduleList);
-            ScheduleList = new ObservableCollection<ScheduleElement>(ScheduleList.OrderBy(x => x.NextTestDate));
+            ScheduleList = new ObservableCollection<ScheduleElement>(ScheduleList.OrderBy(x => DateTime.Parse(x.NextTestDate)));
         }
     }
     private void CreateScheduleListElement<T>(Tree client, ClientControllerManager dbController, IEnumerable<T> schedule) where T : class

@@ -46,7 +46,7 @@ namespace MVVM.SMTP
 
             if (!(new string[] { serverEmail, serverPort, emailLogin, emailPass }).Contains(string.Empty))
             {
-                smtp = new Helpers.SMTP(serverEmail, emailLogin, Convert.ToInt16(serverPort), emailPass);
+                smtp = new Helpers.SMTP(serverEmail, emailLogin, Convert.ToInt32(serverPort), emailPass);
             }
         }
 
