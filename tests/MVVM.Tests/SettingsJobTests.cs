@@ -112,8 +112,10 @@ namespace MVVM.Tests
         }
 
         [Fact]
-        public void InspectorAndContactPersonAddedToTheirOwnLists()
+        public void UserInspectorAndContactPersonAddedToTheirOwnLists()
         {
+            new PersonForAdminModel().AddPerson();
+            Settings.PersonControllers.AddPerson(new Person { Name = "user", Login = "user", Type = (int)PERSON_TYPES.User });
             new PersonForNormalUsersModel(PERSON_TYPES.Inspector).AddPerson();
             new PersonForNormalUsersModel(PERSON_TYPES.Person).AddPerson();
             Settings.PersonControllers.AddPerson(new Person { Name = "gone", Type = (int)PERSON_TYPES.Inspector, Status = 1 });
@@ -124,7 +126,11 @@ namespace MVVM.Tests
             Assert.Equal((int)PERSON_TYPES.Inspector, Assert.Single(inspectors).Person.Type);
             Assert.NotEqual(default(DateTime), inspectors[0].Person.TermOfValidity);
             Assert.Equal((int)PERSON_TYPES.Person, Assert.Single(contacts).Person.Type);
-            Assert.Equal(4, Settings.PersonControllers.GetAllPersons(PERSON_TYPES.ALL).Count);
+            // the users' list shows the type as the index of its choice: 0 = admin (the seeded admin and a new row), 1 = user
+            var users = new PersonForAdminModel().PersonsList;
+            Assert.Equal(new[] { "admin", "", "user" }, users.Select(x => x.Person.Login));
+            Assert.Equal(new[] { 0, 0, 1 }, users.Select(x => x.Person.Type));
+            Assert.Equal(6, Settings.PersonControllers.GetAllPersons(PERSON_TYPES.ALL).Count);
         }
 
         [Fact]

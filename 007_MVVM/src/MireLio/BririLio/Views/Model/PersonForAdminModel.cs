@@ -182,6 +182,7 @@ namespace MVVM.Models
                         updateFail = true;
                         var messagePopup = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + tmpPerson.Login, DataTypes.Enums.MESSAGE_POPUP_TYPES.Ok);
                         messagePopup.ShowDialog();
+                        for (int j = 0; j <= i; j++) _personsList[j].Person.Type--; // back to the list's 0 = admin, 1 = user
                         return false;
                     }
                     var tmpPersonWithPassword = personsList.FirstOrDefault(x => x.Id == _personsList[i].Person.Id);
@@ -196,6 +197,7 @@ namespace MVVM.Models
                     }
                     else settingsControllerManager.PersonControllers.UpdatePerson(_personsList[i].Person);
                 }
+                foreach (var item in _personsList) item.Person.Type--;
                 OnAddContactPerson();
             }
             catch (Exception ex)
