@@ -61,11 +61,11 @@ namespace MVVM.Tests
         private static string Setting(SETTING_TYPES key) => Settings.SettingControllers.GetSettingByType(key)?.Value;
 
         /// <summary>
-        /// A client file with one device per next-test date, each tested once; it is also listed in the clients folder the schedule
+        /// A client file with one device per next-test date (none: an empty one), each tested once; it is also listed in the clients folder the schedule
         /// and the notifications walk (under Mono the program's folder path is a plain name in /usr, so the folder is made with
         /// that name and holds a link to the file the program opens).
         /// </summary>
-        private int[] NewClient(string shortName, params DateTime[] nextTests)
+        private int[] NewClient(string shortName, params DateTime?[] nextTests)
         {
             Constants.ClientIdName = shortName + "_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
             string file = Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName;
@@ -79,8 +79,8 @@ namespace MVVM.Tests
                 for (int i = 0; i < nextTests.Length; i++)
                 {
                     int device = cm.TreeControllers.AddTree(new Tree { ShortName = "D" + i, Name = shortName + " device " + i, ParentId = location, Type = (int)TREE_TYPES.Device });
-                    cm.TreeDetailsControllers.AddTreeDetails(new TreeDetails { TreeId = device, Key = "DateOfNextTest", Value = nextTests[i].ToString(Constants.DateFormat) });
-                    cm.TestControllers.AddTest(new Test { TreeId = device, Evaluation = (int)EVALUATION.Pass, TestDate = nextTests[i].AddYears(-1) });
+                    cm.TreeDetailsControllers.AddTreeDetails(new TreeDetails { TreeId = device, Key = "DateOfNextTest", Value = nextTests[i]?.ToString(Constants.DateFormat) ?? "" });
+                    cm.TestControllers.AddTest(new Test { TreeId = device, Evaluation = (int)EVALUATION.Pass, TestDate = (nextTests[i] ?? DateTime.Today).AddYears(-1) });
                     devices.Add(device);
                 }
             }
@@ -184,7 +184,7 @@ namespace MVVM.Tests
         {
             DateTime today = DateTime.Today;
             NewClient("S1", today.AddDays(9), today.AddDays(40));
-            NewClient("S2", today.AddDays(5), today.AddDays(-1));
+            NewClient("S2", today.AddDays(5), today.AddDays(-1), null);
             string open = Constants.ClientIdName;
 
             var model = new ScheduleModel();
@@ -202,6 +202,10 @@ namespace MVVM.Tests
             Assert.Equal("S1/L1/D0", all[1].Localization);
             Assert.Equal(today.AddDays(9).ToString(Constants.DateFormat), all[1].NextTestDate);
             Assert.Equal(open, Constants.ClientIdName);
+
+            Constants.ClientIdName = null; // no client open: all are listed, and none is open afterwards
+            Assert.Equal(2, model.GenerateSchedule().Count);
+            Assert.Null(Constants.ClientIdName);
         }
 
         [Fact]
