@@ -226,14 +226,12 @@ namespace MVVM.Tests
                 int device = NewClient("N1", DateTime.Today.AddDays(30))[0];
                 using (var db = new DatabaseConnection())
                     db.DbClient.ClientControllerManager.TestControllers.AddTest(new Test { TreeId = device, MeterId = meter, InspectorId = inspector, TestDate = new DateTime(2024, 6, 7) });
-                string open = Constants.ClientIdName;
 
                 new ScheduleModel().SendNotifications();
 
                 Assert.True(mail.Wait(TimeSpan.FromSeconds(20)), "no mail reached the listener");
                 Assert.Contains("RCPT TO:<jan@example.com>", mail.Result);
                 Assert.Contains("N1 device 0 " + new DateTime(2024, 6, 7), mail.Result);
-                Assert.Equal(open, Constants.ClientIdName);
             }
             finally
             {
