@@ -120,6 +120,7 @@ public class ScheduleModel : ObservableObject
     #region Private
     private void ShowDataFromDbForSchedule()
     {
+        var clientIdName = Constants.ClientIdName;
         try
         {
             bool opendByUser = true;
@@ -140,13 +141,11 @@ public class ScheduleModel : ObservableObject
                     ShowAllClient = true;
                     ShowOpenClientIsEnabled = false;
                 }
-                var clientIdName = Constants.ClientIdName;
                 for (int i = 0; i < filesInDirectory.Count(); i++)
                 {
                     Constants.ClientIdName = new FileInfo(filesInDirectory[i]).Name;
                     GetDataFromDbForSchedule();
                 }
-                Constants.ClientIdName = clientIdName;
             }
             else if (ShowOpenClient && !opendByUser)
             {
@@ -158,6 +157,7 @@ public class ScheduleModel : ObservableObject
         {
             Logger.LogError(e);
         }
+        finally { Constants.ClientIdName = clientIdName; }
     }
     private void GetDataFromDbForSchedule()
     {
