@@ -120,6 +120,7 @@ public class ScheduleModel : ObservableObject
     #region Private
     private void ShowDataFromDbForSchedule()
     {
+        var clientIdName = Constants.ClientIdName;
         try
         {
             bool opendByUser = true;
@@ -156,6 +157,7 @@ public class ScheduleModel : ObservableObject
         {
             Logger.LogError(e);
         }
+        finally { Constants.ClientIdName = clientIdName; }
     }
     private void GetDataFromDbForSchedule()
     {
@@ -221,7 +223,7 @@ public class ScheduleModel : ObservableObject
                                select a;
 
             CreateScheduleListElement(client, clientManager, scheduleList);
-            ScheduleList = new ObservableCollection<ScheduleElement>(ScheduleList.OrderBy(x => x.NextTestDate));
+            ScheduleList = new ObservableCollection<ScheduleElement>(ScheduleList.OrderBy(x => DateTime.Parse(x.NextTestDate)));
         }
     }
     private void CreateScheduleListElement<T>(Tree client, ClientControllerManager dbController, IEnumerable<T> schedule) where T : class
