@@ -387,7 +387,7 @@ namespace MVVM.Tests
             Dictionary<string, string> Details(VALUE_TYPES type) => Query(ClientFile, "SELECT d.Key, d.Value FROM Value v JOIN ValueDetails d ON d.ValueId = v.Id " +
                 "WHERE v.TestId = " + test["Id"] + " AND v.Type = " + (int)type).Rows.Cast<DataRow>().ToDictionary(r => (string)r[0], r => (string)r[1]);
             Assert.Equal(new[] { "0.12", "0.30", "200 mA" }, new[] { Details(VALUE_TYPES.ValueRPE)["VAL_RPE_RPE_Value"], Details(VALUE_TYPES.ValueRPE)["VAL_RPE_RPE_Limit"], Details(VALUE_TYPES.ValueRPE)["VAL_RPE_In"] });
-            var pew = Details(VALUE_TYPES.RISO_PEW);
+            var pew = Details(VALUE_TYPES.ValueRISOPES);
             Assert.Equal(new[] { "0.8", "1.0", "500 V" }, new[] { pew["VAL_RISO_RISO_Value"], pew["VAL_RISO_RISO_Limit"], pew["VAL_RISO_Un"] });
             Assert.False(pew.ContainsKey("VAL_RPE_RPE_Value"));
             var rcd = Details(VALUE_TYPES.ValueRCD);

@@ -96,6 +96,8 @@ namespace MVVM.DataProviders
                                 int valueTypeId = -1;
 
                                 valueTypeId = (item.getMeasurmentType() != VALUE_TYPES.ValueNaN ? (int)item.getMeasurmentType() : -1);
+                                // welder RISO and PRCD are stored under the types ValueModel, the reports and the export read
+                                valueTypeId = item is RisoLNW ? (int)VALUE_TYPES.ValueRISOLNS : item is RisoPEW ? (int)VALUE_TYPES.ValueRISOPES : item is PRCDTestResult ? (int)VALUE_TYPES.ValueRCD : valueTypeId;
 
                                 //zabezpieczenie przed zapisywaniem pustych pomiarów
                                 if (valueTypeId != -1)

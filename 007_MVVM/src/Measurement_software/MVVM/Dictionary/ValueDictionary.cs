@@ -28,6 +28,7 @@ namespace MVVM.Dictionary
                     genericWord = "RCDIEC";
                     break;
                 case VALUE_TYPES.ValueRCD:
+                case VALUE_TYPES.P_RCD:
                     genericWord = "RCD";
                     break;
                 case VALUE_TYPES.ValuePower:
@@ -73,9 +74,11 @@ namespace MVVM.Dictionary
                     genericWord = "RISO PES";
                     break;
                 case VALUE_TYPES.ValueRISOLNS:
+                case VALUE_TYPES.RISO_LNW:
                     genericWord = "RISO LNS";
                     break;
                 case VALUE_TYPES.ValueRISOPES:
+                case VALUE_TYPES.RISO_PEW:
                     genericWord = "RISO PES";
                     break;
                 case VALUE_TYPES.ValueIL:
