@@ -580,6 +580,7 @@ namespace MVVM.ViewModels
             FilePanel.ButtonList.Add(ExportDataToXLS);
             FilePanel.ButtonList.Add(ExportClient);
             FilePanel.ButtonList.Add(ExportData);
+            FilePanel.ButtonList.Add(ExportFromPatPlus);
 
             if (enableDateRepair)
             {

@@ -28,6 +28,7 @@ namespace MVVM.ViewModels
         {
             _valueModel = new ValueModel(mainWindowModel);
             _mainWindowModel = mainWindowModel;
+            InitButtons();
         }
 
         public ObservableCollection<ValueExtended> ValueExtendeds { get => _valueModel.ValueExtendeds; set => _valueModel.ValueExtendeds = value; }

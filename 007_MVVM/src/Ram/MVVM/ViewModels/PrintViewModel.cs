@@ -305,6 +305,7 @@ namespace MVVM.ViewModels
                 PrintPanel.ButtonList.Add(PrintToPDF);
             }
             PrintPanel.ButtonList.Add(PrintPreview);
+            PrintPanel.ButtonList.Add(NextPage);
             
             ExitPanel = new CustomMenuPanel();
             var ExitButton = new CustomMenuButton()

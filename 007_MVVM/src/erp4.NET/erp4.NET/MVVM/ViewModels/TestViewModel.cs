@@ -164,6 +164,7 @@ namespace MVVM.ViewModels
                 GeometryIcon = StyleResourceDictionary._styles["Merge"] as Geometry,
                 ToolTip = Resource.Merge
             };
+            TestButtonPanel.ButtonList.Add(MergineButton);
         }
 
         public void InitObserver(MainWindowModel mainWindowModel)
