@@ -26,7 +26,7 @@ namespace MVVM.ViewModels
 
     public class MainWindowViewModel : ObservableObject, MVVM.Observer.IObserver<OBSERVER>
     {
-        public static bool enableDateRepair;
+        public static bool enableDateRepair = Array.IndexOf(Environment.GetCommandLineArgs(), "-enableDateRepair") > 0; // the service switch showing "fix next-test dates"
         private string _softwareVersion;
         private MainWindowModel _mainWindowModel;
         private ICommand _openSettingCommand;

@@ -236,6 +236,7 @@ namespace MVVM.Models
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.ECC, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Email, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Internet, detailList);
+                    AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.AutoTestMethod, detailList);
 
                 }
                 else
@@ -560,6 +561,7 @@ namespace MVVM.Models
             StartAutoprocedureViewModel viewModel = new StartAutoprocedureViewModel(_treeSelected, DetailsList);
             viewModel.ClosedWindow += window.OnWindowClosed;
             window.ShowWindow(viewModel, Resource.Search, true, false, true);
+            _currentTreeSelected.Send(); // the saved test shows in the device's tests
             
         }
 
