@@ -243,6 +243,7 @@ namespace MVVM.ViewModels
                         details.Evaluate = Resource.Positive;
                         break;
                     case EVALUATION.NONE:
+                    case EVALUATION.Skip:
                     case EVALUATION.Other:
                         details.Evaluate = Resource.Skip;
                         break;

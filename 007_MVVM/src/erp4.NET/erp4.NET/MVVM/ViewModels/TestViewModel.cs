@@ -184,6 +184,7 @@ namespace MVVM.ViewModels
             {
                 case OBSERVER.TreeSelected:
                     _treeSelected = _currentTreeSelected.GetTreeSelected;
+                    ButtonVisible(_treeSelected);
                     break;
                 case OBSERVER.TestSelected:
                     _testSelected = _currentTestSelected.GetTestSelected;
