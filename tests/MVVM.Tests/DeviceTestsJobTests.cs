@@ -22,6 +22,7 @@ using MVVM.DataProviders;
 using MVVM.Dictionary;
 using MVVM.Models;
 using MVVM.Observer;
+using MVVM.Print;
 using MVVM.ViewModels;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -194,6 +195,44 @@ namespace MVVM.Tests
                 Assert.Empty(db.DbClient.ClientControllerManager.TestControllers.GetTests());
                 Assert.Empty(db.DbClient.ClientControllerManager.ValueControllers.GetValues());
             }
+        }
+
+        private class PatReportRecorder : PatRaport
+        {
+            public readonly List<string> Texts = new List<string>();
+            protected override Image PrintLogo() => null; // the logo is decoded through WPF, which Mono lacks
+            protected override bool DrawStringInRectangle(ref Graphics graphics, string text, float x, ref float y, int size, float enter, bool inCenter = false, bool isBoldFont = false)
+            {
+                Texts.Add(text);
+                return base.DrawStringInRectangle(ref graphics, text, x, ref y, size, enter, inCenter, isBoldFont);
+            }
+        }
+
+        [Fact]
+        public void MeasurementsSavedFromTheMeterArePrintedInThePatReport()
+        {
+            SaveResults(Results, "Jan", "Telbetor PAT-806 (4711)");
+            var model = new PrintModel(device, RAPORT_TYPES.PatRaport);
+            var report = new PatReportRecorder
+            {
+                printSettingExtension = new PrintSettingExtension
+                {
+                    TreeSelected = device, IncludeChildObject = true, IncludeLastTest = model.IncludeLastTest,
+                    Filter = new PrintFilter { All = model.AllChecked, Pass = model.PositiveChecked, Fail = model.NegativeChecked },
+                    StartDate = model.StartDate, EndDate = model.EndDate, DemandNumber = "", MeasurementType = "",
+                    DangerInfo = new List<DANGER_INFO_EVALUATE>(), Settings = model.DeviceCheckBoxs.Concat(model.SummaryCheckBoxs).ToList(),
+                }
+            };
+            try
+            {
+                PagePrinter.Print(report, report.Texts);
+            }
+            finally
+            {
+                PagePrinter.Restore();
+            }
+            Assert.Contains("0.12", report.Texts);
+            Assert.Contains("0.8", report.Texts);
         }
 
         [Fact]

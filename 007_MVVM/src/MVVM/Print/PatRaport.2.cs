@@ -50,6 +50,8 @@ namespace MVVM.Print
 						buildKeyOfValue = "VAL_RISO_LNS_Value"; break;
 					case (int)VALUE_TYPES.ValueRISO_PES:
 						buildKeyOfValue = "VAL_RISO_PES_Value"; break;
+					case (int)VALUE_TYPES.ValueRISOLNS:
+					case (int)VALUE_TYPES.ValueRISOPES:
 					case (int)VALUE_TYPES.RISO_SPE:
 					case (int)VALUE_TYPES.RISO_EPE:
 						buildKeyOfValue = "VAL_RISO_RISO_Value"; break;
