@@ -1,5 +1,6 @@
 // Stand-in for the meter maker's DaslFetcher library (meter communication, not to be had here):
-// only the file structures that the configurator and its host exchange. The "meter" is the files the host hands over.
+// the file structures that the configurator and its host exchange, and that PAT Analyze's meter sender hands on.
+// The "meter" is the files the host or the user hands over.
 namespace DaslFetcher.Structures
 {
     /// <summary>One file handed between the host and the configurator.</summary>
