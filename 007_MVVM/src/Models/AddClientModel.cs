@@ -192,7 +192,7 @@ namespace MVVM.Models
                         dbHistory.DbClient.ClientControllerManager.TreeDetailsControllers.AddTreeDetails(treeAttr);
                     }
                 }              
-                Close();
+                this.OnClosedWindow();
                 OnTypeOfWindowClosed(WINDOW_CLOSE_TYPES.Ok);
 
             }

@@ -130,7 +130,7 @@ namespace MVVM.Models
                         }
                         GC.Collect();
                         GC.WaitForPendingFinalizers();
-                        bool deleted = false;
+                        bool deleted = false; int attempts = 0;
                         do
                         {
                             try
@@ -141,8 +141,9 @@ namespace MVVM.Models
                                 }
                                 deleted = true;
                             }
-                            catch (Exception)
+                            catch (Exception) when (++attempts < 20)
                             {
+                                System.Threading.Thread.Sleep(100);
                             }
                         }
                         while (!deleted);

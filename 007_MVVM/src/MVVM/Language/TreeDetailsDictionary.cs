@@ -34,6 +34,8 @@ namespace MVVM.Dictionary
                     return LangDictionary.Properties.Resource.Autoprocedure;
                 case TREE_DETAILS_DEVICE_TYPES.Date:
                     return LangDictionary.Properties.Resource.Date;
+                case TREE_DETAILS_DEVICE_TYPES.DateOfNextTest:
+                    return LangDictionary.Properties.Resource.TestNextDate;
                 case TREE_DETAILS_DEVICE_TYPES.NominalI:
                     return LangDictionary.Properties.Resource.NominalIWithUnit;
                 case TREE_DETAILS_DEVICE_TYPES.NominalP:

@@ -1122,7 +1122,7 @@ namespace MVVM.Models
                 IsSelected = true,
                 Parent = treemodel.SelectedItem,
                 RefreshTreeFlag = true,
-                GeometryIcon = TreeDatabaseManager.SelectTreeIcon(TREE_TYPES.Localization)
+                GeometryIcon = TreeDatabaseManager.SelectTreeIcon(TREE_TYPES.Device)
             };
             AddElementToTree(treemodel.TreeElementsExtended, element);
             treemodel.ShowTreeView(treemodel.CheckTreeView(treemodel.lastSelectedTreeView.Value));

@@ -143,10 +143,10 @@ namespace MVVM.Models
         }
         public void Search()
         {
+            string currentClientId = Constants.ClientIdName;
             try
             {
                 SearchedItem.Clear();
-                string currentClientId = Constants.ClientIdName;
                 if (SearchInAllCustomers)
                 {
                     List<string> allCustomersPath = Directory.GetFiles(Constants.PathToPatAnalyzeClients, Constants.PatAnalyzeFileExtension, SearchOption.TopDirectoryOnly).ToList();
@@ -160,11 +160,14 @@ namespace MVVM.Models
                 {
                     CreateSearchItem();
                 }
-                Constants.ClientIdName = currentClientId;
             }
             catch (Exception ex)
             {
                 Logger.LogError(ex);
+            }
+            finally
+            {
+                Constants.ClientIdName = currentClientId;
             }
         }
         void CreateSearchItem()

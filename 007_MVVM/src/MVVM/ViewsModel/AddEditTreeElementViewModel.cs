@@ -193,6 +193,7 @@ namespace MVVM.ViewModels
                 GeometryIcon = Helpers.StyleResourceDictionary._styles["startAutoProcedure"] as System.Windows.Media.Geometry
             };
             EditButtons.ButtonList.Add(OK_Button);
+            EditButtons.ButtonList.Add(ContactPersonButton);
             EditButtons.ButtonList.Add(m_startAuto);
         }
         #endregion

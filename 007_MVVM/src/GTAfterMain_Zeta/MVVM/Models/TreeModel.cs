@@ -107,9 +107,9 @@ namespace MVVM.Models
             set
             {
                 SetProperty(ref _selectedItem, value);
-                SelectedItem.RefreshTreeFlag = false;
                 if (_selectedItem != null)
                 {
+                    SelectedItem.RefreshTreeFlag = false;
                     _currentTreeSelected.GetTreeSelected = _selectedItem.Element;
                     _currentTreeSelected.Send();
                 }
@@ -428,7 +428,7 @@ namespace MVVM.Models
             var viewModel = editTreeElementViewModel.model as MoveDeviceToOtherLocalizationModel;
             viewModel.ClosedWindow += modal.OnWindowClosed;
             viewModel.MoveDeviceChangedEvent += MergeDeviceModel_MoveDeviceChangedEvent;
-            modal.ShowWindow(editTreeElementViewModel, Resource.Merge, true, false, true);
+            modal.ShowWindow(editTreeElementViewModel, Resource.Move, true, false, true);
         }
 
         /// <summary>
@@ -921,7 +921,6 @@ namespace MVVM.Models
                     TreeExtendedRecurension(item, shortName);
                 }
             }
-            else
             if (treeExtended.Element != null && treeExtended.Element.ShortName != null && treeExtended.Element.ShortName == shortName)
             {
                 _treeExtendedDevice = treeExtended;
