@@ -42,9 +42,9 @@ namespace MVVM.Models
         private void RetrieveAllClientsFromDirectory()
         {
             FileInfo file = null;
+            string currentActiveClient = DataTypes.Constants.ClientIdName;
             try
             {
-                string currentActiveClient = DataTypes.Constants.ClientIdName;
                 var files = Directory.GetFiles(DataTypes.Constants.PathToPatAnalyzeClients).ToList();
                 
                 int number = 1;
@@ -90,7 +90,6 @@ namespace MVVM.Models
                         }
                     }
                 }
-                DataTypes.Constants.ClientIdName = currentActiveClient;
                 stopWatch.Stop();
                 int miliseconds = stopWatch.Elapsed.Milliseconds;
                 seconds += miliseconds;
@@ -98,6 +97,10 @@ namespace MVVM.Models
             catch (Exception e)
             {
                 Logger.LogError(e);
+            }
+            finally
+            {
+                DataTypes.Constants.ClientIdName = currentActiveClient;
             }
         }
         #endregion

@@ -220,6 +220,7 @@ namespace MVVM.Models
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.Address, detailList);
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.ZipCode, detailList);
                     AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.City, detailList);
+                    AddTreeDetails(TREE_DETAILS_LOCALIZATION_TYPES.ContactPerson, detailList);
 
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.Manufacturer, detailList);
                     AddTreeDetails(TREE_DETAILS_DEVICE_TYPES.ServiceNumberInDevice, detailList);
