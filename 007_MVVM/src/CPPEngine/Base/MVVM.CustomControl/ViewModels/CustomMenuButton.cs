@@ -27,7 +27,6 @@ namespace MVVM.CustomControl
             get => _canActive;
             set
             {
-                _canActive = value;
                 SetProperty(ref _canActive, value);
             }
         }
@@ -87,7 +86,6 @@ namespace MVVM.CustomControl
             get => _isVisable;
             set
             {
-                _isVisable = value;
                 SetProperty(ref _isVisable, value);
             }
         }
