@@ -10,6 +10,15 @@ namespace MVVM.Views
         public HelpView()
         {
             InitializeComponent();
+            // WebBrowser.Source takes no binding: the page of the help link is opened when the view model arrives
+            DataContextChanged += (s, e) =>
+            {
+                string link = (DataContext as ViewModels.HelpViewModel)?.HelpHyperLink;
+                if (!string.IsNullOrEmpty(link))
+                {
+                    Browser.Navigate(link);
+                }
+            };
         }
     }
 }
