@@ -22,42 +22,21 @@ namespace MVVM.Tests
     /// The jobs' window models that need MainWindowModel or a message window (WPF) don't load under Mono; these tests go through
     /// the models and rules of those jobs that do.
     /// </summary>
-    public class ClientTreeJobTests : IDisposable
+    public class ClientTreeJobTests : ProgramDataTest
     {
-        private readonly string settingsFile = Constants.PathToPatAnalyze + "\\\\Configuration.db";
-        private readonly string keptSettings;
-        private readonly List<string> made = new List<string>();
-        private readonly string clientIdName = Constants.ClientIdName;
         private bool madeClientFolder;
 
-        public ClientTreeJobTests()
+        public override void Dispose()
         {
-            keptSettings = settingsFile + "." + Guid.NewGuid().ToString("N");
-            if (File.Exists(settingsFile))
-                File.Move(settingsFile, keptSettings);
-            DatabaseConnection.EstablishConnection();
-        }
-
-        public void Dispose()
-        {
-            DatabaseConnection.DisposeConnection();
-            SQLiteConnection.ClearAllPools();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            foreach (var path in made.Concat(new[] { settingsFile }))
-                if (File.Exists(path)) File.Delete(path);
+            base.Dispose();
             if (madeClientFolder && !Directory.EnumerateFileSystemEntries(Constants.PathToPatAnalyzeClients).Any())
                 Directory.Delete(Constants.PathToPatAnalyzeClients);
-            if (File.Exists(keptSettings))
-                File.Move(keptSettings, settingsFile);
-            Constants.ClientIdName = clientIdName;
         }
 
         /// <summary>A client file (client, two locations, a device in each with one test) made active; returns the trees by short name.</summary>
         private Dictionary<string, Tree> NewClient(string clientId, string deviceName, string deviceId)
         {
-            Constants.ClientIdName = clientId + "_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            made.Add(Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName);
+            NewClientFile(clientId);
             using (var db = new DatabaseConnection())
             {
                 var cm = db.DbClient.ClientControllerManager;
@@ -208,8 +187,7 @@ namespace MVVM.Tests
         {
             NewClient("K0400", "Drill", "Urz00001");
             string activeFile = Constants.ClientIdName;
-            Constants.ClientIdName = "K0401_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            made.Add(Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName);
+            NewClientFile("K0401");
             using (var db = new DatabaseConnection())
                 db.DbClient.ClientControllerManager.TreeControllers.AddTree(new Tree { ShortName = "Urz00002", Name = "Drill", Type = (int)TREE_TYPES.Device });
             ListInClientFolder(Constants.ClientIdName);

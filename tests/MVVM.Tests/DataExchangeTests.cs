@@ -30,50 +30,14 @@ namespace MVVM.Tests
     /// The data-exchange jobs on files the tests make: a client file, a new Configuration.db (one already there is put back)
     /// and the meter files; everything made is removed afterwards.
     /// </summary>
-    public class DataExchangeTests : IDisposable
+    public class DataExchangeTests : ProgramDataTest
     {
-        private readonly string settingsFile = Constants.PathToPatAnalyze + "\\\\Configuration.db";
-        private readonly string keptSettings;
-        private readonly List<string> made = new List<string>();
-        private readonly string clientIdName = Constants.ClientIdName;
-
-        public DataExchangeTests()
-        {
-            keptSettings = settingsFile + "." + Guid.NewGuid().ToString("N");
-            if (File.Exists(settingsFile))
-                File.Move(settingsFile, keptSettings);
-            DatabaseConnection.EstablishConnection();
-        }
-
-        public void Dispose()
-        {
-            DatabaseConnection.DisposeConnection();
-            SQLiteConnection.ClearAllPools();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            foreach (var path in made.Concat(new[] { settingsFile }))
-            {
-                if (File.Exists(path)) File.Delete(path);
-                if (Directory.Exists(path)) Directory.Delete(path, true);
-            }
-            if (File.Exists(keptSettings))
-                File.Move(keptSettings, settingsFile);
-            Constants.ClientIdName = clientIdName;
-        }
-
-        private string Made(string path)
-        {
-            made.Add(path);
-            return path;
-        }
-
         private string TempPath(string name) => Made(Path.Combine(Path.GetTempPath(), "dataex_" + Guid.NewGuid().ToString("N") + name));
 
         /// <summary>A client file (client, location, device) as the program makes it; returns the device's tree id.</summary>
         private int NewClient(string clientId, out int locationId, Dictionary<string, string> deviceDetails = null)
         {
-            Constants.ClientIdName = clientId + "_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            Made(Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName);
+            NewClientFile(clientId);
             using (var db = new DatabaseConnection())
             {
                 var cm = db.DbClient.ClientControllerManager;

@@ -34,12 +34,8 @@ namespace MVVM.Tests
     /// Configuration.db the tests make (one already there is put back). The models take the main window's observers, which
     /// the tests hand them as MainWindowModel does (it is a WPF window owner and can't load under Mono).
     /// </summary>
-    public class DeviceTestsJobTests : IDisposable
+    public class DeviceTestsJobTests : ProgramDataTest
     {
-        private readonly string settingsFile = Constants.PathToPatAnalyze + "\\\\Configuration.db";
-        private readonly string keptSettings;
-        private readonly string clientIdName = Constants.ClientIdName;
-        private readonly List<string> made = new List<string>();
         private readonly Tree device;
 
         // a results JSON as the meter answers a remote procedure: a passed RPE and a failed welder RISO PE-W
@@ -52,36 +48,7 @@ namespace MVVM.Tests
 
         public DeviceTestsJobTests()
         {
-            keptSettings = settingsFile + "." + Guid.NewGuid().ToString("N");
-            if (File.Exists(settingsFile))
-                File.Move(settingsFile, keptSettings);
-            DatabaseConnection.EstablishConnection();
-            Constants.ClientIdName = "DEV_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            made.Add(Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName);
-            using (var db = new DatabaseConnection())
-            {
-                var cm = db.DbClient.ClientControllerManager;
-                int client = cm.TreeControllers.AddTree(new Tree { ShortName = "K1", Name = "Client", Type = (int)TREE_TYPES.Client });
-                int device = cm.TreeControllers.AddTree(new Tree { ShortName = "Urz00001", Name = "Welder", ParentId = client, Type = (int)TREE_TYPES.Device });
-                cm.TreeDetailsControllers.AddTreeDetails(new TreeDetails { TreeId = device, Key = "AutoTestMethod", Value = "612" });
-                this.device = cm.TreeControllers.GetTrees().Single(x => x.Id == device);
-            }
-        }
-
-        public void Dispose()
-        {
-            DatabaseConnection.DisposeConnection();
-            SQLiteConnection.ClearAllPools();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            foreach (var path in made.Concat(new[] { settingsFile }))
-            {
-                if (File.Exists(path)) File.Delete(path);
-                if (Directory.Exists(path)) Directory.Delete(path, true);
-            }
-            if (File.Exists(keptSettings))
-                File.Move(keptSettings, settingsFile);
-            Constants.ClientIdName = clientIdName;
+            device = NewClientWithDevice("DEV", "Urz00001", "Welder", ("AutoTestMethod", "612"));
         }
 
         /// <summary>An object of the program made without its constructor (which wants the main window), with the fields given.</summary>
@@ -197,23 +164,12 @@ namespace MVVM.Tests
             }
         }
 
-        private class PatReportRecorder : PatRaport
-        {
-            public readonly List<string> Texts = new List<string>();
-            protected override Image PrintLogo() => null; // the logo is decoded through WPF, which Mono lacks
-            protected override bool DrawStringInRectangle(ref Graphics graphics, string text, float x, ref float y, int size, float enter, bool inCenter = false, bool isBoldFont = false)
-            {
-                Texts.Add(text);
-                return base.DrawStringInRectangle(ref graphics, text, x, ref y, size, enter, inCenter, isBoldFont);
-            }
-        }
-
         [Fact]
         public void MeasurementsSavedFromTheMeterArePrintedInThePatReport()
         {
             SaveResults(Results, "Jan", "Telbetor PAT-806 (4711)");
             var model = new PrintModel(device, RAPORT_TYPES.PatRaport);
-            var report = new PatReportRecorder
+            var report = new PrintingTests.PatReportRecorder
             {
                 printSettingExtension = new PrintSettingExtension
                 {

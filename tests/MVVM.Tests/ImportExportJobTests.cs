@@ -27,36 +27,8 @@ namespace MVVM.Tests
     /// compile either. What runs is the rest of what the walk calls for a device element (ImportTest with its values, and the
     /// Config table after the walk), through the importer's own methods in the walk's order.
     /// </summary>
-    public class ImportExportJobTests : IDisposable
+    public class ImportExportJobTests : ProgramDataTest
     {
-        private readonly string settingsFile = Constants.PathToPatAnalyze + "\\\\Configuration.db";
-        private readonly string keptSettings;
-        private readonly string clientIdName = Constants.ClientIdName;
-        private readonly List<string> made = new List<string>();
-
-        public ImportExportJobTests()
-        {
-            keptSettings = settingsFile + "." + Guid.NewGuid().ToString("N");
-            if (File.Exists(settingsFile))
-                File.Move(settingsFile, keptSettings);
-            DatabaseConnection.EstablishConnection();
-        }
-
-        public void Dispose()
-        {
-            DatabaseConnection.DisposeConnection();
-            SQLiteConnection.ClearAllPools();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            foreach (var path in made.Concat(new[] { settingsFile }))
-            {
-                if (File.Exists(path)) File.Delete(path);
-                if (Directory.Exists(path)) Directory.Delete(path, true);
-            }
-            if (File.Exists(keptSettings))
-                File.Move(keptSettings, settingsFile);
-            Constants.ClientIdName = clientIdName;
-        }
 
         private static void Execute(string file, params string[] sql)
         {
@@ -67,12 +39,6 @@ namespace MVVM.Tests
                     using (var command = new SQLiteCommand(statement, connection))
                         command.ExecuteNonQuery();
             }
-        }
-
-        private string Made(string path)
-        {
-            made.Add(path);
-            return path;
         }
 
         private string TempPath(string name) => Made(Path.Combine(Path.GetTempPath(), "imp_" + Guid.NewGuid().ToString("N") + name));
@@ -87,18 +53,7 @@ namespace MVVM.Tests
         }
 
         /// <summary>A new client file holding a client with one device "D1", as the tree walk leaves it: the file an import writes into.</summary>
-        private Tree NewDevice()
-        {
-            Constants.ClientIdName = "IMP_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            Made(Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName);
-            using (var db = new DatabaseConnection())
-            {
-                var cm = db.DbClient.ClientControllerManager;
-                int client = cm.TreeControllers.AddTree(new Tree { ShortName = "K1", Name = "Client", Type = (int)TREE_TYPES.Client });
-                int id = cm.TreeControllers.AddTree(new Tree { ShortName = "D1", Name = "Drill", ParentId = client, Type = (int)TREE_TYPES.Device });
-                return cm.TreeControllers.GetTrees().Single(x => x.Id == id);
-            }
-        }
+        private Tree NewDevice() => NewClientWithDevice("IMP", "D1", "Drill");
 
         /// <summary>
         /// As BeginImportToEachTable and ImportTreeAndConfigTable: the importer holding the meter file and the client file, one
@@ -235,8 +190,7 @@ namespace MVVM.Tests
         [Fact]
         public void Val6MeasurementImportedIntoADeviceIsTheTestAndValueTheDeviceShows()
         {
-            Constants.ClientIdName = "IMP_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            made.Add(Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName);
+            NewClientFile("IMP");
             Tree device;
             using (var db = new DatabaseConnection())
             {

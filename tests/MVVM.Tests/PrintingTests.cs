@@ -21,22 +21,14 @@ namespace MVVM.Tests
 {
     // A client file made by the test (client, location, two devices with details, one test each with a visual test and a
     // measurement) and a new Configuration.db; an existing Configuration.db is put back afterwards.
-    public sealed class PrintClientFile : IDisposable
+    public sealed class PrintClientFile : ProgramDataTest
     {
-        private readonly string settingsFile = Constants.PathToPatAnalyze + "\\\\Configuration.db";
-        private readonly string keptSettings;
-        private readonly string clientFile;
         public Tree Client, Location;
         public Tree[] Devices;
 
         public PrintClientFile()
         {
-            keptSettings = settingsFile + "." + Guid.NewGuid().ToString("N");
-            if (File.Exists(settingsFile))
-                File.Move(settingsFile, keptSettings);
-            DatabaseConnection.EstablishConnection();
-            Constants.ClientIdName = "PRN_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            clientFile = Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName;
+            NewClientFile("PRN");
             using (var db = new DatabaseConnection())
             {
                 var cm = db.DbClient.ClientControllerManager;
@@ -93,16 +85,6 @@ namespace MVVM.Tests
             if (model.DeviceCheckBoxs != null)
                 settings.Settings = model.DeviceCheckBoxs.Concat(model.SummaryCheckBoxs).ToList();
             return settings;
-        }
-
-        public void Dispose()
-        {
-            File.Delete(clientFile);
-            Constants.ClientIdName = null;
-            DatabaseConnection.DisposeConnection();
-            File.Delete(settingsFile);
-            if (File.Exists(keptSettings))
-                File.Move(keptSettings, settingsFile);
         }
     }
 
@@ -176,7 +158,7 @@ namespace MVVM.Tests
         }
 
         // Each report type, with what it draws recorded.
-        private class PatReportRecorder : PatRaport
+        internal class PatReportRecorder : PatRaport
         {
             public readonly List<string> Texts = new List<string>();
             protected override Image PrintLogo() => null; // the logo is decoded through WPF, which Mono lacks

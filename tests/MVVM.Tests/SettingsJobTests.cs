@@ -25,37 +25,8 @@ namespace MVVM.Tests
     /// Configuration.db (one already there is put back) and client files the tests make; everything made is removed afterwards.
     /// Steps that show a MessagePopupWindow (a WPF window, which can't load under Mono) are left to the program.
     /// </summary>
-    public class SettingsJobTests : IDisposable
+    public class SettingsJobTests : ProgramDataTest
     {
-        private readonly string settingsFile = Constants.PathToPatAnalyze + "\\\\Configuration.db";
-        private readonly string keptSettings;
-        private readonly string clientIdName = Constants.ClientIdName;
-        private readonly List<string> made = new List<string>();
-
-        public SettingsJobTests()
-        {
-            keptSettings = settingsFile + "." + Guid.NewGuid().ToString("N");
-            if (File.Exists(settingsFile))
-                File.Move(settingsFile, keptSettings);
-            DatabaseConnection.EstablishConnection();
-        }
-
-        public void Dispose()
-        {
-            DatabaseConnection.DisposeConnection();
-            SQLiteConnection.ClearAllPools();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            made.Reverse();
-            foreach (var path in made.Concat(new[] { settingsFile }))
-            {
-                if (File.Exists(path)) File.Delete(path);
-                if (Directory.Exists(path)) Directory.Delete(path, true);
-            }
-            if (File.Exists(keptSettings)) File.Move(keptSettings, settingsFile);
-            Constants.ClientIdName = clientIdName;
-        }
-
         private static Database.Controllers.SettingsControllerManager Settings => DatabaseConnection.DbSettings.SettingsControllerManager;
 
         private static string Setting(SETTING_TYPES key) => Settings.SettingControllers.GetSettingByType(key)?.Value;
@@ -67,9 +38,7 @@ namespace MVVM.Tests
         /// </summary>
         private int[] NewClient(string shortName, params DateTime?[] nextTests)
         {
-            Constants.ClientIdName = shortName + "_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            string file = Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName;
-            made.Add(file);
+            string file = NewClientFile(shortName);
             var devices = new List<int>();
             using (var db = new DatabaseConnection())
             {

@@ -19,32 +19,13 @@ namespace MVVM.Tests
     /// The start of PAT Analyze beneath MainWindowModel (whose static progress window is WPF): the first start on a new
     /// Configuration.db (one already there is put back), the welcome window, the persons the log in matches.
     /// </summary>
-    public class StartTests : IDisposable
+    public class StartTests : ProgramDataTest
     {
-        private readonly string settingsFile = Constants.PathToPatAnalyze + "\\\\Configuration.db";
-        private readonly string keptSettings;
-        private readonly List<string> madeFolders = new List<string>();
-
-        public StartTests()
+        public StartTests() : base(establishConnection: false)
         {
             foreach (var folder in new[] { Constants.PathToBRIRODORSystems, Constants.PathToPatAnalyze, Constants.PathToPatAnalyzeClients,
                                            Constants.PathToPatAnalyzeRaports, Constants.PathToPatAnalyzeBackups })
-                if (!Directory.Exists(folder)) madeFolders.Insert(0, folder);
-            keptSettings = settingsFile + "." + Guid.NewGuid().ToString("N");
-            if (File.Exists(settingsFile))
-                File.Move(settingsFile, keptSettings);
-        }
-
-        public void Dispose()
-        {
-            DatabaseConnection.DisposeConnection();
-            SQLiteConnection.ClearAllPools();
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
-            if (File.Exists(settingsFile)) File.Delete(settingsFile);
-            if (File.Exists(keptSettings)) File.Move(keptSettings, settingsFile);
-            foreach (var folder in madeFolders.Where(Directory.Exists))
-                Directory.Delete(folder, true);
+                if (!Directory.Exists(folder)) made.Add(folder);
         }
 
         /// <summary>What MainWindowModel's constructor does first.</summary>
