@@ -53,29 +53,7 @@ namespace MVVM.Tests
             }
         }
 
-        private static DataTable Query(string file, string sql)
-        {
-            var table = new DataTable();
-            using (var connection = new SQLiteConnection("Data Source=" + file, true))
-            using (var adapter = new SQLiteDataAdapter(sql, connection))
-                adapter.Fill(table);
-            return table;
-        }
-
-        private static void Execute(string file, params string[] sql)
-        {
-            using (var connection = new SQLiteConnection("Data Source=" + file, true))
-            {
-                connection.Open();
-                foreach (var statement in sql)
-                    using (var command = new SQLiteCommand(statement, connection))
-                        command.ExecuteNonQuery();
-            }
-        }
-
         private static long L(object value) => Convert.ToInt64(value);
-
-        private string ClientFile => Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName;
 
         [Fact]
         public void ClientExportedForTheMeterHoldsEachElementWithItsDetailsInTheMeterColumns()

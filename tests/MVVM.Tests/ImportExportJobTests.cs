@@ -29,28 +29,7 @@ namespace MVVM.Tests
     /// </summary>
     public class ImportExportJobTests : ProgramDataTest
     {
-
-        private static void Execute(string file, params string[] sql)
-        {
-            using (var connection = new SQLiteConnection("Data Source=" + file, true))
-            {
-                connection.Open();
-                foreach (var statement in sql)
-                    using (var command = new SQLiteCommand(statement, connection))
-                        command.ExecuteNonQuery();
-            }
-        }
-
         private string TempPath(string name) => Made(Path.Combine(Path.GetTempPath(), "imp_" + Guid.NewGuid().ToString("N") + name));
-
-        private static DataTable Query(string file, string sql)
-        {
-            var table = new DataTable();
-            using (var connection = new SQLiteConnection("Data Source=" + file, true))
-            using (var adapter = new SQLiteDataAdapter(sql, connection))
-                adapter.Fill(table);
-            return table;
-        }
 
         /// <summary>A new client file holding a client with one device "D1", as the tree walk leaves it: the file an import writes into.</summary>
         private Tree NewDevice() => NewClientWithDevice("IMP", "D1", "Drill");
@@ -99,8 +78,6 @@ namespace MVVM.Tests
             "TRE_Value16 TEXT,TRE_Value17 TEXT,TRE_XMLData TEXT)";
         private const string MeterTests = "CREATE TABLE `Tests` (TESk_1_ID INTEGER PRIMARY KEY,TRE_ID INTEGER,TES_DateTime DateTime,TES_Evaluate INT DEFAULT 0," +
             "TES_Meter TEXT,TES_Inspector TEXT,TES_Description TEXT,TES_Method TEXT,TES_NetType TEXT,TES_TestList TEXT)";
-
-        private string ClientFile => Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName;
 
         [Fact]
         public void MeterClientFileTestAndValueImportIntoTheDeviceAsTheDevicePanelShowsThem()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -48,17 +49,40 @@ namespace MVVM.Tests
             Constants.ClientIdName = clientIdName;
         }
 
+        protected static DataTable Query(string file, string sql)
+        {
+            var table = new DataTable();
+            using (var connection = new SQLiteConnection("Data Source=" + file, true))
+            using (var adapter = new SQLiteDataAdapter(sql, connection))
+                adapter.Fill(table);
+            return table;
+        }
+
+        protected static void Execute(string file, params string[] sql)
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + file, true))
+            {
+                connection.Open();
+                foreach (var statement in sql)
+                    using (var command = new SQLiteCommand(statement, connection))
+                        command.ExecuteNonQuery();
+            }
+        }
+
         protected string Made(string path)
         {
             made.Add(path);
             return path;
         }
 
+        /// <summary>The open client file.</summary>
+        protected string ClientFile => Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName;
+
         /// <summary>Makes a new client file, named from <paramref name="shortName"/>, the open one (the program makes it on the first connection); returns its path.</summary>
         protected string NewClientFile(string shortName)
         {
             Constants.ClientIdName = shortName + "_" + Guid.NewGuid().ToString("N") + Constants.ClientFileExtension;
-            return Made(Constants.PathToPatAnalyzeClients + "\\" + Constants.ClientIdName);
+            return Made(ClientFile);
         }
 
         /// <summary>A new client file holding a client "K1" with one device, with the details given, right beneath it; returns the device.</summary>
