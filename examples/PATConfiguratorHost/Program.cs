@@ -22,12 +22,13 @@ namespace PATConfiguratorHost
         {
             Text = "PAT configurator";
             ClientSize = new System.Drawing.Size(900, 650);
+            files = Array.ConvertAll(files, Path.GetFullPath); // the meter program hands full paths
             configurator = files.Length == 0 ? new pat8xxConfigurator(language) : new pat8xxConfigurator(files, language);
             configurator.Dock = DockStyle.Fill;
             if (serviceMode)
                 configurator.serviceMode = true;
             Controls.Add(configurator);
-            meterFolder = files.Length == 0 ? Directory.GetCurrentDirectory() : Path.GetDirectoryName(Path.GetFullPath(files[0]));
+            meterFolder = files.Length == 0 ? Directory.GetCurrentDirectory() : Path.GetDirectoryName(files[0]);
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

@@ -11,10 +11,11 @@ using Xunit;
 
 namespace PATConfigurator.Tests
 {
-    /// <summary>The meter's settings file given by the host, edited on the settings page and handed back.</summary>
+    /// <summary>The meter's settings file given to the host by a name relative to the current folder (as README runs it), edited on the settings page and handed back.</summary>
     public class MeterSettingsTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "PATConfiguratorTests_" + Guid.NewGuid().ToString("N"));
+        private readonly string currentFolder = Directory.GetCurrentDirectory();
 
         public MeterSettingsTests()
         {
@@ -24,6 +25,7 @@ namespace PATConfigurator.Tests
 
         public void Dispose()
         {
+            Directory.SetCurrentDirectory(currentFolder);
             SQLiteConnection.ClearAllPools();
             Directory.Delete(folder, true);
         }
@@ -50,8 +52,10 @@ namespace PATConfigurator.Tests
             using (PAT815_TestProcedures created = new PAT815_TestProcedures(procedures, xmlConfiguration.PAT8XX.NaN))
                 created.CreateNew(procedures);
             FilesStructure[] handedBack;
-            using (pat8xxConfigurator configurator = new pat8xxConfigurator(new[] { procedures, file }, "EN"))
+            Directory.SetCurrentDirectory(Path.Combine(folder, "meter"));
+            using (HostForm host = new HostForm(new[] { "userProcedure.proc", "Settings.db" }, "EN", false))
             {
+                pat8xxConfigurator configurator = Ui.Field<pat8xxConfigurator>(host, "configurator");
                 meterSetingControl page = Ui.Field<meterSetingControl>(configurator, "meterSetingControl");
                 DataGridView grid = Ui.Field<DataGridView>(page, "gridSettings");
                 Assert.Equal("815-0042", grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "main_MeterSN").Cells[1].Value);

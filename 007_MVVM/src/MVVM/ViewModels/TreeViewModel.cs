@@ -325,7 +325,6 @@ namespace MVVM.ViewModels
             TreeButtonPanel.ButtonList.Add(this.AddLocalizationButton);
             TreeButtonPanel.ButtonList.Add(this.AddDeviceButton);
             TreeButtonPanel.ButtonList.Add(this.DeleteTreeButton);
-            TreeButtonPanel.ButtonList.Add(MoveDevice);
         }
 
         public void DisableButtons()

@@ -305,7 +305,6 @@ namespace MVVM.ViewModels
                 PrintPanel.ButtonList.Add(PrintToPDF);
             }
             PrintPanel.ButtonList.Add(PrintPreview);
-            PrintPanel.ButtonList.Add(NextPage);
             
             ExitPanel = new CustomMenuPanel();
             var ExitButton = new CustomMenuButton()
