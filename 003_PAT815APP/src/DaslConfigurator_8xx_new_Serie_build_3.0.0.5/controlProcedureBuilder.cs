@@ -467,7 +467,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("Ohm",null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "M")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "M")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -565,7 +565,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("Ohm", null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "M")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "M")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -639,7 +639,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("Ohm", null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "M")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "M")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -693,7 +693,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("A", null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "m")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "m")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -761,7 +761,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("A",null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "m")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "m")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -850,7 +850,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("A", null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "m")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "m")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -933,7 +933,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("A", null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "m")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "m")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -1022,7 +1022,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("A", null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "m")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "m")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
@@ -1089,7 +1089,7 @@ namespace PATConfigurator
                                     }
 
                                     string limitString = GetValueFromList(item.Value, "Limit=", "").Replace("A", null);
-                                    if (limitString.Substring(limitString.Length - 1, 1) == "m")
+                                    if (limitString.Length > 0 && limitString.Substring(limitString.Length - 1, 1) == "m")
                                     {
                                         decimal val;
                                         if (decimal.TryParse(limitString.Substring(0, limitString.Length - 1), out val))
