@@ -80,7 +80,7 @@ namespace PATConfigurator.Procedures.configurateTestMetod
 
         public static bool validatePowerTestTime(float timeIN, out string errortext)
         {
-            if (timeIN >= 3 && timeIN <= 180)
+            if (timeIN >= 1 && timeIN <= 180)
             {
                 errortext = "";
                 return true;
