@@ -84,6 +84,7 @@ namespace PATConfigurator.MeterSetting
             catch (Exception ex)
             {
                 Logger.WriteError("developerMeterSettingControl.SaveTable:" + ex.Message);
+                KryptonMessageBox.Show(ex.Message);
             }
         }
 
