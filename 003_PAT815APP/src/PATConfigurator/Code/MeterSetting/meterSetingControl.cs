@@ -251,6 +251,7 @@ namespace PATConfigurator.MeterSetting
             if (settingFile != null)
             {
                 SaveDefaultTest();
+                currentDefaultTest = null;
                 settingFile.Dispose();
                 settingFile = null;
             }
