@@ -295,7 +295,7 @@ namespace PATConfigurator.Procedures
                         this.buttonDelete.Enabled = ButtonEnabled.True;
                     }
                     this.buttonSave.Enabled = ButtonEnabled.True;
-                    if (this.radioCustomProcedures.Checked)
+                    if (this.radioAutoProcedure.Checked)
                     {
                         this.buttonAddNew.Visible = true;
                     }
