@@ -74,7 +74,7 @@ namespace PATConfigurator.Procedures
             foreach (string shortName in GetShortName().Split(';'))
             {
                 int number;
-                if (!int.TryParse(shortName, out number) || ShortNameExists(shortName))
+                if (!int.TryParse(shortName, out number) || ShortNameExists(shortName.Trim()))
                 {
                     KryptonMessageBox.Show(pat8xxConfigurator.lang.ReadString("frmCopyProcedureName", "shortNameError", "shortNameError").Replace("%1%", shortName));
                     return;
