@@ -27,6 +27,7 @@ internal class ApplicationDataAndAccesInSystem
                     return;
 
                 sid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                rules = fSecurity.GetAccessRules(true, true, typeof(SecurityIdentifier));
             }
             catch (Exception ex)
             {
