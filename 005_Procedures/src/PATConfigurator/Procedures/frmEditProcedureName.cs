@@ -57,8 +57,8 @@ namespace PATConfigurator.Procedures
             {
                 PAT815.ApplicationData.PAT815_TestProcedures.Procedure procedure = new PAT815.ApplicationData.PAT815_TestProcedures.Procedure();
 
-                procedure.ShortName = textBoxShortName.Text;
-                procedure.Name = textBoxName.Text;
+                procedure.ShortName = textBoxShortName.Text.Trim();
+                procedure.Name = textBoxName.Text.Trim();
                 procedure.Description = textBoxDescription.Text;
                 procedure.MultiBoxMode = checkBoxMultibox.Checked;
 
@@ -325,7 +325,7 @@ namespace PATConfigurator.Procedures
         {
             List<char> changeChars = new List<char>(new char[] { '%', '^', '*', '&', '@', '$', '#', '%', '\\', '/' });
 
-            string stringValue = textBox.Text.Trim();
+            string stringValue = textBox.Text;
 
             for (int i = 0; i < changeChars.Count; i++)
             {
@@ -334,7 +334,9 @@ namespace PATConfigurator.Procedures
 
             if (stringValue != textBox.Text)
             {
+                int caret = Math.Max(0, textBox.SelectionStart - (textBox.Text.Length - stringValue.Length));
                 textBox.Text = stringValue;
+                textBox.SelectionStart = Math.Min(caret, stringValue.Length);
             }
         }
 
