@@ -23,6 +23,7 @@ class ApplicationDataAndAccesInSystem
                 fSecurity = File.GetAccessControl(plik);
                 if (fSecurity == null)
                     return;
+                arc = fSecurity.GetAccessRules(true, true, typeof(SecurityIdentifier));
                 si = new System.Security.Principal.SecurityIdentifier(WellKnownSidType.WorldSid, null);
             }
             catch (Exception tex)
