@@ -36,7 +36,6 @@ namespace MVVM.CustomControl
             get => _geometryIcon;
             set
             {
-                _geometryIcon = value;
                 SetProperty(ref _geometryIcon, value);
             }
         }
@@ -46,7 +45,6 @@ namespace MVVM.CustomControl
             get => _content;
             set
             {
-                _content = value;
                 SetProperty(ref _content, value);
             }
         }
@@ -56,7 +54,6 @@ namespace MVVM.CustomControl
             get => _toolTip;
             set
             {
-                _toolTip = value;
                 SetProperty(ref _toolTip, value);
             }
         }
@@ -66,7 +63,6 @@ namespace MVVM.CustomControl
             get => _icon;
             set
             {
-                _icon = value;
                 SetProperty(ref _icon, value);
             }
         }
@@ -76,7 +72,6 @@ namespace MVVM.CustomControl
             get => _isEnable;
             set
             {
-                _isEnable = value;
                 SetProperty(ref _isEnable, value);
             }
         }
