@@ -39,7 +39,6 @@ namespace MVVM.CustomControl
             get => _isVisable;
             set
             {
-                _isVisable = value;
                 SetProperty(ref _isVisable, value);
             }
         }
@@ -58,7 +57,7 @@ namespace MVVM.CustomControl
         public bool IsSecondaryButtonsEnabled
         {
             get => isSecondaryButtonsEnabled;
-            set { isSecondaryButtonsEnabled = value; SetProperty(ref isSecondaryButtonsEnabled, value); }
+            set { SetProperty(ref isSecondaryButtonsEnabled, value); }
         }
 
     }
