@@ -48,6 +48,8 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
 
         private void CopyClients()
         {
+            if (!Directory.Exists(Constants.PathToTelbetorPATplusClients))
+                return;
             var fileNames = Directory.GetFiles(Constants.PathToTelbetorPATplusClients).Select(Path.GetFileName);
             if (fileNames.Any())
             {
