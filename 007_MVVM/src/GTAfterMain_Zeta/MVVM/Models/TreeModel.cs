@@ -383,6 +383,10 @@ namespace MVVM.Models
                                 i++;
                             }
                         }
+                        else
+                        {
+                            break;
+                        }
                     }
                 }
             }
