@@ -501,7 +501,6 @@ namespace MVVM.DataProviders.TelbetorReader
 							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveLocalizationValidation);
 							break;
 						case TREE_TYPES.Device:
-							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.PositiveDeviceValidation);
 							break;
 					}
 				}
@@ -513,7 +512,7 @@ namespace MVVM.DataProviders.TelbetorReader
 							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesLocalizationValidation);
 							break;
 						case TREE_TYPES.Device:
-							IncrementImportedDeviceAndObjectsCounter(DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation);
+							validationResult = DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation;
 							break;
 					}
 				}
@@ -539,10 +538,10 @@ namespace MVVM.DataProviders.TelbetorReader
 					AddTreeDetailsToPatAnalyzeDatabase(patAnalizeCommand, Convert.ToString(contactPersonId), TREE_DETAILS_LOCALIZATION_TYPES.ContactPerson, patTreeId);
 				}
 			}
-			TryLoadDeviceInfo(folderDataRow, meterCommand, patAnalizeCommand, procedure, patTreeId, validationResult);
+			TryLoadDeviceInfo(folderDataRow, meterCommand, patAnalizeCommand, procedure, patTreeId, validationResult, type);
 		}
 
-		private void TryLoadDeviceInfo(DataRow meterDataRow, SQLiteCommand meterCommand, SQLiteCommand patAnalizeCommand, string procedureObj, int patTreeId, DataTypes.Enums.TREE_VALIDATION_TYPES validationResult)
+		private void TryLoadDeviceInfo(DataRow meterDataRow, SQLiteCommand meterCommand, SQLiteCommand patAnalizeCommand, string procedureObj, int patTreeId, DataTypes.Enums.TREE_VALIDATION_TYPES validationResult, TREE_TYPES type)
 		{
 			bool importedWithChanges = false;
 			DataTable folder_attributes = new DataTable();
@@ -632,6 +631,10 @@ namespace MVVM.DataProviders.TelbetorReader
 				{
 					importedWithChanges = true;
 				}
+			}
+			if (type != TREE_TYPES.Device)
+			{
+				return;
 			}
 			if (importedWithChanges || validationResult == DataTypes.Enums.TREE_VALIDATION_TYPES.WithChangesDeviceValidation)
 			{
@@ -1018,13 +1021,13 @@ namespace MVVM.DataProviders.TelbetorReader
 
 		private void ImportValues(SQLiteCommand meterCommand, SQLiteCommand patAnalyzeCommand, DataTable results, int patTestId, DateTime testDate)
 		{
-			using SQLiteTransaction transaction = _sqliteConnectionToPatAnalizeClient.BeginTransaction();
+			ExecuteSavepointStatement("SAVEPOINT import_values;");
 			try
 			{
 				for (int i = 0; i < results.Rows.Count; i++)
 				{
 					object measures_json = results.Rows[i]["measures_json"];
-					if (measures_json == null)
+					if (measures_json == null || measures_json == DBNull.Value)
 					{
 						continue;
 					}
@@ -1279,11 +1282,21 @@ namespace MVVM.DataProviders.TelbetorReader
 			}
 			catch (Exception ex)
 			{
-				transaction.Rollback();
+				ExecuteSavepointStatement("ROLLBACK TO import_values; RELEASE import_values;");
 				Logger.WriteError(ex, "Brak wyliczenia w enumie, nowa kolumna w bazie", false);
 				return;
 			}
-			transaction.Commit();
+			ExecuteSavepointStatement("RELEASE import_values;");
+		}
+
+		private void ExecuteSavepointStatement(string commandText)
+		{
+			using (SQLiteCommand savepointCommand = _sqliteConnectionToPatAnalizeClient.CreateCommand())
+			{
+				savepointCommand.CommandType = CommandType.Text;
+				savepointCommand.CommandText = commandText;
+				savepointCommand.ExecuteNonQuery();
+			}
 		}
 
 		private void HandleRisoOptions(ResultExtract newValues, SQLiteCommand patAnalyzeCommand, int valueId)
