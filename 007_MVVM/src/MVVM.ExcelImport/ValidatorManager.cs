@@ -23,8 +23,7 @@ namespace MVVM.ExcelImport
         public string ValidateInt(string sentence, int minLenght, int maxLenght)
         {
             int value = 0;
-            Int32.TryParse(sentence, out value);
-            if (value >= minLenght && value <= maxLenght)
+            if (Int32.TryParse(sentence, out value) && value >= minLenght && value <= maxLenght)
             {
                 return sentence;
             }
@@ -42,7 +41,7 @@ namespace MVVM.ExcelImport
         public string ValidateClassValue(string sentence)
         {
             var values = new List<string> { "I", "II", "III" };
-            if (values.Any(s => sentence.Contains(s)))
+            if (values.Contains(sentence))
             {
                 return sentence;
             }
