@@ -867,7 +867,7 @@ namespace MVVM.DataProviders
 
             try
             {
-                steps = (JArray)test.GetValue(PropertyName.MEASURE_STEP);
+                steps = (JArray)test.GetValue(PropertyName.MEASURE_STEP) ?? steps;
             }
             catch (Exception ex)
             {
