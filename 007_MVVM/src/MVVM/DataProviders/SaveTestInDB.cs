@@ -144,8 +144,10 @@ namespace MVVM.DataProviders
         /// <param name="test"></param>
         private static void AddDetails(SQLiteConnection _sqLiteConnetion, SQLiteCommand patAnalyzeCommand, int valueId, Database.Measurement.TestResult test, int valueType)
         {
-            using (SQLiteTransaction trans = _sqLiteConnetion.BeginTransaction())
+            using (SQLiteCommand savepoint = _sqLiteConnetion.CreateCommand())
             {
+                savepoint.CommandText = "SAVEPOINT AddDetails";
+                savepoint.ExecuteNonQuery();
                 try
                 {
                     switch (test.getMeasurmentType())
@@ -329,12 +331,14 @@ namespace MVVM.DataProviders
                 }
                 catch (Exception ex)
                 {
-                    trans.Rollback();
+                    savepoint.CommandText = "ROLLBACK TO AddDetails; RELEASE AddDetails";
+                    savepoint.ExecuteNonQuery();
                     Logger.WriteError(ex, "Brak wyliczenia w enumie, nowa kolumna w bazie", false);
                     return;
                 }
 
-                trans.Commit();
+                savepoint.CommandText = "RELEASE AddDetails";
+                savepoint.ExecuteNonQuery();
             }
         }
 
