@@ -22,6 +22,7 @@ namespace MVVM.DataProviders.TelbetorReader
         private SQLiteConnection _sqlConnection;
         private SQLiteConnection _sqlitePatDbConnection;
         private bool canCreate = true;
+        private bool treeInsertFailed;
         private readonly DeviceFieldValidation deviceFieldValidation = new DeviceFieldValidation();
         //constructor
         public ExportDataFromDatabaseToClient()
@@ -52,6 +53,7 @@ namespace MVVM.DataProviders.TelbetorReader
                 CreateTestTable();
                 CreateConfigTable();
                 var watch = System.Diagnostics.Stopwatch.StartNew();
+                treeInsertFailed = false;
                 InsertDataToTableTree();
                 watch.Stop();
                 var elapsedMs = watch.ElapsedMilliseconds;
@@ -59,7 +61,7 @@ namespace MVVM.DataProviders.TelbetorReader
                 InsertDataToTableConfig();
                 DisposeConnection(_sqlConnection);
                 Cursor.Current = Cursors.Default;
-                return true;
+                return !treeInsertFailed;
             }
             return false;
         }
@@ -252,6 +254,7 @@ namespace MVVM.DataProviders.TelbetorReader
             catch (Exception e)
             {
                 Cursor.Current = Cursors.Default;
+                treeInsertFailed = true;
 
                 Logger.LogError(e);
             }
