@@ -57,12 +57,12 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
             {
                 SQL = EstablishConnectionWithClientFile(_clientFilePaths.ElementAt(i));
 
-                CreateNewClient();
-
                 string dbName = "attachedClient";
 
                 try
                 {
+                    CreateNewClient();
+
                     List<Tuple<string, string>> objects, devices;
 
                     using (SQLiteCommand cmd = SQL.CreateCommand())
@@ -925,7 +925,7 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                             "Key , " +
                             "Value " + " ) " + "SELECT Distinct " +
                             "NewId , " +
-                            "'VAL_RPE_RPE_Limit' , " +
+                            "'VAL_RISO_LNPE_Limit' , " +
                             "Value FROM ElectricalResult b " +
                             "Inner Join ElectricalTestTemp a On  a.NewId = b.ElectricalTestId Where a.Type = '" +
                            ((int)Enums.VALUE_TYPES.ValueRISO_LNPE).ToString() + "' And b.Key = 'LIMIT'");
@@ -1024,12 +1024,12 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                               "'VAL_RCD_taSinPositive1x' , " +
                               "Value " +
                               "FROM ElectricalResult Where " +
-                              "ElectricalTestId = " +
+                              "ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'PHASE" + i.ToString() + "' And " +
                               "Value = " +
                               "'0°') " +
-                              "And ElectricalTestId = " +
+                              "And ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'x5" + i.ToString() + "' And " +
                               "Value = '1x') " +
@@ -1044,12 +1044,12 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                               "'VAL_RCD_taSinNegative1x' , " +
                               "Value " +
                               "FROM ElectricalResult Where " +
-                              "ElectricalTestId = " +
+                              "ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'PHASE" + i.ToString() + "' And " +
                               "Value = " +
                               "'180°') " +
-                              "And ElectricalTestId = " +
+                              "And ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'x5" + i.ToString() + "' And " +
                               "Value = '1x') " +
@@ -1065,12 +1065,12 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                               "'VAL_RCD_taSinPositive5x' , " +
                               "Value " +
                               "FROM ElectricalResult Where " +
-                              "ElectricalTestId = " +
+                              "ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'PHASE" + i.ToString() + "' And " +
                               "Value = " +
                               "'0°') " +
-                              "And ElectricalTestId = " +
+                              "And ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'x5" + i.ToString() + "' And " +
                               "Value = '5x') " +
@@ -1085,12 +1085,12 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                               "'VAL_RCD_taSinNegative5x' , " +
                               "Value " +
                               "FROM ElectricalResult Where " +
-                              "ElectricalTestId = " +
+                              "ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'PHASE" + i.ToString() + "' And " +
                               "Value = " +
                               "'180°') " +
-                              "And ElectricalTestId = " +
+                              "And ElectricalTestId In " +
                               "(Select ElectricalTestId From ElectricalResult " +
                               "Where Key = 'x5" + i.ToString() + "' And " +
                               "Value = '5x') " +
@@ -1208,10 +1208,10 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
                 + ((int)Enums.IEC_STATUS_TYPES.L_N_SWAP).ToString() + "' Where Value = 'L_N_SWAP'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_STATUS_TYPES.N_OPEN).ToString() + "' Where Value = 'L_OPEN'");
+                + ((int)Enums.IEC_STATUS_TYPES.L_OPEN).ToString() + "' Where Value = 'L_OPEN'");
 
             ExecuteNonQuery(cmd, "Update ValueDetails Set Value = '"
-                + ((int)Enums.IEC_STATUS_TYPES.L_OPEN).ToString() + "' Where Value = 'N_OPEN'");
+                + ((int)Enums.IEC_STATUS_TYPES.N_OPEN).ToString() + "' Where Value = 'N_OPEN'");
         }
 
         void ImportRisoWithUnom(SQLiteCommand cmd)
