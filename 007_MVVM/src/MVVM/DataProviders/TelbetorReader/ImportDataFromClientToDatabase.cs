@@ -1122,7 +1122,7 @@ namespace MVVM.DataProviders.TelbetorReader
             meterCommand.CommandText = "SELECT * FROM " + EnumTools.ParseEnum<VALUE_TYPES>(valueType).ToString() + " WHERE TES_ID = '" + meterTestId.ToString() + "'";
             meterCommand.CommandType = CommandType.Text;
 
-            using (SQLiteTransaction transaction = _sqliteConnectionToPatAnalizeClient.BeginTransaction())
+            ExecutePatAnalizeStatement("SAVEPOINT ImportValues");
             {
                 ValueDetailsParser valueDetailsParser = new ValueDetailsParser();
                 using (SQLiteDataReader dataReader = meterCommand.ExecuteReader())
@@ -1177,12 +1177,20 @@ namespace MVVM.DataProviders.TelbetorReader
                             dataReader.Close();
                         }
 
-                        transaction.Rollback();
+                        ExecutePatAnalizeStatement("ROLLBACK TO ImportValues");
+                        ExecutePatAnalizeStatement("RELEASE ImportValues");
                         Logger.WriteError(ex, "Brak wyliczenia w enumie, nowa kolumna w bazie", false);
                         return;
                     }
                 }
-                transaction.Commit();
+                ExecutePatAnalizeStatement("RELEASE ImportValues");
+            }
+        }
+        private void ExecutePatAnalizeStatement(string commandText)
+        {
+            using (SQLiteCommand command = new SQLiteCommand(commandText, _sqliteConnectionToPatAnalizeClient))
+            {
+                command.ExecuteNonQuery();
             }
         }
         private string GetClientId(string path)
