@@ -19,12 +19,12 @@ namespace MVVM.Dictionary
 
         private static XLSrow GetXLSRow (XLSTypes type, XLSPanel XLSPanel)
         {
-            return XLSPanel.XLSRowBuilder.XLSrows.FirstOrDefault(x => x.type == type);
+            return XLSPanel?.XLSRowBuilder.XLSrows.FirstOrDefault(x => x.type == type);
         }
 
         public static readonly Dictionary<XLSTypes, string> importLabelWithSelectedColumn = new Dictionary<XLSTypes, string>()
        {
-           {XLSTypes.ClientId,GetXLSRow(XLSTypes.ClientId,_clientXLSPanel).SelectedXLSColumnHeader },
+           {XLSTypes.ClientId,GetXLSRow(XLSTypes.ClientId,_clientXLSPanel)?.SelectedXLSColumnHeader },
        };
     }
 }
