@@ -91,6 +91,13 @@ namespace MVVM.Print
         {
             logo?.Dispose();
             logo = null;
+            numberOfSkipAutoProcedure = 0;
+            numberOfManual = 0;
+            sumAll = 0;
+            sumPositive = 0;
+            skipAutoProecedure = false;
+            skipManual = false;
+            skipHead = false;
             GC.Collect();
             GC.WaitForPendingFinalizers();
         }
