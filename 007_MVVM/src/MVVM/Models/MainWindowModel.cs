@@ -933,7 +933,9 @@ namespace MVVM.Models
                     if (fbd.ShowDialog() == DialogResult.OK)
                     {
                         DatabaseConnection.DisposeConnection();
-                        if (Directory.Exists(Constants.PathToPatAnalyze))
+                        var restorePath = Constants.PathToPatAnalyze.TrimEnd('\\') + "_" + Path.GetRandomFileName();
+                        var result = ZipFileController.UnZipFile(fbd.FileName, restorePath);
+                        if (result && Directory.Exists(Constants.PathToPatAnalyze))
                         {
                             try
                             {
@@ -948,7 +950,14 @@ namespace MVVM.Models
                                 return;
                             }
                         }
-                        var result = ZipFileController.UnZipFile(fbd.FileName, Constants.PathToPatAnalyze);
+                        if (result)
+                        {
+                            Directory.Move(restorePath, Constants.PathToPatAnalyze);
+                        }
+                        else if (Directory.Exists(restorePath))
+                        {
+                            Directory.Delete(restorePath, true);
+                        }
                         DatabaseConnection.EstablishConnection();
                         popup = new MessagePopupWindow(Settings.Restore, Settings.BackupRestored, MESSAGE_POPUP_TYPES.Ok);
                         if (result == false)
