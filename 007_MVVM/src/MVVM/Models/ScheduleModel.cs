@@ -217,9 +217,10 @@ public class ScheduleModel : ObservableObject
                                }
                                    into a
                                where
-                                   DateTime.Parse(a.Value) >= StartDate
+                                   DateTime.TryParse(a.Value, out DateTime nextTestDate)
+                                   && nextTestDate >= StartDate
                                    &&
-                                   DateTime.Parse(a.Value) <= EndDate
+                                   nextTestDate <= EndDate
                                select a;
 
             CreateScheduleListElement(client, clientManager, scheduleList);
@@ -229,9 +230,9 @@ public class ScheduleModel : ObservableObject
     private void CreateScheduleListElement<T>(Tree client, ClientControllerManager dbController, IEnumerable<T> schedule) where T : class
     {
         Func<int?, ClientControllerManager, string> getLocationStrOfDevice = GetLocationOfDevice;
-        try
+        foreach (T item in schedule.ToList())
         {
-            foreach (T item in schedule.ToList())
+            try
             {
                 Type itemType = item.GetType();
                 int idDevice = Convert.ToInt32(itemType.GetProperty("Id").GetValue(item, null));
@@ -248,10 +249,10 @@ public class ScheduleModel : ObservableObject
                     NextTestDate = Convert.ToDateTime(itemType.GetProperty("Value").GetValue(item, null).ToString()).ToString(Constants.DateFormat),
                 });
             }
-        }
-        catch (Exception e)
-        {
-            Logger.LogError(e);
+            catch (Exception e)
+            {
+                Logger.LogError(e);
+            }
         }
     }
     public void SendNotifications()
