@@ -207,9 +207,9 @@ namespace MVVM.Models
 
             ObservableCollection<Tree> finalDeviceList = new ObservableCollection<Tree>();
 
-            if (!string.IsNullOrWhiteSpace(Phrase))
+            if (!string.IsNullOrWhiteSpace(Phrase) || IncludeDate || IncludeNotTested || IncludeMissingCycles)
             {
-                if (IncludeId)
+                if (IncludeId && !string.IsNullOrWhiteSpace(Phrase))
                 {
                     List<Tree> filteredByID = trees.Where(t => !string.IsNullOrWhiteSpace(t.ShortName) && t.ShortName.ToLower().Contains(Phrase.ToLower())).ToList();
                     if (filteredByID.Count > 0 && filteredByID != null)
@@ -220,7 +220,7 @@ namespace MVVM.Models
                         }
                     }
                 }
-                if (IncludeName)
+                if (IncludeName && !string.IsNullOrWhiteSpace(Phrase))
                 {
                     List<Tree> filteredByName = trees.Where(t => !string.IsNullOrWhiteSpace(t.Name) && t.Name.ToLower().Contains(Phrase.ToLower())).ToList();
                     if (filteredByName.Count > 0 && filteredByName != null)
@@ -250,7 +250,7 @@ namespace MVVM.Models
                         var testData = db.DbClient.ClientControllerManager.TreeDetailsControllers.GetTreeDetails().Where(x => x.Key == "DateOfNextTest").ToList();
                         if (testData.Count > 0 && testData != null)
                         {
-                            filteredTestData = testData.Where(x => Convert.ToDateTime(x.Value) >= DateFrom && Convert.ToDateTime(x.Value) <= DateTo).ToList();
+                            filteredTestData = testData.Where(x => DateTime.TryParse(x.Value, out DateTime nextTestDate) && nextTestDate >= DateFrom && nextTestDate <= DateTo).ToList();
                         }
 
                         if (filteredTestData.Count > 0 && filteredTestData != null)
@@ -287,7 +287,7 @@ namespace MVVM.Models
                         }
                     }
                 }
-                if (IncludeDescriptionFields)
+                if (IncludeDescriptionFields && !string.IsNullOrWhiteSpace(Phrase))
                 {
                     var treeDetails = db.DbClient.ClientControllerManager.TreeDetailsControllers.GetTreeDetails().Where(x => x.Value == Phrase).ToList();
                     if (treeDetails.Count > 0 && treeDetails != null)
