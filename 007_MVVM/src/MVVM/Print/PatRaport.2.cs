@@ -81,7 +81,7 @@ namespace MVVM.Print
 						buildKeyOfValue = "VAL_UWELD_U0";
 						Uweld0measurements.Add(VALUE_DETAILS_TYPES.L1_L2);
 						Uweld0measurements.Add(VALUE_DETAILS_TYPES.L2_L3);
-						numOfMeas *= Uweld0measurements.Count();
+						numOfMeas = Uweld0measurements.Count();
 						break;
 					case (int)VALUE_TYPES.ValueIt:
 						buildKeyOfValue = "VAL_It_It_Value"; break;
