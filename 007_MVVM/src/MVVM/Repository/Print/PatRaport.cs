@@ -324,7 +324,7 @@ namespace MVVM.Print
 					return true;
 				}
 			}
-			if (device.Length >= index)
+			if (device.Length > index)
 			{
 				return true;
 			}
