@@ -76,10 +76,10 @@ namespace MVVM.SMTP
         /// <returns></returns>
         private async System.Threading.Tasks.Task<bool> GetClient()
         {
+            var clientIdName = Constants.ClientIdName;
             try
             {
                 var clientFiles = Directory.GetFiles(Constants.PathToPatAnalyzeClients, Constants.PatAnalyzeFileExtension, SearchOption.TopDirectoryOnly).ToList();
-                var clientIdName = Constants.ClientIdName;
 
                 for (int i = 0; i < clientFiles.Count; i++)
                 {
@@ -92,13 +92,16 @@ namespace MVVM.SMTP
                         await GetTestByMeter(dbController);
                     }
                 }
-                Constants.ClientIdName = clientIdName;
                 return true;
             }
             catch (Exception ex)
             {
                 Logger.LogError(ex);
                 return false;
+            }
+            finally
+            {
+                Constants.ClientIdName = clientIdName;
             }
         }
 
