@@ -63,7 +63,7 @@ namespace MVVM.Validations
         {
             MessagePopupWindow msg;
             TREE_DETAILS_DEVICE_TYPES tdl = EnumTools.TryParseEnum<TREE_DETAILS_DEVICE_TYPES>((Dictionary.TreeDetailsDictionary.TreeDetailsStrToEnumDictionary(detailListKey))); ;
-            detailListValue = detailListValue.Replace('.', ',');
+            detailListValue = (detailListValue ?? string.Empty).Replace('.', ',');
             bool isFloat = RegexUtil.regexNumbers.IsMatch(detailListValue);
 
             // used for year and interval validation
