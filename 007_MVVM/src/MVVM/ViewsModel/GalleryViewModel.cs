@@ -25,6 +25,7 @@ namespace MVVM.ViewModels
         public GalleryViewModel(MainWindowModel mainWindowModel)
         {
             _mainWindowModel = mainWindowModel;
+            _treeSelected = _mainWindowModel.GetObserverTreeSelected.GetTreeSelected;
             _galleryModel = new GalleryModel(_treeSelected);
             InitButtons();
             InitObserver(_mainWindowModel);
