@@ -147,11 +147,12 @@ namespace MVVM.Print
                             result = extraValuesInPaymentFunctionMeasurements.Where(x =>
                                          x.Details.Key.Contains(buildKeyOfValue)).Select(x => x.Details.Value).FirstOrDefault();
                         }
+                        extraValuesInPaymentFunctionMeasurements.Remove(extraValuesInPaymentFunctionMeasurements.FirstOrDefault(x => x.Details.Key.Contains(buildKeyOfValue)));
                     }
                     else if (buildKeyOfValue == "VAL_UWELD_U0")
                     {
                         result = extraValuesInPaymentFunctionMeasurements.Where(x =>
-                                         x.Details.Key.Contains(Uweld0measurements[iterationNumer].ToString())).Select(x => x.Details.Value).FirstOrDefault();
+                                         x.Details.Key.Contains(Uweld0measurements[iterationNumer % Uweld0measurements.Count].ToString())).Select(x => x.Details.Value).FirstOrDefault();
                     }
                     else
                     {
@@ -177,7 +178,7 @@ namespace MVVM.Print
                     else if (buildKeyOfValue == "VAL_UWELD_U0")
                     {
                         limitLower = extraValuesInPaymentFunctionMeasurements.Where(x =>
-                                      x.Details.Key.Contains(Uweld0measurements[iterationNumer].ToString() + "_Limit")).Select(x => x.Details.Value).FirstOrDefault();
+                                      x.Details.Key.Contains(Uweld0measurements[iterationNumer % Uweld0measurements.Count].ToString() + "_Limit")).Select(x => x.Details.Value).FirstOrDefault();
                     }
                     else
                     {
@@ -185,6 +186,7 @@ namespace MVVM.Print
                             ? extraValuesInPaymentFunctionMeasurements.Where(x =>
                                          x.Details.Key.Contains("Limit")).Select(x => x.Details.Value).FirstOrDefault()
                             : "---";
+                        extraValuesInPaymentFunctionMeasurements.Remove(extraValuesInPaymentFunctionMeasurements.FirstOrDefault(x => x.Details.Key.Contains("Limit")));
                     }
 
                     if (extraValuesInPaymentFunctionMeasurements.Where(x =>
@@ -205,6 +207,10 @@ namespace MVVM.Print
                         verdict = LangDictionary.Properties.Resource.Positive;
                     }
 
+                    if (buildKeyOfValue != "VAL_UWELD_U0" || (iterationNumer + 1) % Uweld0measurements.Count == 0)
+                    {
+                        extraValuesInPaymentFunctionMeasurements.Remove(extraValuesInPaymentFunctionMeasurements.FirstOrDefault(x => x.Details.Key.Contains("Verdict")));
+                    }
                     string name = getName(valueDetails, (VALUE_TYPES)valueDetails[i].Type);
                     string shortName = getShortName((VALUE_TYPES)valueDetails[i].Type);
 
