@@ -299,6 +299,7 @@ namespace MVVM.Models
             SQLiteConnection sqliteConnection = new SQLiteConnection();
             SQLiteCommand cmd = sqliteConnection.CreateCommand();
             List<string> clientIdPathList = new List<string>();
+            bool importFailed = false;
             await Task.Run(async () =>
             {
                 using (var conn = excelConnection.GetConnection())
@@ -367,6 +368,7 @@ namespace MVVM.Models
                                 catch (Exception exception)
                                 {
                                     Logger.LogError(exception);
+                                    importFailed = true;
                                     try
                                     {
                                         if (transaction != null) { transaction.Rollback(); }
@@ -377,10 +379,11 @@ namespace MVVM.Models
                                     }
                                 }
                             });
+                            if (importFailed) { break; }
                             iterationCounter++;
                         }
                         if (raportChanges.IsMessageInNotepad) { raportChanges.SaveAndDisplay(); }
-                        isDataImportedCorrectly = true;
+                        isDataImportedCorrectly = !importFailed;
                     }
                     reader.Close();
                     try
@@ -395,7 +398,7 @@ namespace MVVM.Models
                 }
 
             });
-            return true;
+            return !importFailed;
         }
 
         private void DecideAboutTransactionCommit(int count, int rowNumber, int rowCount, List<string> clientIdPathList)
