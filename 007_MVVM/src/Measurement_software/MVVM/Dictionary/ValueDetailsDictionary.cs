@@ -81,10 +81,10 @@ namespace MVVM.Dictionary
                     genericWord = "PF";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RCD_IaSinPositive:
-                    genericWord = "RCD Ia-";
+                    genericWord = "RCD Ia+";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RCD_IaSinNegative:
-                    genericWord = "RCD Ia+";
+                    genericWord = "RCD Ia-";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RCD_Idn:
                     genericWord = "RCD Idn";
@@ -129,7 +129,7 @@ namespace MVVM.Dictionary
                     genericWord = "RISO Limit";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RISO_UISO:
-                    genericWord = "RISO";
+                    genericWord = "RISO UISO";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RISO_Un:
                     genericWord = "RISO Un";
@@ -394,10 +394,10 @@ namespace MVVM.Dictionary
                     genericWord = "PF";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RCD_IaSinPositive:
-                    genericWord = "RCD Ia-";
+                    genericWord = "RCD Ia+";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RCD_IaSinNegative:
-                    genericWord = "RCD Ia+";
+                    genericWord = "RCD Ia-";
                     break;
                 case VALUE_DETAILS_TYPES.VAL_RCD_Idn:
                     genericWord = "I{ΔN}";
