@@ -171,6 +171,8 @@ namespace MVVM.Models
                 catch (Exception ex)
                 {
                     Logger.LogError(ex);
+                    MessageBox.Show(ex.Message);
+                    return;
                 }
                 this.Close();
             }
