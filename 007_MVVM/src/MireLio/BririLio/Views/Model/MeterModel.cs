@@ -116,7 +116,7 @@ namespace MVVM.Models
                 bool updateFail = false;
                 for (int i = 0; i < MeterList.Count; i++)
                 {
-                    var tmpPerson = settingsControllerManager.MeterControllers.GetAllMeters().FirstOrDefault(x => x.Id != MeterList[i].Id && x.SerialNo == MeterList[i].SerialNo);
+                    var tmpPerson = settingsControllerManager.MeterControllers.GetAllMeters().FirstOrDefault(x => x.Id != MeterList[i].Id && x.Status != 1 && !string.IsNullOrEmpty(MeterList[i].SerialNo) && x.SerialNo == MeterList[i].SerialNo);
                     if (tmpPerson is not null)
                     {
                         updateFail = true;
