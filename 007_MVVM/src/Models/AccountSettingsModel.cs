@@ -40,7 +40,7 @@ namespace MVVM.Models
         {
             try
             {
-                Person person = Database.DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.ALL).FirstOrDefault(x => x.Id != _currentAccount.Id && x.Login == AccountSetting.FirstOrDefault(y => y.Key == Resource.Login).Value);
+                Person person = Database.DatabaseConnection.DbSettings.SettingsControllerManager.PersonControllers.GetAllPersons(PERSON_TYPES.ALL).FirstOrDefault(x => x.Id != _currentAccount.Id && x.Status != 1 && x.Login == AccountSetting.FirstOrDefault(y => y.Key == Resource.Login).Value);
                 if (person != null)
                 {
                     MessagePopupWindow popop = new MessagePopupWindow(Resource.Update, Resource.FailUpdate + "\n" + Resource.Login + ": " + person.Login, MESSAGE_POPUP_TYPES.Ok);

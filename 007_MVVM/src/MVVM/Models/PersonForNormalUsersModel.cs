@@ -304,7 +304,7 @@ namespace MVVM.Models
                             _personsList[i].Person.Type = (int)PERSON_TYPES.Person;
                             break;
                     }
-                    var duplicateOtherPerson = allPersons.FirstOrDefault(x => x.Id != _personsList[i].Person.Id && x.Login == _personsList[i].Person.Login
+                    var duplicateOtherPerson = allPersons.FirstOrDefault(x => x.Id != _personsList[i].Person.Id && x.Status != 1 && x.Login == _personsList[i].Person.Login
                     && (x.Type == 1 || x.Type == 2));
                     if (duplicateOtherPerson != null)
                     {

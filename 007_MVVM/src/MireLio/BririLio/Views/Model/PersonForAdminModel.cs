@@ -171,7 +171,7 @@ namespace MVVM.Models
                             break;
                     }
 
-                    var tmpPerson = settingsControllerManager.PersonControllers.GetAllPersons().FirstOrDefault(x => x.Id !=  _personsList[i].Person.Id && x.Login == _personsList[i].Person.Login && (x.Type == 1 || x.Type == 2));
+                    var tmpPerson = settingsControllerManager.PersonControllers.GetAllPersons().FirstOrDefault(x => x.Id !=  _personsList[i].Person.Id && x.Status != 1 && x.Login == _personsList[i].Person.Login && (x.Type == 1 || x.Type == 2));
                     if (tmpPerson is not null)
                     {
                         if(_personsList[i].Person.Login?.Length == 0 || _personsList[i].Person.Login == null || _personsList[i].Person.Login == "Login")
