@@ -221,7 +221,7 @@ namespace MVVM.Print
             if (printSettingExtension.Settings.FirstOrDefault(x => x.Key == "InspectorPermissionsTermOfValidityPrintSetting").IsChecked)
             {
                 DrawColumnInRow(ref graphics, LangDictionary.Properties.Resource.ExpirationDateOfPermit + ":", height, enter, twoThrid * 2, out positionHeight, margineLeft);
-                DrawColumnInRow(ref graphics, inspector?.TermOfValidity.ToString() != null ? inspector?.TermOfValidity.ToString().Substring(0, 10) : string.Empty, height, enter, twoThrid, out positionHeight, margineLeft + twoThrid * 1.5f);
+                DrawColumnInRow(ref graphics, string.Format("{0:" + DataTypes.Constants.DateFormat + "}", inspector?.TermOfValidity), height, enter, twoThrid, out positionHeight, margineLeft + twoThrid * 1.5f);
                 height = positionHeight;
             }
             if (printSettingExtension.Settings.FirstOrDefault(x => x.Key == "InspectorEmailPrintSetting").IsChecked)
