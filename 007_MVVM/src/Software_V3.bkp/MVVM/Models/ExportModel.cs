@@ -460,7 +460,7 @@ namespace MVVM.Models
 
                             dt = DateTime.Now;
                         }
-                        return (el != null ? (String.IsNullOrEmpty(el.Value) ? String.Empty : dt.ToString().Substring(0, 10)) : String.Empty);
+                        return (el != null ? (String.IsNullOrEmpty(el.Value) ? String.Empty : dt.ToString(Constants.DateFormat)) : String.Empty);
                     }
 
                     return (el != null ? el.Value : String.Empty);
