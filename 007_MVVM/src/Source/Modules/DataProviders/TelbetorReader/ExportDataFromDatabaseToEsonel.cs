@@ -158,7 +158,7 @@ namespace MVVM.DataProviders.TelbetorReader
 
         private static bool IsIDValid(string shortName)
         {
-            var regexItem = new Regex("[^a-zA-Z0-9_,-]+$", RegexOptions.CultureInvariant);
+            var regexItem = new Regex("[^a-zA-Z0-9_,-]", RegexOptions.CultureInvariant);
             return !regexItem.IsMatch(shortName);
         }
 
