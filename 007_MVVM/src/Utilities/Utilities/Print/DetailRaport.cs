@@ -343,6 +343,7 @@ namespace MVVM.Print
 
             if (CheckIfEndOfPage(height, pageHeight))
             {
+                interruptPrint = true;
                 return true;
             }
 
@@ -414,7 +415,7 @@ namespace MVVM.Print
                             if (PrintValueRow(ref graphics, ref height, pageWidth, margineLeft, enter, pageHeight, valueDetailsRecords, (VALUE_TYPES)values[i].Type, valueDetailVerdicts))
                             {
                                 skipValueRow = true;
-                                numberOfSkipValue++;
+                                numberOfSkipValue = i;
                                 return true;
                             }
                         }
