@@ -502,7 +502,7 @@ namespace MVVM.Models
                             TreeDetails DbTreeDetail = new TreeDetails { TreeId = _treeSelected.Id, Key = detailType, Value = DetailsList[i].Value };
                             if (detailType == "ContactPerson")
                             {
-                                if (DetailsList[i].ContactPerson != null)
+                                if (DetailsList[i].ContactPerson != null && GetAllContactPersons().Contains(DetailsList[i].ContactPerson))
                                 {
                                     DbTreeDetail.Value = GetIdOfContactPerson(DetailsList[i].ContactPerson).ToString();
                                     conn.DbClient.ClientControllerManager.TreeDetailsControllers.AddTreeDetails(DbTreeDetail);
@@ -517,7 +517,7 @@ namespace MVVM.Models
                             treeDetails.Value = DetailsList[i].Value;
                             if (treeDetails.Key == "ContactPerson")
                             {
-                                if (DetailsList[i].ContactPerson != null)
+                                if (DetailsList[i].ContactPerson != null && GetAllContactPersons().Contains(DetailsList[i].ContactPerson))
                                 {
                                     treeDetails.Value = GetIdOfContactPerson(DetailsList[i].ContactPerson).ToString();
                                     conn.DbClient.ClientControllerManager.TreeDetailsControllers.UpdateTreeDetails(treeDetails);
