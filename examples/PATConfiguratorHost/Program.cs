@@ -54,7 +54,8 @@ namespace PATConfiguratorHost
                 }
                 else if (File.Exists(structure.FileInformation.Path))
                 {
-                    if (Path.GetFullPath(structure.FileInformation.Path) != Path.GetFullPath(target))
+                    if (!string.Equals(Path.GetFullPath(structure.FileInformation.Path), Path.GetFullPath(target),
+                            Path.DirectorySeparatorChar == '\\' ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal))
                         File.Copy(structure.FileInformation.Path, target, true);
                     done.Add("written " + target);
                 }
