@@ -180,6 +180,13 @@ namespace MVVM.Tests
             search.GoToDevice();
             Assert.Equal(otherFile, goTo.SearchedItem.ClientfileName);
             Assert.Equal("Urz00007", goTo.SearchedItem.DeviceShortName);
+
+            // devices without a test interval, no phrase needed
+            search.Phrase = "";
+            search.SearchInAllCustomers = false;
+            search.IncludeMissingCycles = true;
+            search.Search();
+            Assert.Equal(new[] { "Urz00001", "Urz00009" }, search.SearchedItem.Select(x => x.DeviceShortName).OrderBy(x => x));
         }
 
         [Fact]

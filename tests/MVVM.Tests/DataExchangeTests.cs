@@ -136,7 +136,9 @@ namespace MVVM.Tests
                 "CREATE TABLE Test (Id INTEGER PRIMARY KEY, Date datetime, Evaluation text, TreeId int, InspectorId int, Sequence text, Description text, MeterId int)",
                 "INSERT INTO Test VALUES (1, '2024-02-03 10:00:00', '1', 2, 5, '', 'yearly', 7)",
                 "CREATE TABLE ElectricalTest (Id INTEGER PRIMARY KEY, Type text, TestId int, Date datetime, Evaluation text)",
-                "CREATE TABLE ElectricalResult (Id INTEGER PRIMARY KEY, Key text, Value text, ElectricalTestId int)");
+                "INSERT INTO ElectricalTest VALUES (1, 'RISO_LNPE', 1, '2024-02-03 10:00:00', '1'), (2, 'IEC', 1, '2024-02-03 10:00:00', '-1')",
+                "CREATE TABLE ElectricalResult (Id INTEGER PRIMARY KEY, Key text, Value text, ElectricalTestId int)",
+                "INSERT INTO ElectricalResult VALUES (1, 'RISO_LNPE', '25', 1), (2, 'LIMIT', '1', 1), (3, 'TESTLN', 'L_OPEN', 2)");
             Constants.ClientIdName = "kept.patdb";
             string[] clientsBefore = ClientFiles("CP1_*");
             FakeNotepad();
@@ -165,6 +167,10 @@ namespace MVVM.Tests
             Assert.Equal("Acme", Query(clientFile, "SELECT Value FROM TreeDetails WHERE Key = 'Manufacturer' AND TreeId = " + tree["DRL1"]["Id"]).Rows[0][0]);
             DataRow test = Query(clientFile, "SELECT * FROM Test").Rows.Cast<DataRow>().Single();
             Assert.Equal(new[] { L(tree["DRL1"]["Id"]), meter, jan }, new[] { L(test["TreeId"]), L(test["MeterId"]), L(test["InspectorId"]) });
+            // the insulation limit under its own key, the open line conductor as that status
+            var details = Query(clientFile, "SELECT Key || '=' || Value FROM ValueDetails").Rows.Cast<DataRow>().Select(r => (string)r[0]).ToList();
+            Assert.Contains("VAL_RISO_LNPE_Limit=1", details);
+            Assert.Contains("VAL_Status=" + (int)IEC_STATUS_TYPES.L_OPEN, details);
         }
 
         private static string[] ClientFiles(string pattern) => Directory.GetFiles(Path.GetDirectoryName(Constants.PathToPatAnalyzeClients + "\\x"),

@@ -146,7 +146,8 @@ namespace MVVM.Tests
                 "CREATE TABLE tests (tree_object_id text, date text, overall_score text)",
                 "INSERT INTO tests VALUES ('t1', '2024-05-01 10:00:00', 'good')",
                 "CREATE TABLE results (id text, test_id text, measures_json text, device_serial_number text)",
-                "INSERT INTO results VALUES ('r1', 't1', \"" + measures + "\", 'PAT-96 (5151)')");
+                // a result that holds no measurements (NULL) is passed over, not the end of the test's values
+                "INSERT INTO results VALUES ('r0', 't1', NULL, 'PAT-96 (5151)'), ('r1', 't1', \"" + measures + "\", 'PAT-96 (5151)')");
             string archive = TempPath(".esonel");
             ZipFile.CreateFromDirectory(folder, archive);
             Tree device = NewDevice();

@@ -239,6 +239,17 @@ namespace MVVM.Tests
         [Fact]
         public void PatReport2StartsEachTestedDeviceOnANewPage()
         {
+            // a second RPE result of the drill's test, failed
+            using (var db = new DatabaseConnection())
+            {
+                int drill = file.Devices[0].Id;
+                int test = db.DbClient.ClientControllerManager.TestControllers.GetTests().First(t => t.TreeId == drill).Id;
+                int rpe = db.DbClient.ClientControllerManager.ValueControllers.AddValue(new Value { TestId = test, Type = (int)VALUE_TYPES.ValueRPE });
+                db.DbClient.ValueDetails.Add(new ValueDetails { ValueId = rpe, Key = "VAL_RPE_RPE_Value", Value = "0.50 Ω" });
+                db.DbClient.ValueDetails.Add(new ValueDetails { ValueId = rpe, Key = "VAL_RPE_RPE_Limit", Value = "0.40 Ω" });
+                db.DbClient.ValueDetails.Add(new ValueDetails { ValueId = rpe, Key = "VAL_Verdict", Value = "-1" });
+                db.DbClient.SaveChanges();
+            }
             var report = new PatReport2Recorder { printSettingExtension = file.Settings(file.Location, RAPORT_TYPES.PatRaport2) };
             PagePrinter.Print(report, report.Texts);
             int PageOf(string text) => report.Texts.Take(report.Texts.IndexOf(text)).Count(x => x == "<page>");
@@ -246,6 +257,8 @@ namespace MVVM.Tests
             Assert.True(PageOf("Urz00002") > PageOf("0.12 "));
             Assert.Equal(2, report.Texts.Count(x => x == "Cable"));
             Assert.Equal(2, report.Texts.Count(x => x == "0.12 "));
+            int failed = report.Texts.IndexOf("0.50 ");
+            Assert.Equal(new[] { "< 0.40 ", LangDictionary.Properties.Resource.Negative }, report.Texts.Skip(failed + 1).Take(2));
         }
 
         [Fact]

@@ -36,19 +36,13 @@ namespace PATConfigurator.Tests
             return text;
         }
 
-        [Fact]
-        public void GoodRowsAreImportedAndABadCellIsReportedWithItsRow()
+        /// <summary>Writes the rows (headers first) to an .xlsx and imports it into a new user procedure file, the messages shown added to <paramref name="messages"/>.</summary>
+        private FilesStructure Import(string[][] rows, List<string> messages)
         {
             string xlsx = Path.Combine(folder, "procedures.xlsx");
             using (XLWorkbook workbook = new XLWorkbook())
             {
                 IXLWorksheet sheet = workbook.AddWorksheet("Procedures");
-                string[][] rows =
-                {
-                    new[] { "CODE", "NAME", "MULTIBOX", "VISUAL", "RPE", "RISO" },
-                    new[] { "501", "Kettle", "YES", "Cable\nPlug", "In=10A;t=5s;Limit=0.3Ohm;Type=Socket", "Un=500V;t=5s;Limit=2MOhm;Type=SocketToProbe" },
-                    new[] { "502", "Drill", "NO", "Cable", "In=10A;t=5s;Limit=5Ohm;Type=Socket", "" },
-                };
                 for (int r = 0; r < rows.Length; r++)
                     for (int c = 0; c < rows[r].Length; c++)
                         sheet.Cell(r + 1, c + 1).Value = rows[r][c];
@@ -61,7 +55,6 @@ namespace PATConfigurator.Tests
             FilesStructure fs = new FilesStructure() { Overwrite = true, FileInformation = new FileParameters() };
             fs.FileInformation.Path = Path.Combine(folder, "import", "userProcedure.proc");
             fs.FileInformation.Type = FileParameters.FileType.Auto_USER;
-            List<string> messages = new List<string>();
             using (pat8xxConfigurator configurator = new pat8xxConfigurator(new[] { userFile }, "EN"))
             {
                 controlAutoProceduresListViewer viewer = Ui.Field<controlAutoProceduresListViewer>(configurator, "controlAutoProceduresListViewer1");
@@ -69,6 +62,19 @@ namespace PATConfigurator.Tests
                 Ui.Modal(() => viewer.OpenAutoProcedure(fs, true, parsed), box => messages.Add(AnswerMessageBox(box)));
                 Assert.Contains(fs, viewer.GetProcedures());
             }
+            return fs;
+        }
+
+        [Fact]
+        public void GoodRowsAreImportedAndABadCellIsReportedWithItsRow()
+        {
+            List<string> messages = new List<string>();
+            FilesStructure fs = Import(new[]
+            {
+                new[] { "CODE", "NAME", "MULTIBOX", "VISUAL", "RPE", "RISO" },
+                new[] { "501", "Kettle", "YES", "Cable\nPlug", "In=10A;t=5s;Limit=0.3Ohm;Type=Socket", "Un=500V;t=5s;Limit=2MOhm;Type=SocketToProbe" },
+                new[] { "502", "Drill", "NO", "Cable", "In=10A;t=5s;Limit=5Ohm;Type=Socket", "" },
+            }, messages);
 
             Assert.Equal("Error in row 3 (code=502), column RPE: Limit = 0.01[Ω]...1.99[Ω] !!!", messages.Single());
             using (PAT815_TestProcedures procedures = new PAT815_TestProcedures(fs.FileInformation.Path, PAT8XX.NaN))
@@ -84,6 +90,19 @@ namespace PATConfigurator.Tests
                 ApplicationSettingClass.defaultSettinTestParameterRISO riso = (ApplicationSettingClass.defaultSettinTestParameterRISO)kettle.configuration[2].setting;
                 Assert.Equal(new[] { 3f, 5f, 2000000f, 4f }, new[] { riso.Uiso, riso.time, riso.limit, riso.mode });
             }
+        }
+
+        [Fact]
+        public void RisoCellWithoutLimitIsReportedWithItsRow()
+        {
+            List<string> messages = new List<string>();
+            Import(new[]
+            {
+                new[] { "CODE", "NAME", "MULTIBOX", "RISO" },
+                new[] { "503", "Lamp", "NO", "Un=500V;t=5s;Type=Socket" },
+            }, messages);
+
+            Assert.Equal("Error in row 2 (code=503), column RISO: Limit not 'M'", messages.Single());
         }
     }
 }
