@@ -1,6 +1,6 @@
 namespace MVVM.Print
 {
-	// Named by the `using static` lines of the PATRaport2 piece in Telbetor_PAT2; none of its members is used there.
+	// Named by the `using static` lines of PATRaport2.Sections.cs; none of its members is used there.
 	internal static class PreviewPrint
 	{
 		internal static class ComperaisonResultsInRanges
