@@ -18,7 +18,7 @@ using Xunit;
 namespace MVVM.Tests
 {
     /// <summary>
-    /// Clients and the tree (issue 8) on client files the tests make and a new Configuration.db (one already there is put back).
+    /// Clients and the tree on client files the tests make and a new Configuration.db (one already there is put back).
     /// The jobs' window models that need MainWindowModel or a message window (WPF) don't load under Mono; these tests go through
     /// the models and rules of those jobs that do.
     /// </summary>

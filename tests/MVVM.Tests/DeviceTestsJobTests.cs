@@ -29,7 +29,7 @@ using Xunit;
 namespace MVVM.Tests
 {
     /// <summary>
-    /// A device's tests, values, value details, gallery and remote auto-procedure (issue 9), on a client file and a new
+    /// A device's tests, values, value details, gallery and remote auto-procedure, on a client file and a new
     /// Configuration.db the tests make (one already there is put back). The models take the main window's observers, which
     /// the tests hand them as MainWindowModel does (it is a WPF window owner and can't load under Mono).
     /// </summary>

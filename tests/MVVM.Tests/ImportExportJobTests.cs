@@ -19,7 +19,7 @@ using Xunit;
 namespace MVVM.Tests
 {
     /// <summary>
-    /// Imports read back as the device's tests and values show them (issue 11), on files the test makes; a new Configuration.db
+    /// Imports read back as the device's tests and values show them, on files the test makes; a new Configuration.db
     /// (one already there is put back). The .client and .esonel importers can't run whole under Mono: their tree walk
     /// (ImportTreeElements) ends each element with the main window's progress counter (MainWindowModel, a WPF type Mono can't
     /// load, so the walk doesn't even compile here), their constructors build the client and location validators, which hold a

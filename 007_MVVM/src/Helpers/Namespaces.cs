@@ -1,3 +1,3 @@
-// Namespaces the first commit names in `using` lines only (AdminCard, TelbetorReader*): they supply no type.
+// Namespaces named in `using` lines only (AdminCard, TelbetorReader*): they supply no type.
 namespace Helpers.Winform { }
 namespace Helpers.ExceptionHandling { }

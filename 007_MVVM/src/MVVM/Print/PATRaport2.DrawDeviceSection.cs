@@ -11,7 +11,7 @@ using LangDictionary.Properties;
 
 namespace MVVM.Print
 {
-	// DrawDeviceSection is called by Pdoc_PrintPage and was missing: one protocol per test of each selected device, below the
+	// DrawDeviceSection, called by Pdoc_PrintPage: one protocol per test of each selected device, below the
 	// header panel and title rows: device data, visual test, tests table with the overall result, and the footer
 	// (danger information, test cycle, testers and signatures); what does not fit goes on the next page.
 	internal partial class PATRaport2

@@ -8,7 +8,7 @@ using LangDictionary.Properties;
 
 namespace MVVM.Print
 {
-	// PrintHeaderArray is called by PrintInspection and was missing: it draws the selected devices one after the other,
+	// PrintHeaderArray, called by PrintInspection, draws the selected devices one after the other,
 	// each as its own protocol (device data, visual inspection, measurements and summary of each test, attachments),
 	// and carries on over as many pages as needed.
 	public partial class PatRaport
