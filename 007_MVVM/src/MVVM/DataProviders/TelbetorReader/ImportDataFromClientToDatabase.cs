@@ -1123,68 +1123,66 @@ namespace MVVM.DataProviders.TelbetorReader
             meterCommand.CommandType = CommandType.Text;
 
             ExecutePatAnalizeStatement("SAVEPOINT ImportValues");
+            ValueDetailsParser valueDetailsParser = new ValueDetailsParser();
+            using (SQLiteDataReader dataReader = meterCommand.ExecuteReader())
             {
-                ValueDetailsParser valueDetailsParser = new ValueDetailsParser();
-                using (SQLiteDataReader dataReader = meterCommand.ExecuteReader())
+                try
                 {
-                    try
+                    while (dataReader.Read())
                     {
-                        while (dataReader.Read())
+                        for (int index = 0; index < dataReader.FieldCount; index++)
                         {
-                            for (int index = 0; index < dataReader.FieldCount; index++)
+                            if (!dataReader.IsDBNull(index))
                             {
-                                if (!dataReader.IsDBNull(index))
+                                if (dataReader.GetName(index) == "VALk_1_ID")
                                 {
-                                    if (dataReader.GetName(index) == "VALk_1_ID")
-                                    {
-                                        continue;
-                                    }
-                                    if (dataReader.GetName(index) == "TES_ID")
-                                    {
-                                        continue;
-                                    }
-
-                                    string key = dataReader.GetName(index);
-                                    string parsedKey = valueDetailsParser.ParseValue(EnumTools.TryParseEnum<MeterDatabaseSchemaTypes.METER_VALUE_TYPES>(key)).ToString() == "Default" ?
-                                        key : valueDetailsParser.ParseValue(EnumTools.TryParseEnum<MeterDatabaseSchemaTypes.METER_VALUE_TYPES>(key)).ToString();
-
-                                    string value = string.Empty;
-                                    if (EnumTools.TryParseEnum<MeterDatabaseSchemaTypes.METER_VALUE_TYPES>(dataReader.GetName(index)).Equals(MeterDatabaseSchemaTypes.METER_VALUE_TYPES.VAL_DateProductionFrom))
-                                    {
-                                        var data = dataReader.GetValue(index);
-                                        var parsedDate = dataReader.GetDateTime(index).ToUniversalTime();
-                                        value = parsedDate.ToString();
-                                    }
-                                    else
-                                    {
-                                        value = dataReader.GetValue(index).ToString();
-                                    }
-
-                                    patAnalyzeCommand.CommandType = CommandType.Text;
-                                    patAnalyzeCommand.CommandText = "INSERT INTO ValueDetails(ValueId,Key,Value) VALUES(@param1,@param2,@param3)";
-                                    patAnalyzeCommand.Parameters.AddWithValue("@param1", valueId);
-                                    patAnalyzeCommand.Parameters.AddWithValue("@param2", parsedKey);
-                                    patAnalyzeCommand.Parameters.AddWithValue("@param3", value);
-                                    patAnalyzeCommand.ExecuteNonQuery();
+                                    continue;
                                 }
+                                if (dataReader.GetName(index) == "TES_ID")
+                                {
+                                    continue;
+                                }
+
+                                string key = dataReader.GetName(index);
+                                string parsedKey = valueDetailsParser.ParseValue(EnumTools.TryParseEnum<MeterDatabaseSchemaTypes.METER_VALUE_TYPES>(key)).ToString() == "Default" ?
+                                    key : valueDetailsParser.ParseValue(EnumTools.TryParseEnum<MeterDatabaseSchemaTypes.METER_VALUE_TYPES>(key)).ToString();
+
+                                string value = string.Empty;
+                                if (EnumTools.TryParseEnum<MeterDatabaseSchemaTypes.METER_VALUE_TYPES>(dataReader.GetName(index)).Equals(MeterDatabaseSchemaTypes.METER_VALUE_TYPES.VAL_DateProductionFrom))
+                                {
+                                    var data = dataReader.GetValue(index);
+                                    var parsedDate = dataReader.GetDateTime(index).ToUniversalTime();
+                                    value = parsedDate.ToString();
+                                }
+                                else
+                                {
+                                    value = dataReader.GetValue(index).ToString();
+                                }
+
+                                patAnalyzeCommand.CommandType = CommandType.Text;
+                                patAnalyzeCommand.CommandText = "INSERT INTO ValueDetails(ValueId,Key,Value) VALUES(@param1,@param2,@param3)";
+                                patAnalyzeCommand.Parameters.AddWithValue("@param1", valueId);
+                                patAnalyzeCommand.Parameters.AddWithValue("@param2", parsedKey);
+                                patAnalyzeCommand.Parameters.AddWithValue("@param3", value);
+                                patAnalyzeCommand.ExecuteNonQuery();
                             }
                         }
                     }
-                    catch (Exception ex)
-                    {
-                        if (!dataReader.IsClosed)
-                        {
-                            dataReader.Close();
-                        }
-
-                        ExecutePatAnalizeStatement("ROLLBACK TO ImportValues");
-                        ExecutePatAnalizeStatement("RELEASE ImportValues");
-                        Logger.WriteError(ex, "Brak wyliczenia w enumie, nowa kolumna w bazie", false);
-                        return;
-                    }
                 }
-                ExecutePatAnalizeStatement("RELEASE ImportValues");
+                catch (Exception ex)
+                {
+                    if (!dataReader.IsClosed)
+                    {
+                        dataReader.Close();
+                    }
+
+                    ExecutePatAnalizeStatement("ROLLBACK TO ImportValues");
+                    ExecutePatAnalizeStatement("RELEASE ImportValues");
+                    Logger.WriteError(ex, "Brak wyliczenia w enumie, nowa kolumna w bazie", false);
+                    return;
+                }
             }
+            ExecutePatAnalizeStatement("RELEASE ImportValues");
         }
         private void ExecutePatAnalizeStatement(string commandText)
         {
