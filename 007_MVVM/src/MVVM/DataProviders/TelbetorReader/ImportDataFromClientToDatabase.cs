@@ -1122,7 +1122,8 @@ namespace MVVM.DataProviders.TelbetorReader
             meterCommand.CommandText = "SELECT * FROM " + EnumTools.ParseEnum<VALUE_TYPES>(valueType).ToString() + " WHERE TES_ID = '" + meterTestId.ToString() + "'";
             meterCommand.CommandType = CommandType.Text;
 
-            ExecutePatAnalizeStatement("SAVEPOINT ImportValues");
+            using SQLiteCommand savepoint = _sqliteConnectionToPatAnalizeClient.CreateCommand();
+            ExecuteNonQuery(savepoint, "SAVEPOINT ImportValues");
             ValueDetailsParser valueDetailsParser = new ValueDetailsParser();
             using (SQLiteDataReader dataReader = meterCommand.ExecuteReader())
             {
@@ -1176,20 +1177,13 @@ namespace MVVM.DataProviders.TelbetorReader
                         dataReader.Close();
                     }
 
-                    ExecutePatAnalizeStatement("ROLLBACK TO ImportValues");
-                    ExecutePatAnalizeStatement("RELEASE ImportValues");
+                    ExecuteNonQuery(savepoint, "ROLLBACK TO ImportValues");
+                    ExecuteNonQuery(savepoint, "RELEASE ImportValues");
                     Logger.WriteError(ex, "Brak wyliczenia w enumie, nowa kolumna w bazie", false);
                     return;
                 }
             }
-            ExecutePatAnalizeStatement("RELEASE ImportValues");
-        }
-        private void ExecutePatAnalizeStatement(string commandText)
-        {
-            using (SQLiteCommand command = new SQLiteCommand(commandText, _sqliteConnectionToPatAnalizeClient))
-            {
-                command.ExecuteNonQuery();
-            }
+            ExecuteNonQuery(savepoint, "RELEASE ImportValues");
         }
         private string GetClientId(string path)
         {

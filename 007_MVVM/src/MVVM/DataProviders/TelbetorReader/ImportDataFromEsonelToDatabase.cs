@@ -1021,7 +1021,8 @@ namespace MVVM.DataProviders.TelbetorReader
 
 		private void ImportValues(SQLiteCommand meterCommand, SQLiteCommand patAnalyzeCommand, DataTable results, int patTestId, DateTime testDate)
 		{
-			ExecuteSavepointStatement("SAVEPOINT import_values;");
+			using SQLiteCommand savepoint = _sqliteConnectionToPatAnalizeClient.CreateCommand();
+			ExecuteNonQuery(savepoint, "SAVEPOINT import_values;");
 			try
 			{
 				for (int i = 0; i < results.Rows.Count; i++)
@@ -1282,21 +1283,11 @@ namespace MVVM.DataProviders.TelbetorReader
 			}
 			catch (Exception ex)
 			{
-				ExecuteSavepointStatement("ROLLBACK TO import_values; RELEASE import_values;");
+				ExecuteNonQuery(savepoint, "ROLLBACK TO import_values; RELEASE import_values;");
 				Logger.WriteError(ex, "Brak wyliczenia w enumie, nowa kolumna w bazie", false);
 				return;
 			}
-			ExecuteSavepointStatement("RELEASE import_values;");
-		}
-
-		private void ExecuteSavepointStatement(string commandText)
-		{
-			using (SQLiteCommand savepointCommand = _sqliteConnectionToPatAnalizeClient.CreateCommand())
-			{
-				savepointCommand.CommandType = CommandType.Text;
-				savepointCommand.CommandText = commandText;
-				savepointCommand.ExecuteNonQuery();
-			}
+			ExecuteNonQuery(savepoint, "RELEASE import_values;");
 		}
 
 		private void HandleRisoOptions(ResultExtract newValues, SQLiteCommand patAnalyzeCommand, int valueId)
