@@ -237,6 +237,29 @@ namespace MVVM.Tests
         }
 
         [Fact]
+        public void PatReportGoesOnWithTheNextMeasurementWhenMeasurementsFillAPage()
+        {
+            // the drill's test with more RPE results than one page holds
+            using (var db = new DatabaseConnection())
+            {
+                int drill = file.Devices[0].Id;
+                int test = db.DbClient.ClientControllerManager.TestControllers.GetTests().First(t => t.TreeId == drill).Id;
+                for (int i = 10; i < 70; i++)
+                {
+                    int rpe = db.DbClient.ClientControllerManager.ValueControllers.AddValue(new Value { TestId = test, Type = (int)VALUE_TYPES.ValueRPE });
+                    db.DbClient.ValueDetails.Add(new ValueDetails { ValueId = rpe, Key = "VAL_RPE_RPE_Value", Value = "0." + i + " Ω" });
+                    db.DbClient.ValueDetails.Add(new ValueDetails { ValueId = rpe, Key = "VAL_Verdict", Value = "1" });
+                }
+                db.DbClient.SaveChanges();
+            }
+            var report = new PatReportRecorder { printSettingExtension = file.Settings(file.Client, RAPORT_TYPES.PatRaport) };
+            int pages = PagePrinter.Print(report, report.Texts);
+            Assert.InRange(pages, 3, 5);
+            Assert.Equal(3, report.Texts.Count(x => x == "0.12 Ω")); // the drill's first result, the added one and the kettle's
+            Assert.All(Enumerable.Range(13, 57), i => Assert.Single(report.Texts, x => x == "0." + i + " Ω"));
+        }
+
+        [Fact]
         public void PatReport2StartsEachTestedDeviceOnANewPage()
         {
             // a second RPE result of the drill's test, failed

@@ -34,7 +34,7 @@ namespace MVVM.Print
 
 			for (int i = numberOfSkipMeas; i < valueDetails.Length; i++)
 			{
-				List<dynamic> measurementDetails = valueDetails.Where(a => a.Type == valueDetails[i].Type).ToList();
+				List<dynamic> measurementDetails = valueDetails.Skip(i).Where(a => a.Type == valueDetails[i].Type).ToList();
 				int numOfMeas = measurementDetails.Where(a => a.Details.Key == VALUE_DETAILS_TYPES.VAL_Verdict.ToString()).ToList().Count;
 				dynamic valueDetailsType = ValueDictionary.GetValueName(Enum.Parse(typeof(VALUE_TYPES), valueDetails[i].Type.ToString())); // Parse ValueDetailsType
 				List<VALUE_DETAILS_TYPES> Uweld0measurements = new List<VALUE_DETAILS_TYPES>();
@@ -216,11 +216,14 @@ namespace MVVM.Print
 						DrawVerticalLine(ref graphics, defaultH, enterTmp, heightMeas, false);
 						enterTmp += (pageWidth - margineLeft) / 4;
 						DrawVerticalLine(ref graphics, defaultH, pageWidth, heightMeas, false);
+						// następna strona zaczyna od pomiaru po ostatnim narysowanym
+						var drawnValueIds = valueDetails.Skip(i).Where(a => a.Type == valueDetails[i].Type).Select(a => a.ValueId).Distinct().Take(Uweld0measurements.Count == 0 ? iterationNumer + 1 : (iterationNumer + 1) / Uweld0measurements.Count).ToList();
+						numberOfSkipMeas = i + valueDetails.Skip(i).Count(a => a.Type == valueDetails[i].Type && drawnValueIds.Contains(a.ValueId));
 						return true;
 					}
 				}
 
-				numberOfSkipMeas += valueDetails.Count(a => a.Type == valueDetails[i].Type);
+				numberOfSkipMeas += valueDetails.Skip(i).Count(a => a.Type == valueDetails[i].Type);
 				i = numberOfSkipMeas - 1;
 			}
 
