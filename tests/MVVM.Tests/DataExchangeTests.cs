@@ -173,6 +173,26 @@ namespace MVVM.Tests
             Assert.Contains("VAL_Status=" + (int)IEC_STATUS_TYPES.L_OPEN, details);
         }
 
+        [Fact]
+        public void PatPlusMigrationGoesOnToTheMetersAfterAClientFileWithoutContactPersons()
+        {
+            string configuration = Made(Constants.PathToPatAnalyze + "\\Configuration.db");
+            if (Path.GetFullPath(configuration) != Path.GetFullPath(settingsFile))
+                File.Copy(settingsFile, configuration, true);
+            Directory.CreateDirectory(Made(Constants.PathToTempPatPlusFiles));
+            Execute(Made(Constants.PathToTempPatPlusFiles + "\\Settings.spps"),
+                "CREATE TABLE ContactPersons (Id INTEGER PRIMARY KEY, Name text, Telephone text, Email text)",
+                "CREATE TABLE Inspectors (Id INTEGER PRIMARY KEY, Name text, Email text, Type int, Login text, Password text)",
+                "CREATE TABLE Meters (Id INTEGER PRIMARY KEY, SerialNo text, Name text, Cycle int, TestDate datetime, Type text)",
+                "INSERT INTO Meters VALUES (7, 'M8', 'PAT-815', 12, '2024-01-01', 'PAT')");
+            string client = TempPath(".tdbf"); // a client whose tree has no contact-person column: its update fails
+            Execute(client, "CREATE TABLE Tree (Id INTEGER PRIMARY KEY, Name text)", "CREATE TABLE Test (Id INTEGER PRIMARY KEY, InspectorId int, MeterId int)");
+
+            new ExportConfiguration(new[] { client });
+
+            Assert.Single(Query(configuration, "SELECT Id FROM Meter WHERE SerialNo = 'M8'").Rows);
+        }
+
         private static string[] ClientFiles(string pattern) => Directory.GetFiles(Path.GetDirectoryName(Constants.PathToPatAnalyzeClients + "\\x"),
             Path.GetFileName(Constants.PathToPatAnalyzeClients + "\\" + pattern + Constants.ClientFileExtension));
 

@@ -65,13 +65,12 @@ namespace MVVM.DataProviders.TelbetorReader.ExportFromPatPlus
               
                     ExecuteNonQuery(CMD, "ALTER TABLE Person DROP COLUMN TEMP_ID");
 
-                    ExecuteNonQuery(CMD, "DETACH DATABASE '" + alias + "';");
-
                 }
                 catch (Exception ex)
                 {
                     Logger.LogError(ex);
                 }
+                ExecuteNonQuery(CMD, "DETACH DATABASE '" + alias + "';");
             }
         }
 
