@@ -262,7 +262,7 @@ namespace MVVM.Models
         private void AddTreeDetails<T>(T Type, List<TreeDetails> detailList)
         {
 
-            if (detailList.FirstOrDefault(x => x.Key == Type.ToString()) != null)
+            if (detailList.FirstOrDefault(x => x.Key == Type.ToString()) != null && !DetailsList.Any(x => x.Key == Dictionary.TreeDetailsDictionary.GetTreeDetailName(_treeSelected.Type, Type.ToString())))
             {
                 if (Type.ToString() == "ContactPerson")
                 {
