@@ -256,7 +256,7 @@ namespace MVVM.Tests
             int pages = PagePrinter.Print(report, report.Texts);
             Assert.InRange(pages, 3, 5);
             Assert.Equal(3, report.Texts.Count(x => x == "0.12 Ω")); // the drill's first result, the added one and the kettle's
-            Assert.All(Enumerable.Range(13, 57), i => Assert.Single(report.Texts, x => x == "0." + i + " Ω"));
+            Assert.All(Enumerable.Range(10, 60).Where(i => i != 12), i => Assert.Single(report.Texts, x => x == "0." + i + " Ω"));
         }
 
         [Fact]

@@ -218,7 +218,7 @@ namespace MVVM.Print
 						DrawVerticalLine(ref graphics, defaultH, pageWidth, heightMeas, false);
 						// następna strona zaczyna od pomiaru po ostatnim narysowanym
 						var drawnValueIds = valueDetails.Skip(i).Where(a => a.Type == valueDetails[i].Type).Select(a => a.ValueId).Distinct().Take(Uweld0measurements.Count == 0 ? iterationNumer + 1 : (iterationNumer + 1) / Uweld0measurements.Count).ToList();
-						numberOfSkipMeas = i + valueDetails.Skip(i).Count(a => a.Type == valueDetails[i].Type && drawnValueIds.Contains(a.ValueId));
+						numberOfSkipMeas = i + valueDetails.Skip(i).Count(a => drawnValueIds.Contains(a.ValueId));
 						return true;
 					}
 				}
